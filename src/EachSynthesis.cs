@@ -80,7 +80,7 @@ public class EachSynthesis : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
             if (datetimeall >= 5)
             {
                 datetimeall = 0;
-                decimal NumShow = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(GUnLevel)) * 5;
+                decimal NumShow = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(GUnLevel, (int)DateManager.TagOgGunDate.SpeedOfCoin)) * 5;
                 ProfitText.text = "+" + DateManager.GetInstance.ChangeCompany(NumShow);
                 // The pulse scales whichever transform JumpTransform points at, which is the
                 // shadow image while a drag is in progress.
@@ -431,7 +431,7 @@ public class EachSynthesis : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
     private void chanSprite()//图片换皮肤用的
     {
         //下面开始更换被拖动的Image的图片和大小
-        string eac = DateManager.GetInstance.SomeGunsSomeDate(GUnLevel, DateManager.UpStatu.Uistatu);
+        string eac = DateManager.GetInstance.SomeGunsSomeDate(GUnLevel, (int)DateManager.TagOgGunDate.Icon);
         VirtualShadowImg.sprite = DragImg.sprite = FactoryManager.assetFactory.LoadSprite(eac);
         LevelBgGam.SetActive(true);
         datetimeall = 0;//将计时器归零

@@ -62,6 +62,8 @@ public class LevelOfGameDate
         SpecialMonster=5,
         NormalMonster=6,
         MonsterBloodAdd= 7,
+        ProbabilityAndType = SpecialMonster,//"怪物ID+概率+数量#..." 按概率刷出、有数量上限的怪物
+        ProbabilityType = NormalMonster,//"怪物ID#怪物ID#..." 随机刷出的普通怪物
     }
 
     /// <summary>

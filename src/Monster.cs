@@ -175,7 +175,7 @@ public class Monster : MonoBehaviour {
         }
 
 
-        string rID = LevelOfGameDate.Getinstan().getValueWithEnemy(ID);
+        string[] rID = LevelOfGameDate.Getinstan().getValueWithEnemy(ID);
         nameThis = LevelOfGameDate.Getinstan().getValueWithEnemy(ID, LevelOfGameDate.EnemyHorDate.Name);
         // Health is (base + BloodAdd) * BloodIncrease, truncated. For example, (100 + 20) * 1.5 =
         // 180. Both the current and the total health start at this value.

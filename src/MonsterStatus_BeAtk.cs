@@ -43,7 +43,7 @@ public class MonsterStatus_BeAtk : IStatus
             tempIdleTime += Time.deltaTime;
             if (tempIdleTime >= idleTime)
             {
-                character.SetStatus(StatusType.Walk);
+                character.SetStatus(CharacterBase.StatusType.Walk);
                 tempBeatkTime = 0;
             }
             //受击动画播放完了 切换到静态动画状态 站立idleTime时间然后进入走动

@@ -636,7 +636,7 @@ public class PlayerMag : MonoBehaviour
         }
 		if(monster)
 		{
-        	monster.BeAttack(rate); 
+        	monster.BeAttack(rate, false); 
 		}
         if (isSniperRifle)
         {

@@ -1,5 +1,5 @@
 /*
- * Places a recycled list item inside a ScrollContent: assigning Index renames the object, lets the
+ * Places a recycled list item inside a UIWarpContent: assigning Index renames the object, lets the
  * content fill it through OnInitializeItem, and moves it to the cell position the content computes
  * for that index.
  */
@@ -9,14 +9,14 @@ using UnityEngine.UI;
 public class ScrollItem : MonoBehaviour
 {
     private int _index;
-    private ScrollContent _scrollContent;
+    private UIWarpContent _scrollContent;
 
     void OnDestroy()
     {
         _scrollContent = null;
     }
 
-    public ScrollContent WarpContent
+    public UIWarpContent WarpContent
     {
         set
         {
@@ -35,24 +35,24 @@ public class ScrollItem : MonoBehaviour
             _index = value;
             // WarpContent must be assigned before Index, because the setter reads the content
             // here.
-            Vector3 lp = _scrollContent.GetLocalPositionByIndex(_index);
+            Vector3 lp = _scrollContent.getLocalPositionByIndex(_index);
 
             gameObject.name = _index < 10 ? ("0" + _index) : (_index + "");
 
-            if (_scrollContent.OnInitializeItem != null && _index >= 0)
+            if (_scrollContent.onInitializeItem != null && _index >= 0)
             {
-                _scrollContent.OnInitializeItem(gameObject, _index);
+                _scrollContent.onInitializeItem(gameObject, _index);
             }
 
             // Only screens that are exactly 4:3 offset y by half the content's height instead of
             // half a cell; e.g. 1024x768 gives 3072 == 3072.
             if ((Screen.width * 3) != (Screen.height * 4))
             {
-                transform.localPosition = new Vector3(lp.x + .5f * _scrollContent.CellWidth + _scrollContent.CellWidthSpace, lp.y - .5f * _scrollContent.CellHeight);
+                transform.localPosition = new Vector3(lp.x + .5f * _scrollContent.cellWidth + _scrollContent.cellWidthSpace, lp.y - .5f * _scrollContent.cellHeight);
             }
             else
             {
-                transform.localPosition = new Vector3(lp.x + .5f * _scrollContent.CellWidth + _scrollContent.CellWidthSpace, lp.y - .5f * _scrollContent.MyScrollContent.rect.height);
+                transform.localPosition = new Vector3(lp.x + .5f * _scrollContent.cellWidth + _scrollContent.cellWidthSpace, lp.y - .5f * _scrollContent.content.rect.height);
             }
         }
     }

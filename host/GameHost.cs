@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using GameFrameWork;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Host
+{
+    // Does the Unity player's part: builds the start scene, runs frames and carries out typed
+    // commands, printing what changed on the open forms.
+    public class GameHost
+    {
+        public const float Frame = 1f / 30;
+        readonly TextWriter output;
+        public readonly List<string> Log = new List<string>();
+
+        public GameHost(TextWriter output) { this.output = output; }
+
+        public void Start()
+        {
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            string hosts = Environment.GetEnvironmentVariable("GAME_HOSTS");
+            string timeHost = "api.pinduoduo.com=" + TimeServer.Start();
+            Environment.SetEnvironmentVariable("GAME_HOSTS", string.IsNullOrEmpty(hosts) ? timeHost : hosts + "," + timeHost);
+            UnityEngine.Debug.Sink = (type, text) =>
+            {
+                lock (Log) Log.Add(type + ": " + text);
+                if (type == LogType.Error || type == LogType.Exception) Console.Error.WriteLine(type + ": " + text);
+            };
+            Resources.Prefabs = Prefabs.Load;
+            Scene.Build();
+            Run(1);
+        }
+
+        // Runs frames for the given game seconds.
+        public void Run(float seconds)
+        {
+            int frames = Math.Max(1, (int)Math.Ceiling(seconds / Frame - 1e-4));
+            for (int i = 0; i < frames; i++) PlayerLoop.Step(Frame);
+        }
+
+        // Carries out one typed command; false on quit.
+        public bool Command(string line)
+        {
+            string[] parts = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0 || parts[0].StartsWith("#")) return true;
+            Dictionary<string, string> before = Snapshot();
+            switch (parts[0])
+            {
+                case "quit":
+                    return false;
+                case "show":
+                    output.WriteLine(Show());
+                    return true;
+                case "wait":
+                    Run(parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 1);
+                    break;
+                case "tap":
+                    if (parts.Length < 2 || !Tap(parts[1])) { output.WriteLine("no button " + (parts.Length > 1 ? parts[1] : "")); return true; }
+                    Run(0.3f);
+                    break;
+                case "drag":
+                    if (parts.Length < 3 || !Drag(parts[1], parts[2])) { output.WriteLine("cannot drag " + string.Join(" ", parts.Skip(1))); return true; }
+                    Run(0.3f);
+                    break;
+                default:
+                    output.WriteLine("commands: tap NAME, drag FROM TO, wait SECONDS, show, quit");
+                    return true;
+            }
+            PrintChanges(before, Snapshot());
+            return true;
+        }
+
+        // Lets every script know the player is closing, as Unity does on quit.
+        public void Quit()
+        {
+            foreach (MonoBehaviour mb in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+                mb.SendMessage("OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver);
+        }
+
+        // The open forms, last shown last, each with its active children.
+        public List<GameObject> OpenForms()
+        {
+            List<GameObject> forms = new List<GameObject>();
+            GameObject canvas = UIManager.GetInstance().gameObject;
+            foreach (Transform layer in canvas.transform)
+                foreach (string kind in new[] { "Normal", "Fixed", "PopUp" })
+                {
+                    Transform node = layer.Find(kind);
+                    if (node == null) continue;
+                    foreach (Transform form in node) if (form.gameObject.activeInHierarchy) forms.Add(form.gameObject);
+                }
+            return forms;
+        }
+
+        static string FormName(GameObject form) { return form.name.Replace("(Clone)", ""); }
+
+        static string PathIn(Transform t, Transform root)
+        {
+            List<string> names = new List<string>();
+            for (; t != null && t != root; t = t.parent) names.Insert(0, t.name);
+            return string.Join("/", names);
+        }
+
+        Dictionary<string, string> Snapshot()
+        {
+            Dictionary<string, string> snap = new Dictionary<string, string>();
+            foreach (GameObject form in OpenForms())
+            {
+                snap["[" + FormName(form) + "]"] = "open";
+                foreach (Text t in form.GetComponentsInChildren<Text>())
+                    if (!string.IsNullOrEmpty(t.text)) snap[FormName(form) + "/" + PathIn(t.transform, form.transform)] = t.text;
+            }
+            return snap;
+        }
+
+        void PrintChanges(Dictionary<string, string> before, Dictionary<string, string> after)
+        {
+            foreach (var p in after)
+            {
+                before.TryGetValue(p.Key, out string old);
+                if (old == p.Value) continue;
+                if (p.Key.StartsWith("[")) output.WriteLine("opened " + p.Key);
+                else output.WriteLine(p.Key + ": " + (old == null ? "" : old + " -> ") + p.Value);
+            }
+            foreach (var p in before) if (p.Key.StartsWith("[") && !after.ContainsKey(p.Key)) output.WriteLine("closed " + p.Key);
+        }
+
+        // The open forms with their texts and buttons.
+        public string Show()
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (GameObject form in OpenForms())
+            {
+                sb.AppendLine("[" + FormName(form) + "]");
+                foreach (Text t in form.GetComponentsInChildren<Text>())
+                    if (!string.IsNullOrEmpty(t.text)) sb.AppendLine("  " + PathIn(t.transform, form.transform) + " = " + t.text.Replace("\n", " "));
+                List<string> buttons = new List<string>();
+                foreach (Selectable s in form.GetComponentsInChildren<Selectable>())
+                    if (s is Button || s is Toggle) buttons.Add(s.name);
+                if (buttons.Count > 0) sb.AppendLine("  buttons: " + string.Join(" ", buttons.Distinct()));
+            }
+            return sb.ToString().TrimEnd();
+        }
+
+        // The object named NAME (or ending in the path NAME) under the open forms, topmost first.
+        public GameObject Find(string name)
+        {
+            List<GameObject> forms = OpenForms();
+            for (int i = forms.Count - 1; i >= 0; i--)
+            {
+                foreach (Transform t in forms[i].GetComponentsInChildren<Transform>())
+                {
+                    string path = FormName(forms[i]) + "/" + PathIn(t, forms[i].transform);
+                    if (t.name == name || path.EndsWith("/" + name) || FormName(forms[i]) == name && t == forms[i].transform)
+                        return t.gameObject;
+                }
+            }
+            return null;
+        }
+
+        public bool Tap(string name)
+        {
+            GameObject go = Find(name);
+            if (go == null) return false;
+            PointerEventData data = new PointerEventData(EventSystem.current) { pointerPress = go, pointerEnter = go };
+            foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) PlayerLoop.Guard(() => h.OnPointerDown(data));
+            foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) PlayerLoop.Guard(() => h.OnPointerUp(data));
+            Toggle toggle = go.GetComponent<Toggle>();
+            if (toggle != null && toggle.interactable) toggle.isOn = !toggle.isOn;
+            foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>()) PlayerLoop.Guard(() => h.OnPointerClick(data));
+            return true;
+        }
+
+        public bool Drag(string from, string to)
+        {
+            GameObject a = Find(from), b = Find(to);
+            if (a == null || b == null) return false;
+            PointerEventData data = new PointerEventData(EventSystem.current) { pointerDrag = a, pointerEnter = a, position = a.transform.position };
+            foreach (IBeginDragHandler h in a.GetComponents<IBeginDragHandler>()) PlayerLoop.Guard(() => h.OnBeginDrag(data));
+            PlayerLoop.Step(Frame);
+            data.pointerEnter = b;
+            data.position = b.transform.position;
+            foreach (IDragHandler h in a.GetComponents<IDragHandler>()) PlayerLoop.Guard(() => h.OnDrag(data));
+            PlayerLoop.Step(Frame);
+            foreach (IEndDragHandler h in a.GetComponents<IEndDragHandler>()) PlayerLoop.Guard(() => h.OnEndDrag(data));
+            return true;
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Host
+{
+    // The prefab table: each UI form name maps to the script its prefab carries. Art is missing, so
+    // a prefab is a blank placeholder that makes the children its scripts look up; only the list
+    // layouts that a script counts instead of building are laid out here.
+    public static class Prefabs
+    {
+        static readonly Dictionary<string, Type> forms = new Dictionary<string, Type>
+        {
+            { "LoadIngPanel", typeof(LoadPanelMag) },
+            { "MainSynthesis", typeof(MainScenceMainPanel) },
+            { "TipsPanel", typeof(TipMag) },
+        };
+
+        static readonly Dictionary<string, GameObject> loaded = new Dictionary<string, GameObject>();
+
+        public static GameObject Load(string name)
+        {
+            if (loaded.TryGetValue(name, out GameObject prefab)) return prefab;
+            if (!forms.TryGetValue(name, out Type script)) return null;
+            prefab = GameObject.Asset(name);
+            prefab.AddComponent(script);
+            Layout(name, prefab);
+            loaded[name] = prefab;
+            return prefab;
+        }
+
+        static void Layout(string name, GameObject prefab)
+        {
+        }
+
+        // A child made under a prefab.
+        static GameObject Child(GameObject parent, string name)
+        {
+            return parent.transform.Find(name).gameObject;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the singletons InstanceManager keeps a list of.
+/// </summary>
+public interface InstanceInterFace
+{
+}
