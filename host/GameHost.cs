@@ -30,12 +30,21 @@ namespace Host
             Environment.SetEnvironmentVariable("GAME_HOSTS", string.IsNullOrEmpty(hosts) ? timeHost : hosts + "," + timeHost);
             UnityEngine.Debug.Sink = (type, text) =>
             {
-                lock (Log) Log.Add(type + ": " + text);
-                if (type == LogType.Error || type == LogType.Exception) Console.Error.WriteLine(type + ": " + text);
+                bool again;
+                lock (Log) { again = Log.Contains(type + ": " + text); Log.Add(type + ": " + text); }
+                // Errors go to the error stream, each once.
+                if ((type == LogType.Error || type == LogType.Exception) && !again) Console.Error.WriteLine(type + ": " + text);
             };
             Resources.Prefabs = Prefabs.Load;
             Scene.Build();
             Run(1);
+            // As a phone waits for the network: the first server time arrives before play begins.
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            while (TimeMag.GetInstance.UtcTime == 0 && clock.ElapsedMilliseconds < 3000)
+            {
+                System.Threading.Thread.Sleep(10);
+                PlayerLoop.Step(Frame);
+            }
         }
 
         // Runs frames for the given game seconds.
@@ -178,9 +187,17 @@ namespace Host
             return true;
         }
 
+        // The object itself, else the first below it that takes pointer events (a slot's cell).
+        static GameObject Handler(GameObject go)
+        {
+            if (go == null || go.GetComponent<IEventSystemHandler>() != null) return go;
+            IEventSystemHandler h = go.GetComponentInChildren<IEventSystemHandler>();
+            return h != null ? ((Component)h).gameObject : go;
+        }
+
         public bool Drag(string from, string to)
         {
-            GameObject a = Find(from), b = Find(to);
+            GameObject a = Handler(Find(from)), b = Handler(Find(to));
             if (a == null || b == null) return false;
             PointerEventData data = new PointerEventData(EventSystem.current) { pointerDrag = a, pointerEnter = a, position = a.transform.position };
             foreach (IBeginDragHandler h in a.GetComponents<IBeginDragHandler>()) PlayerLoop.Guard(() => h.OnBeginDrag(data));

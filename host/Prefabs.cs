@@ -31,6 +31,25 @@ namespace Host
 
         static void Layout(string name, GameObject prefab)
         {
+            // The sign-in answer is sent to "LoadIngPanel(Clone)", whose prefab carries the handler.
+            if (name == "LoadIngPanel") prefab.AddComponent<LoginController>();
+            if (name == "MainSynthesis")
+            {
+                Child(prefab, "Top").AddComponent<TopDateSet>();
+                Child(prefab, "Trash");
+                Child(prefab, "selectedGuns");
+                Child(Child(prefab, "ModelNameBG"), "ModelName");
+                // The merge grid: one slot a saved gun ("AlredyBuy" holds twelve), each holding a cell.
+                GameObject grid = Child(prefab, "Synthesis");
+                for (int i = 1; i <= 12; i++)
+                {
+                    GameObject cell = Child(Child(grid, "" + i), "Gun");
+                    cell.AddComponent<EachSynthesis>();
+                    Child(Child(Child(cell, "GameObject"), "LevelBg"), "LevelTxt");
+                    Child(Child(cell, "GameObject"), "CanDragToBeSynthesized");
+                    Child(Child(cell, "GameObject"), "NoDrag");
+                }
+            }
         }
 
         // A child made under a prefab.

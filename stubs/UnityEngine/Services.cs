@@ -29,7 +29,8 @@ namespace UnityEngine
         static void Write(LogType type, object message, string stack)
         {
             string text = message == null ? "Null" : message.ToString();
-            if (Sink != null) Sink(type, text); else Console.Error.WriteLine("[" + type + "] " + text);
+            string full = stack == null ? text : text + "\n" + stack;
+            if (Sink != null) Sink(type, full); else Console.Error.WriteLine("[" + type + "] " + full);
             Application.Raise(text, stack ?? "", type);
         }
     }

@@ -88,8 +88,9 @@ namespace UnityEngine.UI
         [SerializeField] Graphic m_TargetGraphic;
 
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
-        public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
+        // As a new button is made, the target is the Image beside it (on a placeholder, one is made).
+        public Graphic targetGraphic { get { return m_TargetGraphic ?? (m_TargetGraphic = GetComponent<Image>()); } set { m_TargetGraphic = value; } }
+        public Image image { get { return targetGraphic as Image; } set { m_TargetGraphic = value; } }
 
         // Interactable, and no enabled CanvasGroup above it (up to one ignoring parent groups) says otherwise.
         public virtual bool IsInteractable()
