@@ -1,7 +1,7 @@
 // Stand-in for DOTween's Tween, Tweener and Sequence (DG.Tweening): the time line of one tween.
-// A tween's time runs through an optional delay and then its loops; each loop runs from 0 to the
-// loop's duration (Yoyo loops play every other loop backwards). A Sequence owns its children and
-// moves them by its own time line, firing its callbacks as its playhead passes them.
+// A tween's time runs through its loops; each loop runs from 0 to the loop's duration (Yoyo loops
+// play every other loop backwards). A Sequence owns its children and moves them by its own time
+// line, firing its callbacks as its playhead passes them.
 using System;
 using System.Collections.Generic;
 using DG.Tweening.Core.Easing;
@@ -13,22 +13,13 @@ namespace DG.Tweening
     {
         // Multiplies the time this tween advances by each frame (0 freezes it).
         public float timeScale = 1;
-        public object id;
-        public object target { get; internal set; }
+        internal object target;
 
         internal bool active = true;        // not killed
         internal bool playing = true;       // not paused (tweens play on their own by default)
-        internal bool backwards;
         internal Sequence parent;           // set when nested in a Sequence
-        internal bool autoKill = DOTween.defaultAutoKill;
-        internal bool isIndependentUpdate;
-        internal bool isRelative, isFrom;
         internal int loops = 1;             // -1: endless
-        internal LoopType loopType = DOTween.defaultLoopType;
-        internal Ease ease = DOTween.defaultEaseType;
-        internal float overshootOrAmplitude = DOTween.defaultEaseOvershootOrAmplitude;
-        internal float period = DOTween.defaultEasePeriod;
-        internal float delay, elapsedDelay;
+        internal LoopType loopType = LoopType.Restart;
 
         internal bool startupDone;
         internal int loopIndex;             // the loop being played (0-based)
@@ -37,11 +28,11 @@ namespace DG.Tweening
         internal bool fresh = true;         // at the start of a loop not yet rendered (callbacks at 0 pending)
         internal int version;               // bumped by every outside change, to stop a move in progress
 
-        internal TweenCallback onStart, onPlay, onPause, onUpdate, onStepComplete, onComplete, onKill, onRewind;
+        internal TweenCallback onComplete;
 
-        // The length of one loop, without delay.
+        // The length of one loop.
         internal abstract float LoopDuration();
-        // Called once, when the tween first leaves its delay: captures start values.
+        // Called once, when the tween first starts: captures start values.
         internal abstract void Startup();
         // Shows the tween at the given time of its loop, having come from another time of it.
         // fresh: the loop has just (re)started at 'from'. cb: fire the callbacks passed on the way.
@@ -54,15 +45,15 @@ namespace DG.Tweening
         internal Tween Root() { Tween t = this; while (t.parent != null) t = t.parent; return t; }
         internal int EffectiveLoops { get { return parent != null && loops < 0 ? 1 : loops; } }
 
-        // Delay plus all loops (infinity for endless loops).
+        // All loops (infinity for endless loops).
         internal float FullDuration()
         {
             int l = EffectiveLoops;
-            return l < 0 ? float.PositiveInfinity : delay + LoopDuration() * Math.Max(1, l);
+            return l < 0 ? float.PositiveInfinity : LoopDuration() * Math.Max(1, l);
         }
 
         // Where the tween is on its full time line.
-        internal float FullPosition() { return elapsedDelay + loopIndex * LoopDuration() + position; }
+        internal float FullPosition() { return loopIndex * LoopDuration() + position; }
 
         float Visual(float p)
         {
@@ -79,9 +70,7 @@ namespace DG.Tweening
         void DoRender(float from, float to, bool fresh, bool cb)
         {
             if (TargetDestroyed()) { Root().KillInternal(); return; }
-            int v = version;
             Render(Visual(from), Visual(to), fresh, cb);
-            if (v == version && onUpdate != null) Fire(onUpdate);
         }
 
         // Moves forward by d seconds. stopAtLoopEnd: complete at the end of the current loop.
@@ -90,21 +79,11 @@ namespace DG.Tweening
             int v = version;
             if (complete || !active) return;
             if (float.IsPositiveInfinity(d) && EffectiveLoops < 0) stopAtLoopEnd = true;
-            if (elapsedDelay < delay)
-            {
-                float need = delay - elapsedDelay;
-                if (d < need && !stopAtLoopEnd) { elapsedDelay += d; return; }
-                elapsedDelay = delay;
-                d = Math.Max(0, d - need);
-            }
             if (!startupDone)
             {
                 startupDone = true;
                 if (TargetDestroyed()) { Root().KillInternal(); return; }
                 Startup();
-                Fire(onStart);
-                if (IsRoot) Fire(onPlay);
-                if (v != version) return;
             }
             float D = LoopDuration();
             int passes = 0;
@@ -128,15 +107,13 @@ namespace DG.Tweening
                 if (v != version) return;
                 int l = EffectiveLoops;
                 bool last = stopAtLoopEnd || (l >= 0 && loopIndex + 1 >= l);
-                if (last) complete = true;
-                Fire(onStepComplete);
-                if (v != version) return;
                 if (last)
                 {
+                    complete = true;
                     if (IsRoot) playing = false;
                     Fire(onComplete);
                     if (v != version) return;
-                    if (IsRoot && autoKill) KillInternal();
+                    if (IsRoot) KillInternal();
                     return;
                 }
                 loopIndex++;
@@ -160,7 +137,7 @@ namespace DG.Tweening
         internal void MoveBackward(float d, bool cb)
         {
             int v = version;
-            if (!startupDone || !active) { elapsedDelay = Math.Max(0, elapsedDelay - d); return; }
+            if (!startupDone || !active) return;
             complete = false;
             float D = LoopDuration();
             while (true)
@@ -177,11 +154,7 @@ namespace DG.Tweening
                 position = 0;
                 DoRender(from2, 0, false, cb);
                 if (v != version) return;
-                if (loopIndex == 0)
-                {
-                    elapsedDelay = Math.Max(0, elapsedDelay - d);
-                    return;
-                }
+                if (loopIndex == 0) return;
                 loopIndex--;
                 position = D;
                 // A Restart loop jumps back to the end of the previous loop.
@@ -202,7 +175,7 @@ namespace DG.Tweening
         }
 
         // Back to the very start, without callbacks.
-        internal void ResetToStart(bool includeDelay)
+        internal void ResetToStart()
         {
             if (startupDone && (loopIndex != 0 || position != 0 || complete || !fresh))
             {
@@ -214,7 +187,6 @@ namespace DG.Tweening
             position = 0;
             complete = false;
             fresh = true;
-            elapsedDelay = includeDelay ? 0 : delay;
         }
 
         internal void KillInternal()
@@ -224,7 +196,6 @@ namespace DG.Tweening
             playing = false;
             Bump();
             OnKilled();
-            Fire(onKill);
         }
 
         internal virtual void OnKilled() { }
@@ -232,12 +203,7 @@ namespace DG.Tweening
         // One frame of the tween's own play.
         internal void Update(float dt)
         {
-            if (backwards)
-            {
-                MoveBackward(dt, true);
-                if (active && loopIndex == 0 && position <= 0) { playing = false; Fire(onRewind); }
-            }
-            else MoveForward(dt, true);
+            MoveForward(dt, true);
         }
 
         internal static bool IsDestroyed(object target)
@@ -255,7 +221,7 @@ namespace DG.Tweening
 
         internal float Eased(float time)
         {
-            return EaseManager.Evaluate(ease, time, duration, overshootOrAmplitude, period);
+            return EaseManager.Evaluate(time, duration);
         }
     }
 
@@ -273,10 +239,9 @@ namespace DG.Tweening
         readonly List<Item> items = new List<Item>();
         Item[] sorted;
         internal float duration;
-        internal float lastTweenInsertTime;
         double firstOrder, lastOrder;
 
-        internal Sequence() { ease = Ease.Linear; }
+        internal Sequence() { }
 
         internal override float LoopDuration() { return duration; }
         internal override void Startup() { }
@@ -317,24 +282,6 @@ namespace DG.Tweening
             if (!Adopt(t)) return;
             AddItem(new Item { time = at, tween = t }, false);
             duration = Math.Max(duration, at + t.FullDuration());
-            lastTweenInsertTime = at;
-        }
-
-        internal void PrependTween(Tween t)
-        {
-            if (!Adopt(t)) return;
-            float l = t.FullDuration();
-            Shift(l);
-            AddItem(new Item { time = 0, tween = t }, true);
-            lastTweenInsertTime = 0;
-        }
-
-        internal void Shift(float by)
-        {
-            foreach (Item i in items) i.time += by;
-            duration += by;
-            lastTweenInsertTime += by;
-            sorted = null;
         }
 
         internal void InsertCallback(float at, TweenCallback c, bool prepend)
@@ -387,7 +334,7 @@ namespace DG.Tweening
         {
             Item[] list = Sorted();
             for (int k = list.Length - 1; k >= 0; k--)
-                if (list[k].tween != null && list[k].tween.active) list[k].tween.ResetToStart(true);
+                if (list[k].tween != null && list[k].tween.active) list[k].tween.ResetToStart();
         }
 
         internal override void RestartLoop() { RenderStart(); }

@@ -5,7 +5,7 @@
 //   rewarded video:    OnAdShow, OnVideoComplete, OnRewardVerify(true, amount, name), OnAdClose
 //   full-screen video: OnAdShow, OnVideoComplete, OnAdClose
 // The reward amount and name come from the AdSlot the ad was loaded with. An ad is shown once;
-// showing it again, or after Dispose, is logged and ignored.
+// showing it again, or after Dispose, is logged and ignored. No ad offers an app to download.
 using System;
 using UnityEngine;
 
@@ -15,7 +15,6 @@ namespace ByteDance.Union
     public enum AdOrientation
     {
         Vertical = 0,
-        Horizontal = 1,
     }
 
     // SDK entry point.
@@ -27,18 +26,13 @@ namespace ByteDance.Union
         }
     }
 
-    // What an ad is asked for with; made by AdSlot.Builder.
+    // What an ad is asked for with; made by AdSlot.Builder. The stand-in keeps only what it uses:
+    // the code id and the reward; the other settings are taken and dropped.
     public sealed class AdSlot
     {
         internal string CodeId;
-        internal bool SupportDeepLink;
-        internal int ImageWidth;
-        internal int ImageHeight;
         internal string RewardName;
         internal int RewardAmount;
-        internal string UserID;
-        internal string MediaExtra;
-        internal AdOrientation Orientation;
 
         private AdSlot() { }
 
@@ -47,13 +41,13 @@ namespace ByteDance.Union
             private readonly AdSlot slot = new AdSlot();
 
             public Builder SetCodeId(string codeId) { slot.CodeId = codeId; return this; }
-            public Builder SetSupportDeepLink(bool support) { slot.SupportDeepLink = support; return this; }
-            public Builder SetImageAcceptedSize(int width, int height) { slot.ImageWidth = width; slot.ImageHeight = height; return this; }
+            public Builder SetSupportDeepLink(bool support) { return this; }
+            public Builder SetImageAcceptedSize(int width, int height) { return this; }
             public Builder SetRewardName(string name) { slot.RewardName = name; return this; }
             public Builder SetRewardAmount(int amount) { slot.RewardAmount = amount; return this; }
-            public Builder SetUserID(string userId) { slot.UserID = userId; return this; }
-            public Builder SetMediaExtra(string extra) { slot.MediaExtra = extra; return this; }
-            public Builder SetOrientation(AdOrientation orientation) { slot.Orientation = orientation; return this; }
+            public Builder SetUserID(string userId) { return this; }
+            public Builder SetMediaExtra(string extra) { return this; }
+            public Builder SetOrientation(AdOrientation orientation) { return this; }
 
             // A copy, so that later setters on the builder leave the built slot alone.
             public AdSlot Build() { return (AdSlot)slot.MemberwiseClone(); }
@@ -105,7 +99,6 @@ namespace ByteDance.Union
     {
         private readonly AdSlot slot;
         private IRewardAdInteractionListener interactionListener;
-        private IAppDownloadListener downloadListener;
         private bool shown;
         private bool disposed;
 
@@ -113,8 +106,8 @@ namespace ByteDance.Union
 
         public void SetRewardAdInteractionListener(IRewardAdInteractionListener listener) { interactionListener = listener; }
 
-        // Not called by this stand-in: no ad offers an app to download.
-        public void SetDownloadListener(IAppDownloadListener listener) { downloadListener = listener; }
+        // No ad offers an app to download, so the listener is never called.
+        public void SetDownloadListener(IAppDownloadListener listener) { }
 
         public void ShowRewardVideoAd()
         {
@@ -136,15 +129,14 @@ namespace ByteDance.Union
     {
         private readonly AdSlot slot;
         private IFullScreenVideoAdInteractionListener interactionListener;
-        private IAppDownloadListener downloadListener;
         private bool shown;
 
         internal FullScreenVideoAd(AdSlot slot) { this.slot = slot; }
 
         public void SetFullScreenVideoAdInteractionListener(IFullScreenVideoAdInteractionListener listener) { interactionListener = listener; }
 
-        // Not called by this stand-in: no ad offers an app to download.
-        public void SetDownloadListener(IAppDownloadListener listener) { downloadListener = listener; }
+        // No ad offers an app to download, so the listener is never called.
+        public void SetDownloadListener(IAppDownloadListener listener) { }
 
         public void ShowFullScreenVideoAd()
         {
@@ -158,7 +150,7 @@ namespace ByteDance.Union
         }
     }
 
-    // Listener interfaces: the callbacks src's listeners implement.
+    // Listener interfaces: the callbacks this stand-in makes (src's listeners implement more).
     public interface IRewardVideoAdListener
     {
         void OnError(int code, string message);
@@ -169,10 +161,8 @@ namespace ByteDance.Union
     public interface IRewardAdInteractionListener
     {
         void OnAdShow();
-        void OnAdVideoBarClick();
         void OnAdClose();
         void OnVideoComplete();
-        void OnVideoError();
         void OnRewardVerify(bool rewardVerify, int rewardAmount, string rewardName);
     }
 
@@ -186,19 +176,12 @@ namespace ByteDance.Union
     public interface IFullScreenVideoAdInteractionListener
     {
         void OnAdShow();
-        void OnAdVideoBarClick();
         void OnAdClose();
         void OnVideoComplete();
-        void OnSkippedVideo();
     }
 
+    // The app-download listener src hands over; never called (see SetDownloadListener).
     public interface IAppDownloadListener
     {
-        void OnIdle();
-        void OnDownloadActive(long totalBytes, long currBytes, string fileName, string appName);
-        void OnDownloadPaused(long totalBytes, long currBytes, string fileName, string appName);
-        void OnDownloadFailed(long totalBytes, long currBytes, string fileName, string appName);
-        void OnDownloadFinished(long totalBytes, string fileName, string appName);
-        void OnInstalled(string fileName, string appName);
     }
 }
