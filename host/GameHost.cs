@@ -181,8 +181,6 @@ namespace Host
             PointerEventData data = new PointerEventData(EventSystem.current) { pointerPress = go, pointerEnter = go };
             foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) PlayerLoop.Guard(() => h.OnPointerDown(data));
             foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) PlayerLoop.Guard(() => h.OnPointerUp(data));
-            Toggle toggle = go.GetComponent<Toggle>();
-            if (toggle != null && toggle.interactable) toggle.isOn = !toggle.isOn;
             foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>()) PlayerLoop.Guard(() => h.OnPointerClick(data));
             return true;
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -75,6 +76,49 @@ namespace Host
                     Child(Child(cell, "GameObject"), "NoDrag");
                 }
             }
+            // The check-in days: one item a row of the checkin table, in the scroll's grid.
+            if (name == "Checkin")
+            {
+                GameObject content = Scroll(prefab, "Shopmainscroll");
+                content.AddComponent<GridLayoutGroup>();
+                for (int i = 1; i < CSVDemo.SaveRead.ReadCSV("checkin").Count; i++)
+                {
+                    GameObject day = Child(content, "Day" + i);
+                    day.AddComponent<CheckinItem>();
+                    // A day not yet signed shows no "claimed" mark.
+                    Child(day, "AlredyGet").SetActive(false);
+                }
+            }
+            if (name == "DailyGift") WarpList(prefab, "DailyGiftWarp", typeof(DailyGifeItem));
+            if (name == "TaskPanel")
+            {
+                WarpList(prefab, "Dailymainscroll", typeof(TaskItem));
+                WarpList(prefab, "Careermainscroll", typeof(achievementItem));
+            }
+            if (name == "RewardTaskInterface") WarpList(prefab, "Rewardmainscroll", typeof(RewardTaskItem));
+            if (name == "DiamondStorePanel") WarpList(prefab, "DiamondShopmainscroll", typeof(DiamondStoreItem));
+            if (name == "ShopPanel") WarpList(prefab, "Shopmainscroll", typeof(NewShopItemScripts));
+        }
+
+        // A scroll view NAME/Viewport/Content; gives the content.
+        static GameObject Scroll(GameObject parent, string name)
+        {
+            GameObject scroll = Child(parent, name);
+            GameObject content = Child(Child(scroll, "Viewport"), "Content");
+            scroll.AddComponent<ScrollRect>().content = content.GetComponent<RectTransform>();
+            return content;
+        }
+
+        // A recycling list (UIWarpContent) on a scroll view, whose items are copies of a prefab
+        // carrying the row script; an item finds its list three parents up.
+        static void WarpList(GameObject parent, string name, Type row)
+        {
+            GameObject content = Scroll(parent, name);
+            UIWarpContent warp = Child(parent, name).AddComponent<UIWarpContent>();
+            warp.scrollRect = warp.GetComponent<ScrollRect>();
+            warp.content = content.GetComponent<RectTransform>();
+            warp.goItemPrefab = GameObject.Asset(row.Name);
+            warp.goItemPrefab.AddComponent(row);
         }
 
         // A child made under a prefab.

@@ -50,6 +50,9 @@ public class DiamondStoreItem : MonoBehaviour
             }
             // Diamonds are deducted after the purchase has been applied.
             GameFrameWork.UserFileData.GetInstance().SetStringForKey("DiamondsNumNow", result);
+            GameFrameWork.Messenger.Broadcast("ChangeCoin");
+            GameFrameWork.Messenger.Broadcast("ChangeDiamonds");
+            GameFrameWork.Messenger.Broadcast("shopCoinChange");
         }
         else
         {

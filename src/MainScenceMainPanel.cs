@@ -931,8 +931,8 @@ public class MainScenceMainPanel : BaseUIForm
         ReturnPerSecondText.text =
             "+" + DateManager.GetInstance.ChangeCompany(ChangeReturnPerSecond, 2) + "/秒";
         // A gap of 300 seconds or more is treated as offline time. The base rate times the gap is
-        // handed to the offline reward panel and not added here. The doubled rate from the diamond
-        // store flag affects only the display above.
+        // handed to the offline reward panel and not added here. A shorter gap adds the rate shown
+        // above, doubled while the diamond store flag is on.
         if (NewTimeNow >= 300)
         {//五分钟以上执行 客户端的操作
             TimeMag.GetInstance.allearnnum =
@@ -944,8 +944,7 @@ public class MainScenceMainPanel : BaseUIForm
         {
             //五分钟之内的收益计算
             UserFileData.GetInstance().SetStringForKey("CoinNumNow", StringArithmetic.GetInstance().
-                AddString(CurrentCoin + "", UserFileData.GetInstance().
-                GetStringForKey("ReturnPerSecond")));
+                AddString(CurrentCoin + "", ChangeReturnPerSecond + ""));
         }
 
         UserFileData.GetInstance().SetStringForKey("lastProfitTime", UTCTimeNow + "");//更新时间
@@ -1528,6 +1527,8 @@ public class MainScenceMainPanel : BaseUIForm
     {
         UserFileData.GetInstance().SetIntForKey("WatchAd" + timeDay,
             UserFileData.GetInstance().GetIntForKey("WatchAd" + timeDay) + 1);
+        UserFileData.GetInstance().SetIntForKey("WatchAd",
+            UserFileData.GetInstance().GetIntForKey("WatchAd") + 1);
     }
 
     #region 悬赏

@@ -45,7 +45,7 @@ public class RewardTaskItem : MonoBehaviour
         // checked.
         string IsBuyAllGun = "";
         string RewardId = RewardTaskDate.GetInstance().GetValue(index, RewardTaskDate.Horizontal.ID);
-        int Diamonds = UserFileData.GetInstance().GetIntForKey("DiamondsNumNow");
+        decimal Diamonds = decimal.Parse(UserFileData.GetInstance().GetStringForKey("DiamondsNumNow"));
         if (IsBuyAllGun == "1")
         {
             FloatValue = (float) Diamonds / (float) NeedValue;

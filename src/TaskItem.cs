@@ -59,8 +59,8 @@ public class TaskItem : MonoBehaviour
         // the same key.
         timeDay = "_" + TimeMag.GetInstance.Getmonth() + "_" + TimeMag.GetInstance.GetDay();
         NotGet();
-        // With no target ID, the key depends only on the task type. Types other than 1, 3 and 4
-        // keep the KeySave left over from the row's previous use.
+        // With no target ID, the key depends only on the task type: 1 for kills, 3 for merges,
+        // anything else for ads, as the panel sorts it.
         if (string.IsNullOrEmpty(RewardId))
         {
 
@@ -72,7 +72,7 @@ public class TaskItem : MonoBehaviour
             {
                 KeySave = "TimesOfSynthesis" + timeDay;
             }
-            else if (TaskType == "4")//看广告次数
+            else//看广告次数
             {
                 KeySave =  "WatchAd" + timeDay;
             }

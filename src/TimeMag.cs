@@ -44,12 +44,13 @@ public class TimeMag : MonoBehaviour
     private void Update()
     {
         timeAlready += Time.deltaTime;
-        // Each tick of about one second does two things: it broadcasts one earnings tick and it
-        // starts a new server-time request. Requests can overlap if one takes longer than a
-        // second.
+        // Each tick of about one second ends the diamond store buff once its time is up,
+        // broadcasts one earnings tick and starts a new server-time request. Requests can overlap
+        // if one takes longer than a second.
         if (timeAlready >= RevenueInterval)
         {
             timeAlready = 0;
+            JudgeDiamondBuff();
             Messenger.Broadcast("EarningsPerSecond");
             StartCoroutine(OnlineTime());
         }

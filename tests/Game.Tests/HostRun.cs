@@ -20,6 +20,8 @@ namespace Game.Tests
                 WorkingDirectory = AppContext.BaseDirectory,
             };
             info.Environment["GAME_DATA_DIR"] = save ?? NewSave();
+            // Its own time server, not the one an in-process game of this test run started.
+            info.Environment.Remove("GAME_HOSTS");
             using (Process p = Process.Start(info))
             {
                 p.ErrorDataReceived += (s, e) => { };
