@@ -133,8 +133,9 @@ public class CheckInMag : BaseUIForm
         }
         else
         {
-            // DOTween's Rewind returns the pulse to its start and pauses it.
-            mAdSeq.Rewind();
+            // DOTween's Rewind returns the pulse to its start and pauses it; before the first
+            // pulse there is no sequence yet.
+            if (mAdSeq != null) mAdSeq.Rewind();
             UserFileData.GetInstance().SetIntForKey("DoubleCheckIn", 1);
             Messenger.Broadcast("CheckInEvent");
         }
