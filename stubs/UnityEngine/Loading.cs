@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's loading: SceneManager (a scene change destroys what is not kept by
 // DontDestroyOnLoad; a level's own content is missing art), AssetBundle (a placeholder bundle is a
-// text file, one asset path a line) and WWW / UnityWebRequest (real requests through HttpClient;
+// text file, one asset path a line; a prefab in the host's table comes from there) and WWW / UnityWebRequest (real requests through HttpClient;
 // GAME_HOSTS=host=address,... points a host that the scripts name at this machine).
 using System;
 using System.Collections.Generic;
@@ -85,6 +85,8 @@ namespace UnityEngine
         {
             Type kind = Kind(path);
             if (!type.IsAssignableFrom(kind)) return null;
+            // A prefab that the host lays out (hit boxes, spawn areas) comes from its prefab table.
+            if (kind == typeof(GameObject) && Resources.Prefabs?.Invoke(Path.GetFileNameWithoutExtension(path)) is GameObject prefab) return prefab;
             return Resources.Blank(kind, Path.GetFileNameWithoutExtension(path));
         }
 

@@ -1,6 +1,7 @@
 // Stand-in for the Unity player's frame loop: the one static frame step that the host and the
-// tests call. It runs Start, Update, Invoke, coroutines, DOTween, LateUpdate, end-of-frame
-// coroutines and the end-of-frame destroys. An exception in a script is logged and the frame goes on.
+// tests call. It runs Start, FixedUpdate (on fixed steps of game time), Update, Invoke, coroutines,
+// DOTween, LateUpdate, end-of-frame coroutines and the end-of-frame destroys. An exception in a
+// script is logged and the frame goes on.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -14,6 +15,7 @@ namespace UnityEngine
         static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
         static readonly List<Action> posted = new List<Action>();
         public static int frameCount { get; private set; }
+        static float fixedTime;
 
         internal class Invocation
         {
@@ -42,6 +44,9 @@ namespace UnityEngine
                 mb.started = true;
                 mb.Call("Start");
             }
+            // FixedUpdate once for each whole fixed step of game time gone by, before Update.
+            for (fixedTime += Time.deltaTime; fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime)
+                foreach (MonoBehaviour mb in Live()) if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) mb.Call("FixedUpdate");
             foreach (MonoBehaviour mb in Live()) if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) mb.Call("Update");
             foreach (MonoBehaviour mb in Live()) RunInvokes(mb);
             foreach (MonoBehaviour mb in Live()) RunCoroutines(mb, false);
@@ -181,6 +186,7 @@ namespace UnityEngine
             lock (posted) posted.Clear();
             DG.Tweening.DOTween.KillAll();
             Time.Reset();
+            fixedTime = 0;
         }
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's static services: Debug, Application, PlayerPrefs (saved to a file in
-// persistentDataPath), Resources (text from <build>/Resources, prefabs from the host's table, blank
-// placeholders for missing art), Screen, Input, Shader and GUI (no rendering).
+// persistentDataPath), Resources (text from <build>/Resources, prefabs and other assets from the
+// host's tables, blank placeholders for missing art), Screen, Input (a pointer the host holds reads
+// as mouse button 0), Shader and GUI (no rendering).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -131,6 +132,8 @@ namespace UnityEngine
     {
         // The host's prefab table: a prefab's GameObject by its path, or null.
         public static Func<string, GameObject> Prefabs;
+        // The host's table of other assets that missing data files would hold (tween curves), or null.
+        public static Func<string, Object> Assets;
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
@@ -147,8 +150,10 @@ namespace UnityEngine
             {
                 GameObject prefab = Prefabs?.Invoke(path);
                 if (prefab != null) return prefab;
-                if (type == typeof(Object)) return null;
             }
+            Object asset = Assets?.Invoke(path);
+            if (asset != null && type.IsInstanceOfType(asset)) return asset;
+            if (type == typeof(Object)) return null;
             return Blank(type, Path.GetFileName(path));
         }
 
@@ -180,11 +185,13 @@ namespace UnityEngine
 
     public enum KeyCode { None = 0, Escape = 27, Space = 32 }
 
-    // No pointer or keyboard: the host drives the UI through its event interfaces.
+    // No pointer or keyboard: the host drives the UI through its event interfaces. While the host
+    // holds a pointer down, button 0 reads as held (a touch stands for the mouse, as on a phone).
     public static class Input
     {
         public static Vector3 mousePosition { get; set; }
-        public static bool GetMouseButton(int b) { return false; }
+        public static bool pointerHeld { get; set; }
+        public static bool GetMouseButton(int b) { return b == 0 && pointerHeld; }
         public static bool GetMouseButtonDown(int b) { return false; }
         public static bool GetMouseButtonUp(int b) { return false; }
         public static float GetAxis(string name) { return 0; }
