@@ -36,6 +36,7 @@ namespace Host
                 if ((type == LogType.Error || type == LogType.Exception) && !again) Console.Error.WriteLine(type + ": " + text);
             };
             Resources.Prefabs = Prefabs.Load;
+            Resources.Assets = Prefabs.Asset;
             Scene.Build();
             Run(1);
             // As a phone waits for the network: the first server time arrives before play begins.
@@ -74,12 +75,15 @@ namespace Host
                     if (parts.Length < 2 || !Tap(parts[1])) { output.WriteLine("no button " + (parts.Length > 1 ? parts[1] : "")); return true; }
                     Run(0.3f);
                     break;
+                case "hold":
+                    if (parts.Length < 3 || !Hold(parts[1], float.Parse(parts[2], CultureInfo.InvariantCulture))) { output.WriteLine("no button " + (parts.Length > 1 ? parts[1] : "")); return true; }
+                    break;
                 case "drag":
                     if (parts.Length < 3 || !Drag(parts[1], parts[2])) { output.WriteLine("cannot drag " + string.Join(" ", parts.Skip(1))); return true; }
                     Run(0.3f);
                     break;
                 default:
-                    output.WriteLine("commands: tap NAME, drag FROM TO, wait SECONDS, show, quit");
+                    output.WriteLine("commands: tap NAME, hold NAME SECONDS, drag FROM TO, wait SECONDS, show, quit");
                     return true;
             }
             PrintChanges(before, Snapshot());
@@ -184,6 +188,20 @@ namespace Host
             Toggle toggle = go.GetComponent<Toggle>();
             if (toggle != null && toggle.interactable) toggle.isOn = !toggle.isOn;
             foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>()) PlayerLoop.Guard(() => h.OnPointerClick(data));
+            return true;
+        }
+
+        // Holds a pointer down on the object for the given game seconds (the fire button fires while held).
+        public bool Hold(string name, float seconds)
+        {
+            GameObject go = Find(name);
+            if (go == null) return false;
+            PointerEventData data = new PointerEventData(EventSystem.current) { pointerPress = go, pointerEnter = go };
+            foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) PlayerLoop.Guard(() => h.OnPointerDown(data));
+            Input.pointerHeld = true;
+            Run(seconds);
+            Input.pointerHeld = false;
+            foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) PlayerLoop.Guard(() => h.OnPointerUp(data));
             return true;
         }
 

@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Host
 {
     // The prefab table: each UI form name maps to the script its prefab carries. Art is missing, so
     // a prefab is a blank placeholder that makes the children its scripts look up; only the list
-    // layouts that a script counts instead of building are laid out here.
+    // layouts that a script counts instead of building are laid out here. A round's bundle prefabs
+    // (levels, monsters) and the tweens' curves are here too.
     public static class Prefabs
     {
         static readonly Dictionary<string, Type> forms = new Dictionary<string, Type>
@@ -39,6 +41,7 @@ namespace Host
             { "ByAttack", typeof(ByAttackTexiao) },
             { "SynthesisPanel", typeof(SynthesisPanel) },
             { "Ranking", typeof(RankingPanel) },
+            { "Prefabs/DontDes/BloodSlider", typeof(SliderItem) },
         };
 
         static readonly Dictionary<string, GameObject> loaded = new Dictionary<string, GameObject>();
@@ -46,7 +49,7 @@ namespace Host
         public static GameObject Load(string name)
         {
             if (loaded.TryGetValue(name, out GameObject prefab)) return prefab;
-            if (!forms.TryGetValue(name, out Type script)) return null;
+            if (!forms.TryGetValue(name, out Type script)) return Bundled(name);
             prefab = GameObject.Asset(name);
             prefab.AddComponent(script);
             Layout(name, prefab);
@@ -75,6 +78,87 @@ namespace Host
                     Child(Child(cell, "GameObject"), "NoDrag");
                 }
             }
+            if (name == "GamePanel")
+            {
+                // PlayerMag finds the panel by tag. The fire button sits beside the sight it shrinks,
+                // and the health bars hang under EnemyIcon, which the panel clears after a round.
+                prefab.tag = "PlayGameUI";
+                Child(prefab, "Shoot").AddComponent<ShootEvent>();
+                Child(prefab, "EnemyIcon").AddComponent<MonsterSlider>();
+                // The level numbers' group, which endless mode hides through a number's grandparent.
+                foreach (string n in new[] { "Last", "Now", "Next" }) Child(Child(Child(prefab, "Levels"), n), "Text").AddComponent<Text>();
+                // A health star: its first child is the fill.
+                GameObject star = GameObject.Asset("BloodStar");
+                Child(star, "Fill");
+                prefab.GetComponent<GamePanelMaag>().BloodStar = star;
+            }
+            if (name == "GameOver")
+            {
+                // The headshot bonus's title is found beside its number; the no-hit bonus's number
+                // is in its group, which endless mode hides.
+                GameObject won = Child(prefab, "Successful");
+                Child(Child(won, "BlowUp"), "BlowUpNum");
+                Child(Child(won, "BeWithoutAffect"), "BeWithoutAffectNum");
+            }
+            if (name == "Prefabs/DontDes/BloodSlider") Child(Child(prefab, "Slider"), "SliderValue");
+        }
+
+        // The tweens' curve assets (TweenAnimationData/TweenAnimationData_<kind>), data that is
+        // missing: each is the stand-in's blank curve, a straight line.
+        public static UnityEngine.Object Asset(string path)
+        {
+            if (!path.StartsWith("TweenAnimationData/")) return null;
+            TweenAnimationCuveData curve = ScriptableObject.CreateInstance<TweenAnimationCuveData>();
+            curve.name = path.Substring(path.IndexOf('/') + 1);
+            curve.mAnimationCurve = new AnimationCurve();
+            return curve;
+        }
+
+        // The level scenes' prefabs (bundles "scence", "scence_2"), which ScenesLoad puts in each level.
+        static readonly string[] levels = { "ceshi", "shatan", "ruins", "xuedi", "xiudi_yejin" };
+
+        // A bundle's prefab that a round relies on, laid out; null for the others (blank placeholders).
+        static GameObject Bundled(string name)
+        {
+            bool monster = name.StartsWith("monster_");
+            if (!monster && Array.IndexOf(levels, name) < 0) return null;
+            GameObject prefab = GameObject.Asset(name);
+            if (monster)
+            {
+                // The hit boxes that a shot's ray meets (tagged Enemy): the body from half a unit
+                // below the ground the monster walks on, at the camera's height, and the head on it;
+                // the health bar's anchor on top.
+                Box(prefab, "Body", new Vector3(0, 0.5f, 0), new Vector3(1, 2, 1));
+                Box(prefab, "Head", new Vector3(0, 2, 0), new Vector3(1, 1, 1));
+                Child(prefab, "E_top").transform.localPosition = new Vector3(0, 2.5f, 0);
+            }
+            else
+            {
+                // The spawn areas ahead of the player's spot at the origin, each a half-unit plane
+                // whose corners are the spawn points: walkers far, shooters nearer, fliers high.
+                GameObject areas = Child(prefab, "MonsterSpawnArea");
+                areas.AddComponent<MonsterSpawnAreaManager>();
+                Area(areas, "Move", new Vector3(0, 0, 20));
+                Area(areas, "Stand", new Vector3(0, 0, 12));
+                Area(areas, "Fly", new Vector3(0, 2, 25));
+            }
+            loaded[name] = prefab;
+            return prefab;
+        }
+
+        static void Area(GameObject parent, string name, Vector3 position)
+        {
+            Transform area = Child(parent, name).transform;
+            area.localPosition = position;
+            area.localScale = Vector3.one / 2;
+        }
+
+        static void Box(GameObject parent, string name, Vector3 position, Vector3 size)
+        {
+            GameObject box = Child(parent, name);
+            box.tag = "Enemy";
+            box.transform.localPosition = position;
+            box.AddComponent<BoxCollider>().size = size;
         }
 
         // A child made under a prefab.
