@@ -132,7 +132,7 @@ public class GameOverPanelMag : BaseUIForm {
 		else {
 			SoundManager.Instance.SwitchMusic (120046);
 			Reward.onClick.RemoveAllListeners ();
-			Reward.onClick.AddListener (EventReward);
+			Reward.onClick.AddListener (EventLeaveBattlefield);
 			endlessShow ();
 			FalsePanel.SetActive (false);
 			SucessfulPanel.SetActive (true);
@@ -279,7 +279,7 @@ public class GameOverPanelMag : BaseUIForm {
 		decimal allCoin = DateManager.GetInstance.integer ((decimal)(KIllNum * float.Parse (LevelOfGameDate.Getinstan ().ValueOfEndless (WaveNumber, LevelOfGameDate.EndLessDateNode.CoefficientOfGoldCoinDrop))) * BlowUpFloat);
 
 		// Endless rewards are credited here, when the screen opens. The Reward button only leaves
-		// the battlefield, and pressing it still runs EventReward with level values.
+		// the battlefield.
 		UserFileData.GetInstance().SetStringForKey("CoinNumNow", (decimal.Parse(UserFileData.GetInstance().GetStringForKey("CoinNumNow")) + allCoin).ToString());
 		Messenger.Broadcast("ChangeCoin");
 		DateManager.GetInstance.SetDiamonds (DiamondNum.ToString ());

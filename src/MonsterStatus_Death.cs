@@ -49,7 +49,7 @@ public class MonsterStatus_Death : IStatus
         {
             if (mCharacter.monsterType == MonsterCharacter.MonsterType.Burst)
             {
-                BaseMonoInstance<MonsterManager>.Instance.AttackDistanceMonster(mCharacter.EffectsOfDeath, mCharacter.AttackRadiusSqr, mCharacter.ExplosiveDamage, mCharacter.transform.position);
+                BaseMonoInstance<MonsterManager>.Instance.AttackDistanceMonster(mCharacter.EffectsOfDeath, Mathf.Sqrt(mCharacter.AttackRadiusSqr), mCharacter.ExplosiveDamage, mCharacter.transform.position);
                 ProcessDeath();
             }
             else

@@ -76,7 +76,7 @@ public class MonsterStatus_FlyDeath : IStatus
                 // The explosion only happens when a death effect is set.
                 if (!string.IsNullOrEmpty(mCharacter.EffectsOfDeath))
                 {
-                    BaseMonoInstance<MonsterManager>.Instance.AttackDistanceMonster(mCharacter.EffectsOfDeath, mCharacter.AttackRadiusSqr, mCharacter.ExplosiveDamage, mCharacter.transform.position);
+                    BaseMonoInstance<MonsterManager>.Instance.AttackDistanceMonster(mCharacter.EffectsOfDeath, Mathf.Sqrt(mCharacter.AttackRadiusSqr), mCharacter.ExplosiveDamage, mCharacter.transform.position);
                 }
 
                 ProcessDeath();
