@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -61,8 +62,9 @@ namespace Host
             if (name == "MainSynthesis")
             {
                 Child(prefab, "Top").AddComponent<TopDateSet>();
-                Child(prefab, "Trash");
-                Child(prefab, "selectedGuns");
+                // Drop targets stay plain objects: a placeholder would take on the EachSynthesis a drop asks it for.
+                new GameObject("Trash").transform.SetParent(prefab.transform);
+                new GameObject("selectedGuns").transform.SetParent(prefab.transform);
                 Child(Child(prefab, "ModelNameBG"), "ModelName");
                 // The merge grid: one slot a saved gun ("AlredyBuy" holds twelve), each holding a cell.
                 GameObject grid = Child(prefab, "Synthesis");
@@ -74,6 +76,20 @@ namespace Host
                     Child(Child(cell, "GameObject"), "CanDragToBeSynthesized");
                     Child(Child(cell, "GameObject"), "NoDrag");
                 }
+            }
+            if (name == "ChoseOtherGuns")
+            {
+                // The gun list: a horizontal scroll whose item views sit three levels below it.
+                GameObject scroll = Child(prefab, "mainscroll");
+                RectTransform content = (RectTransform)Child(Child(scroll, "Viewport"), "Content").transform;
+                ScrollRect scrollRect = scroll.AddComponent<ScrollRect>();
+                scrollRect.content = content;
+                UIWarpContent warp = scroll.AddComponent<UIWarpContent>();
+                warp.arrangement = UIWarpContent.Arrangement.Horizontal;
+                warp.scrollRect = scrollRect;
+                warp.content = content;
+                warp.goItemPrefab = GameObject.Asset("ChoseOtherItem");
+                warp.goItemPrefab.AddComponent<ChoseOtherItem>();
             }
         }
 
