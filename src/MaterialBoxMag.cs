@@ -117,7 +117,7 @@ public class MaterialBoxMag : BaseUIForm
                 else
                 {
                     UIManager.GetInstance().ShowUIForms("TipsPanel", "uilayer_1");
-                    TipMag.Instance.ShowText("80013");
+                    TipMag.Instance.ShowText(TextCsvDate.Getinstance().TextValue("80013"));
                 }
                 break;
             case 1:

@@ -38,12 +38,12 @@ public class OfflineMag : BaseUIForm
                     OnBtnClick(btnVideo);
                 });
             });
-            // Earnings are a numeric string, formatted for display through TransformationCoin.
-            txtNum.text = StringArithmetic.GetInstance().TransformationCoin(TimeMag.GetInstance.allearnnum, 2);
             DOTween.Sequence().
                 Append(btnVideo.transform.DOScale(1.1f, 0.5f)).
                 AppendCallback(() => { btnVideo.transform.DOScale(1f, 0.5f); }).AppendInterval(1f).SetLoops(-1);
         }
+        // Earnings are a numeric string, formatted for display through TransformationCoin.
+        txtNum.text = StringArithmetic.GetInstance().TransformationCoin(TimeMag.GetInstance.allearnnum, 2);
     }
     void OnBtnClick(Button btn)
     {
