@@ -92,8 +92,8 @@ public class DateManager : MonoBehaviour
             // The first callback applies the boosted level and the second applies the normal +1.
             // The panel picks one of them. In both, action runs as well.
             Messenger.Broadcast<Action, Action>("RandomUpdrageParameter", () => {
-                action();
-                DragScripts.InitializationLevel(AfterNum, false); }, () =>
+                DragScripts.InitializationLevel(AfterNum, false);
+                action(); }, () =>
             {
                 DragScripts.SetLevelAdd();
                     action();

@@ -1,10 +1,9 @@
 /*
  * Shows a pop-up that compares two gun levels and lets the player take the second one by watching
  * a reward video. The "RandomUpdrage" message fills the two gun slots, and
- * "RandomUpdrageParameter" supplies the two callbacks. Both buttons invoke FileCallBack, so the
- * parameter message has to arrive before the player can click. Return closes the form and runs
- * FileCallBack. Confirm runs FileCallBack, requests the ad and closes the form. It runs CallBack
- * only from the ad's reward callback.
+ * "RandomUpdrageParameter" supplies the two callbacks, so the parameter message has to arrive
+ * before the player can click. Return closes the form and runs FileCallBack. Confirm requests the
+ * ad and closes the form. It runs CallBack only from the ad's reward callback.
  */
 using DG.Tweening;
 using GameFrameWork;
@@ -50,9 +49,6 @@ public class RandomUpgradePanelGam : BaseUIForm
         Messenger.AddListener<int, int>("RandomUpdrage", UpGradeLevel);
         Messenger.AddListener<Action, Action>("RandomUpdrageParameter", SetAction);
         SureUpgrade.onClick.AddListener(delegate {
-            // FileCallBack runs before the ad is requested, so it runs whether or not the reward
-            // is earned.
-            FileCallBack();
             ADSSdkManager.Instance.ShowRewardAd(() =>
             {
                 // The daily-video message and CallBack fire only once the ad's reward callback
