@@ -102,13 +102,13 @@ public class ADSSdkManager
             Action action = finishCallBack;
             finishCallBack = null;
             Messenger.Broadcast("WatchAdFinish");
-            Messenger.Broadcast("UpdateMainPanel");
             if (iscomplete)
             {
                
                 action();
                 UserFileData.GetInstance().SetBoolForKey("AdWatchFinish_" + UserFileData.GetInstance().GetIntForKey("RecordOfGeneralModel"),true);
             }
+            Messenger.Broadcast("UpdateMainPanel");
         }
 
         if (rewardAd != null)
