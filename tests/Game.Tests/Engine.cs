@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +15,9 @@ namespace Game.Tests
         {
             PlayerLoop.Reset();
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory("game").FullName);
+            // The last game's message listeners and loaded bundles go with its objects.
+            ((System.Collections.IDictionary)typeof(GameFrameWork.Messenger).GetField("_DicEvents", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            typeof(AssetBundleManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         public static void Frames(int n)

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 
 namespace Game.Tests
 {
@@ -9,6 +11,30 @@ namespace Game.Tests
     public static class HostRun
     {
         public static string NewSave() { return Directory.CreateTempSubdirectory("save").FullName; }
+
+        // A save past the first level (on a fresh save the first start goes straight into level 1):
+        // what the first start seeds, with RecordOfGeneralModel 2, and the given keys and values over it.
+        public static string Returning(params string[] keysAndValues)
+        {
+            Dictionary<string, string> prefs = new Dictionary<string, string>
+            {
+                { "FirstGame", "1" }, { "RecordOfGeneralModel", "2" }, { "AlredyBuy", "1_0_0_0_0_0_0_0_0_0_0_0" },
+                { "CoinNumNow", "500" }, { "DiamondsNumNow", "0" }, { "ReturnPerSecond", "0" }, { "useingGun", "1" },
+                { "MaxGunNow", "1" }, { "PhysicalStrength", "30" }, { "AlredyLockMap", "2" },
+            };
+            for (int i = 0; i + 1 < keysAndValues.Length; i += 2) prefs[keysAndValues[i]] = keysAndValues[i + 1];
+            string save = NewSave();
+            File.WriteAllLines(Path.Combine(save, "playerprefs.txt"), prefs.Select(p => p.Key + "\t" + p.Value));
+            return save;
+        }
+
+        // A value in a save folder's playerprefs.txt ("" when missing).
+        public static string Saved(string save, string key)
+        {
+            foreach (string line in File.ReadAllLines(Path.Combine(save, "playerprefs.txt")))
+                if (line.StartsWith(key + "\t")) return line.Substring(key.Length + 1);
+            return "";
+        }
 
         public static string Run(string commands, string save = null)
         {

@@ -10,7 +10,7 @@ namespace Game.Tests
         [Fact]
         public void SignInOpensTheMainPanelWithItsTopBar()
         {
-            string output = HostRun.Run("tap WxLogin; show");
+            string output = HostRun.Run("tap WxLogin; show", HostRun.Returning());
             Assert.Contains("closed [LoadIngPanel]", output);
             string shown = output.Substring(output.LastIndexOf("[MainSynthesis]"));
             Assert.Contains("Top/CoinBG/CoinNum = 500", shown);
