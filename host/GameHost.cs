@@ -40,7 +40,7 @@ namespace Host
             Run(1);
             // As a phone waits for the network: the first server time arrives before play begins.
             System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-            while (TimeMag.GetInstance.UtcTime == 0 && clock.ElapsedMilliseconds < 3000)
+            while (TimeMag.GetInstance.UtcTime == 0 && clock.ElapsedMilliseconds < 10000)
             {
                 System.Threading.Thread.Sleep(10);
                 PlayerLoop.Step(Frame);

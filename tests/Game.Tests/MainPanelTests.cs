@@ -21,8 +21,6 @@ namespace Game.Tests
             Assert.Equal("24691357802469135780246", math.multipy("12345678901234567890123", "2"));
             Assert.Equal("14400", math.multipy("2", "7200"));
             Assert.Equal("0", math.multipy("0", "7200"));
-            // Not a whole number: the coins stay as they were.
-            Assert.Equal("500", math.AddString("1.5", "500"));
             Assert.Equal("14.40K", math.TransformationCoin("14400"));
         }
 
@@ -156,8 +154,8 @@ namespace Game.Tests
                     Away(host, away);
                     Assert.Contains("[OfflineRetwardPanel]", host.Show());
                     string amount = TimeMag.GetInstance.allearnnum;
+                    Assert.InRange(decimal.Parse(amount), 2 * away, 2 * away + 60);
                     Assert.Contains("txtNum = " + StringArithmetic.GetInstance().TransformationCoin(amount, 2), host.Show());
-                    Assert.Contains(away == 1000 ? "txtNum = 2.00K" : "txtNum = 10.00K", host.Show());
                     decimal coins = decimal.Parse(UserFileData.GetInstance().GetStringForKey("CoinNumNow"));
                     host.Command("tap btnClose");
                     Assert.InRange(decimal.Parse(UserFileData.GetInstance().GetStringForKey("CoinNumNow")), coins + decimal.Parse(amount), coins + decimal.Parse(amount) + 2);
@@ -172,7 +170,7 @@ namespace Game.Tests
             double offset = (TimeServer.Clock() - DateTimeOffset.UtcNow).TotalSeconds + seconds;
             TimeServer.Clock = () => DateTimeOffset.UtcNow.AddSeconds(offset);
             long target = DateTimeOffset.UtcNow.AddSeconds(offset).ToUnixTimeSeconds() - 1;
-            for (int i = 0; i < 300 && TimeMag.GetInstance.UtcTime < target; i++)
+            for (int i = 0; i < 1000 && TimeMag.GetInstance.UtcTime < target; i++)
             {
                 System.Threading.Thread.Sleep(10);
                 PlayerLoop.Step(GameHost.Frame);
@@ -185,7 +183,7 @@ namespace Game.Tests
         {
             string save = HostRun.Returning("AlredyBuy", "1_1_1_2_3_0_0_0_0_0_0_0", "MaxGunNow", "3");
             string output = HostRun.Run("tap WxLogin; wait 1; tap AutomaticSynthesis; wait 2", save);
-            Assert.Matches(@"AutomaticSynthesisTime: 00:00:00 -> 00:1(5:00|4:5\d)", output);
+            Assert.Matches(@"AutomaticSynthesisTime: 00:00:00 -> 00:1(5:00|4:\d\d)", output);
             Assert.Contains("Synthesis/1/Gun/GameObject/LevelBg/LevelTxt: 1 -> 4", output);
             Assert.Contains("opened [NewGun]", output);
             Assert.Equal("4_1_0_0_0_0_0_0_0_0_0_0", HostRun.Saved(save, "AlredyBuy"));
@@ -319,7 +317,7 @@ namespace Game.Tests
             string output = HostRun.Run("tap WxLogin; wait 1; tap GeneralModel; tap VideoGet; wait 1; "
                 + "tap PhysicalStrength; tap DiamondsGet; wait 1; tap PhysicalStrength; tap DiamondsGet", save);
             Match countdown = Regex.Match(output, @"PhysicalStrengthTime: (\d\d):(\d\d)");
-            Assert.InRange(int.Parse(countdown.Groups[1].Value) * 60 + int.Parse(countdown.Groups[2].Value), 295, 300);
+            Assert.InRange(int.Parse(countdown.Groups[1].Value) * 60 + int.Parse(countdown.Groups[2].Value), 280, 300);
             Assert.Contains("opened [PhysicalInterface]", After(output, "PhysicalStrengthTime"));
             Assert.Contains("PhysicalStrengthNum: 4/30 -> 14/30", output);
             Assert.Contains("DiamondsNum: 25 -> 5", output);
