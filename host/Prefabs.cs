@@ -64,8 +64,9 @@ namespace Host
             if (name == "MainSynthesis")
             {
                 Child(prefab, "Top").AddComponent<TopDateSet>();
-                Child(prefab, "Trash");
-                Child(prefab, "selectedGuns");
+                // Drop targets stay plain objects: a placeholder would take on the EachSynthesis a drop asks it for.
+                new GameObject("Trash").transform.SetParent(prefab.transform);
+                new GameObject("selectedGuns").transform.SetParent(prefab.transform);
                 Child(Child(prefab, "ModelNameBG"), "ModelName");
                 // The merge grid: one slot a saved gun ("AlredyBuy" holds twelve), each holding a cell.
                 GameObject grid = Child(prefab, "Synthesis");
@@ -123,6 +124,12 @@ namespace Host
                 Child(Child(won, "BeWithoutAffect"), "BeWithoutAffectNum");
             }
             if (name == "Prefabs/DontDes/BloodSlider") Child(Child(prefab, "Slider"), "SliderValue");
+            if (name == "ChoseOtherGuns")
+            {
+                // The gun list scrolls sideways.
+                WarpList(prefab, "mainscroll", typeof(ChoseOtherItem));
+                Child(prefab, "mainscroll").GetComponent<UIWarpContent>().arrangement = UIWarpContent.Arrangement.Horizontal;
+            }
         }
 
         // A scroll view NAME/Viewport/Content; gives the content.

@@ -1,7 +1,5 @@
-using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using GameFrameWork;
 using Host;
 using UnityEngine;
@@ -12,13 +10,11 @@ namespace Game.Tests
     // The rules a round rests on, checked inside a game started in this process.
     public class BattleRuleTests
     {
-        // A game signed in on a fresh save. What an earlier game in this process left (message
-        // listeners, bundles loaded once) is dropped first, as a new process would start without it.
+        // A game signed in on a save past the first start.
         static GameHost Game()
         {
             Engine.Fresh();
-            ((IDictionary)typeof(Messenger).GetField("_DicEvents", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-            typeof(AssetBundleManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            System.Environment.SetEnvironmentVariable("GAME_DATA_DIR", HostRun.Returning());
             GameHost host = new GameHost(TextWriter.Null);
             host.Start();
             // Time stands still for the main panel: no coins a second from the merge grid.

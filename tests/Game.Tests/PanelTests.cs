@@ -37,7 +37,7 @@ namespace Game.Tests
         // A save that has started once (the new player's values are in it).
         static string Started()
         {
-            string save = HostRun.NewSave();
+            string save = HostRun.Returning();
             HostRun.Run("tap WxLogin", save);
             return save;
         }
@@ -48,7 +48,7 @@ namespace Game.Tests
         public void CheckInPaysTodayOnceDoubledThroughAnAd()
         {
             // The daily reset turns the ad toggle on.
-            string save = Edit(HostRun.NewSave(), ResetDone, "DoubleCheckIn\t1");
+            string save = Edit(HostRun.Returning(), ResetDone, "DoubleCheckIn\t1");
             string output = HostRun.Run("tap WxLogin; tap SignIn; tap Day1; wait 1; tap Day1; wait 1; tap Day2; wait 1; show", save);
             Assert.Contains("Day1/AlredyGet/Text = Claimed", output);
             Assert.Equal("1", Read(save)["Checknum"]);
@@ -58,7 +58,7 @@ namespace Game.Tests
         [Fact]
         public void CheckInWaitsForTheNextDay()
         {
-            string save = Edit(HostRun.NewSave(), ResetDone);
+            string save = Edit(HostRun.Returning(), ResetDone);
             HostRun.Run("tap WxLogin; tap SignIn; tap Day1; tap But_Return; tap SignIn; tap Day2", save);
             Assert.Equal("1", Read(save)["Checknum"]);
             Assert.InRange(Coins(save), 1000, 1050);
@@ -73,7 +73,7 @@ namespace Game.Tests
         [Fact]
         public void DailyGiftOpensByAdAndPaysOnce()
         {
-            string save = HostRun.NewSave();
+            string save = HostRun.Returning();
             string output = HostRun.Run("tap WxLogin; tap DailyGifeBut; tap 0/ResidualTimes; wait 1; tap 0/GetBut; tap 0/GetBut; show", save);
             Assert.Contains("Content/0/AlredyGet/Text = Claimed", output);
             Assert.Contains("Content/1/ResidualTimes/RewardNum = Ads left: 1", output);
@@ -84,7 +84,7 @@ namespace Game.Tests
         [Fact]
         public void WheelCreditsThePrizeItStopsOn()
         {
-            string save = Edit(HostRun.NewSave(), ResetDone, "DailyTurnTableTimeNum\t3");
+            string save = Edit(HostRun.Returning(), ResetDone, "DailyTurnTableTimeNum\t3");
             string output = HostRun.Run("tap WxLogin; tap DailyTurntable; tap FreePrizeDraw; wait 8; show; tap GetRewward; wait 0.5", save);
             Assert.Contains("TheNumberOfFree = Free spins:(2/3)", output);
             Assert.Contains("NumberResetTime = Resets in:", output);
@@ -109,7 +109,7 @@ namespace Game.Tests
         public void TasksPayDailyAndAdAchievementOnce()
         {
             // One ad more (a free spin) makes today's three and the lifetime five.
-            string save = Edit(HostRun.NewSave(), ResetDone, "DailyTurnTableTimeNum\t3", "WatchAd" + Today + "\t2", "WatchAd\t4");
+            string save = Edit(HostRun.Returning(), ResetDone, "DailyTurnTableTimeNum\t3", "WatchAd" + Today + "\t2", "WatchAd\t4");
             string output = HostRun.Run("tap WxLogin; tap DailyTurntable; tap FreePrizeDraw; wait 1; tap CloseBut; tap Task; tap 0/ButGet; tap 0/ButGet; tap CareerAchievement; tap 0/ButGet; tap 0/ButGet; show", save);
             Dictionary<string, string> prefs = Read(save);
             Assert.Equal("5", prefs["WatchAd"]);
@@ -169,7 +169,7 @@ namespace Game.Tests
         [Fact]
         public void SettingsAreSavedAndShownOnReopen()
         {
-            string save = HostRun.NewSave();
+            string save = HostRun.Returning();
             string output = HostRun.Run("tap WxLogin; tap Setting; tap Sound; tap SoundEffects; tap Shack; tap Return; tap Setting; show", save);
             Assert.Contains("Sound/Text = 关", output);
             Assert.Contains("SoundEffects/Text = 关", output);
@@ -181,7 +181,7 @@ namespace Game.Tests
         [Fact]
         public void TipShowsOverTheOpenPanelAndCloses()
         {
-            string output = HostRun.Run("tap WxLogin; tap DiamondStore; tap 0/GetBut; show; wait 2");
+            string output = HostRun.Run("tap WxLogin; tap DiamondStore; tap 0/GetBut; show; wait 2", HostRun.Returning());
             string shown = output.Substring(output.LastIndexOf("[MainSynthesis]"));
             Assert.True(shown.IndexOf("[DiamondStorePanel]") < shown.IndexOf("[TipsPanel]"));
             Assert.Contains("Tip = Not enough diamonds", shown);
