@@ -10,11 +10,12 @@ namespace Game.Tests
     // The rules a round rests on, checked inside a game started in this process.
     public class BattleRuleTests
     {
-        // A game signed in on a save past the first start.
-        static GameHost Game()
+        // A game signed in: on a fresh save the first start goes straight into level 1, on the
+        // given save (past the first start) to the main panel.
+        static GameHost Game(string save = null)
         {
             Engine.Fresh();
-            System.Environment.SetEnvironmentVariable("GAME_DATA_DIR", HostRun.Returning());
+            if (save != null) System.Environment.SetEnvironmentVariable("GAME_DATA_DIR", save);
             GameHost host = new GameHost(TextWriter.Null);
             host.Start();
             // Time stands still for the main panel: no coins a second from the merge grid.
@@ -49,7 +50,6 @@ namespace Game.Tests
         public void ShotsDealHeadshotAndFalloffDamageAndTheSniperPiercesThree()
         {
             GameHost host = Game();
-            host.Command("tap GeneralModel");
             // The pistol: 20 a hit, twice that on the head; past 32 units half, head or not.
             MonsterCharacter zombie = Spawn("20001", new Vector3(0, 0, 10));
             Shoot();
@@ -85,8 +85,7 @@ namespace Game.Tests
         [Fact]
         public void WavesSpawnTheLevelTableInOrder()
         {
-            GameHost host = Game();
-            UserFileData.GetInstance().SetIntForKey("RecordOfGeneralModel", 2);
+            GameHost host = Game(HostRun.Returning());
             host.Command("tap GeneralModel");
             // Level 2: four zombies, one each 1.5 s after the 2 s between waves.
             host.Command("wait 1.5");
@@ -108,7 +107,6 @@ namespace Game.Tests
         public void BurstMonsterBlastReachesOnlyItsAttackDistance()
         {
             GameHost host = Game();
-            host.Command("tap GeneralModel");
             // The bomber's attack distance is 4: it hurts the zombie 3 away and the player, not
             // the zombie 10 away.
             MonsterCharacter bomber = Spawn("20015", new Vector3(0, 0, 3));
@@ -126,7 +124,6 @@ namespace Game.Tests
         public void WinRewardCountsHeadshotsAndHitsAndEveryThirdLevelShowsAnAdFirst()
         {
             GameHost host = Game();
-            host.Command("tap GeneralModel");
             GamePanelMaag panel = PlayerMag.Instance.gamePanelMag;
             panel.BlowUpNum = 3;
             panel.BeWithoutAffect = false;
@@ -155,7 +152,6 @@ namespace Game.Tests
         public void EndlessRewardIsPaidOnceAndAHundredKillsUnlockAMap()
         {
             GameHost host = Game();
-            host.Command("tap GeneralModel");
             PlayerMag.Instance.GameOver(true);
             host.Command("wait 2.5");
             // A level-5 gun opens endless mode on the main panel the reward returns to.
