@@ -40,7 +40,8 @@ namespace Game.Tests
             return UserFileData.GetInstance();
         }
 
-        const string Win = "tap WxLogin; tap GeneralModel; wait 3; hold Shoot 200; wait 3; show";
+        // On a fresh save the sign-in goes straight into level 1.
+        const string Win = "tap WxLogin; wait 3; hold Shoot 200; wait 3; show";
 
         [Fact]
         public void HeldFireWinsTheLevelAndItsRewardUnlocksTheNext()
@@ -86,7 +87,7 @@ namespace Game.Tests
         public void MonstersKillThePlayerWhoIsRevivedOnceThenLeaves()
         {
             string save = HostRun.NewSave();
-            string output = HostRun.Run("tap WxLogin; tap GeneralModel; wait 60; show; tap Resurrection; wait 40; tap LeaveBattlefield; show", save);
+            string output = HostRun.Run("tap WxLogin; wait 60; show; tap Resurrection; wait 40; tap LeaveBattlefield; show", save);
             Assert.Contains("False/FailTips = Mission failed", output);
             // Killed, revived (the result closes), killed again once the revive's shield is over.
             int died = output.IndexOf("opened [GameOver]"), revived = output.IndexOf("closed [GameOver]");
@@ -102,7 +103,7 @@ namespace Game.Tests
         {
             string save = HostRun.NewSave();
             string leave = "; tap GeneralModel; tap ClosePanel; tap main";
-            string output = HostRun.Run("tap WxLogin; tap GeneralModel; wait 3; tap supportButThree; wait 4; show; "
+            string output = HostRun.Run("tap WxLogin; wait 3; tap supportButThree; wait 4; show; "
                 + "wait 3; tap supportButTwo; hold Shoot 8; show; tap ClosePanel; tap Shack; tap Start; tap ClosePanel; tap main"
                 + string.Concat(Enumerable.Repeat(leave, 5)) + "; tap GeneralModel; show", save);
             string[] shown = output.Split("\n[GamePanel]\n");
@@ -118,17 +119,13 @@ namespace Game.Tests
         [Fact]
         public void EndlessModeOpensWithALevelFiveGunAndPaysItsRun()
         {
-            string save = HostRun.NewSave();
-            Assert.Contains("TipsPanel/Tip: Endless mode unlocks with a better gun", HostRun.Run("tap WxLogin; tap InfinitePatterns", save));
-            UserFileData data = Save(save);
-            data.SetStringForKey("AlredyBuy", "5_0_0_0_0_0_0_0_0_0_0_0");
-            data.SetIntForKey("MaxGunNow", 5);
-            data.SetIntForKey("useingGun", 5);
+            Assert.Contains("TipsPanel/Tip: Endless mode unlocks with a better gun", HostRun.Run("tap WxLogin; tap InfinitePatterns", HostRun.Returning()));
+            string save = HostRun.Returning("AlredyBuy", "5_0_0_0_0_0_0_0_0_0_0_0", "MaxGunNow", "5", "useingGun", "5");
             string output = HostRun.Run("tap WxLogin; tap InfinitePatterns; wait 3; show; hold Shoot 60; wait 120; show; tap Reward; show", save);
             Assert.Contains("BulletsNum = 30/30", output);
             Assert.Contains("SurplusText = 8/8", output);
             Assert.DoesNotContain("Levels/Now", output);
-            data = Save(save);
+            UserFileData data = Save(save);
             int kills = data.GetIntForKey("RecordOfInfinitePatterns");
             int wave = int.Parse(Text(output, "SurplusBGNameText").Replace("Wave ", "")) - 1;
             // Kills times the wave's coin coefficient (5, 10, 15 ...), times the headshot bonus.
