@@ -11,30 +11,15 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-    }
-
-    public enum LoadSceneMode { Single, Additive }
-
     public static class SceneManager
     {
-        static readonly List<(AsyncOperation op, string name, int frame)> loading = new List<(AsyncOperation, string, int)>();
-        static string active = "Start";
+        static readonly List<(AsyncOperation op, int frame)> loading = new List<(AsyncOperation, int)>();
 
-        public static Scene GetActiveScene() { return new Scene { name = active }; }
-        public static AsyncOperation LoadSceneAsync(string name) { return LoadSceneAsync(name, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode)
+        public static AsyncOperation LoadSceneAsync(string name)
         {
             AsyncOperation op = new AsyncOperation();
-            loading.Add((op, name, PlayerLoop.frameCount));
+            loading.Add((op, PlayerLoop.frameCount));
             return op;
-        }
-        public static void LoadScene(string name)
-        {
-            PlayerLoop.UnloadScene();
-            active = name;
         }
 
         // A frame after the request, the scene loads (progress waits at 0.9 while activation is held).
@@ -46,7 +31,7 @@ namespace UnityEngine.SceneManagement
                 l.op.progress0 = 0.9f;
                 if (!l.op.allowSceneActivation) continue;
                 loading.Remove(l);
-                LoadScene(l.name);
+                PlayerLoop.UnloadScene();
                 l.op.Complete();
             }
         }
@@ -106,7 +91,6 @@ namespace UnityEngine
         {
             return paths.Select(p => Make(p, typeof(T))).Where(o => o != null).Cast<T>().ToArray();
         }
-        public Object[] LoadAllAssets() { return paths.Select(p => Make(p, typeof(Object))).Where(o => o != null).ToArray(); }
         public void Unload(bool unloadAllLoadedObjects) { }
     }
 
@@ -128,30 +112,29 @@ namespace UnityEngine
             return url;
         }
 
-        internal static async Task<(byte[] data, string error, long code)> Get(string url)
+        internal static async Task<(byte[] data, string error)> Get(string url)
         {
             try
             {
-                if (url.StartsWith("file://")) return (File.ReadAllBytes(new Uri(url).LocalPath), null, 200);
-                if (!url.Contains("://")) return (File.ReadAllBytes(url), null, 200);
+                if (url.StartsWith("file://")) return (File.ReadAllBytes(new Uri(url).LocalPath), null);
+                if (!url.Contains("://")) return (File.ReadAllBytes(url), null);
                 using (HttpResponseMessage r = await client.GetAsync(Map(url)))
                 {
                     byte[] data = await r.Content.ReadAsByteArrayAsync();
-                    return (data, r.IsSuccessStatusCode ? null : "HTTP/1.1 " + (int)r.StatusCode + " " + r.ReasonPhrase, (long)r.StatusCode);
+                    return (data, r.IsSuccessStatusCode ? null : "HTTP/1.1 " + (int)r.StatusCode + " " + r.ReasonPhrase);
                 }
             }
             catch (Exception e)
             {
-                return (new byte[0], e.InnerException?.Message ?? e.Message, 0);
+                return (new byte[0], e.InnerException?.Message ?? e.Message);
             }
         }
     }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
-        readonly Task<(byte[] data, string error, long code)> task;
-        public readonly string url;
-        public WWW(string url) { this.url = url; task = Web.Get(url); }
+        readonly Task<(byte[] data, string error)> task;
+        public WWW(string url) { task = Web.Get(url); }
         public bool isDone { get { return task.IsCompleted; } }
         public override bool keepWaiting { get { return !task.IsCompleted; } }
         public float progress { get { return isDone ? 1 : 0; } }
@@ -159,7 +142,6 @@ namespace UnityEngine
         public byte[] bytes { get { return isDone ? task.Result.data : new byte[0]; } }
         public int bytesDownloaded { get { return bytes.Length; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-        public void Dispose() { }
     }
 }
 
@@ -172,23 +154,20 @@ namespace UnityEngine.Networking
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
     }
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     public class UnityWebRequest : IDisposable
     {
         public string url;
         public DownloadHandler downloadHandler = new DownloadHandler();
-        Task<(byte[] data, string error, long code)> task;
+        Task<(byte[] data, string error)> task;
         UnityWebRequestAsyncOperation op;
         public UnityWebRequest(string url) { this.url = url; }
         public static UnityWebRequest Get(string url) { return new UnityWebRequest(url); }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            op = new UnityWebRequestAsyncOperation { webRequest = this };
+            op = new UnityWebRequestAsyncOperation();
             task = Web.Get(url);
             task.ContinueWith(t => PlayerLoop.Post(() => { downloadHandler.bytes = t.Result.data; op.Complete(); }));
             return op;
@@ -196,9 +175,6 @@ namespace UnityEngine.Networking
         public bool isDone { get { return op != null && op.isDone; } }
         public float downloadProgress { get { return isDone ? 1 : 0; } }
         public string error { get { return isDone ? task.Result.error : null; } }
-        public long responseCode { get { return isDone ? task.Result.code : 0; } }
-        public bool isNetworkError { get { return isDone && task.Result.code == 0; } }
-        public bool isHttpError { get { return isDone && task.Result.code >= 400; } }
         public void Dispose() { }
     }
 }

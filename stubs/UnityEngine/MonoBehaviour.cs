@@ -31,7 +31,6 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken, started;
         [NonSerialized] internal readonly List<Coroutine> coroutines = new List<Coroutine>();
         [NonSerialized] internal readonly List<PlayerLoop.Invocation> invokes = new List<PlayerLoop.Invocation>();
-        public bool useGUILayout = true;
 
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
@@ -93,75 +92,29 @@ namespace UnityEngine
             MethodInfo m = Method(methodName);
             return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return StartCoroutine((IEnumerator)m.Invoke(this, new[] { value }));
-        }
-        public void StopCoroutine(Coroutine c) { if (c != null) { c.done = true; coroutines.Remove(c); } }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines.ToArray()) if (c.Root == routine) StopCoroutine(c);
-        }
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine c in coroutines.ToArray()) if (c.Root.GetType().Name.Contains("<" + methodName + ">")) StopCoroutine(c);
-        }
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; coroutines.Clear(); }
 
-        public void Invoke(string methodName, float time) { invokes.Add(new PlayerLoop.Invocation(methodName, Time.time + time, -1)); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            invokes.Add(new PlayerLoop.Invocation(methodName, Time.time + time, repeatRate));
-        }
-        public void CancelInvoke() { invokes.Clear(); }
-        public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-        public bool IsInvoking() { return invokes.Count > 0; }
-        public bool IsInvoking(string methodName) { return invokes.Exists(i => i.method == methodName); }
+        public void Invoke(string methodName, float time) { invokes.Add(new PlayerLoop.Invocation(methodName, Time.time + time)); }
 
         public static void print(object message) { Debug.Log(message); }
     }
 
-    public class YieldInstruction { }
-
-    public class WaitForSeconds : YieldInstruction
+    public class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float seconds;
-        public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
-    }
-    public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
+    public class WaitForEndOfFrame { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-    public class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-    public class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
     }
 
-    public class Coroutine : YieldInstruction
+    public class Coroutine
     {
         readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal readonly IEnumerator Root;
         internal bool done;
         object waiting;
         float resumeAt;
@@ -170,7 +123,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            Root = routine;
             stack.Push(routine);
         }
 
@@ -183,7 +135,6 @@ namespace UnityEngine
             {
                 case null: return true;
                 case WaitForSeconds _: return Time.time >= resumeAt;
-                case WaitForSecondsRealtime _: return Time.realtimeSinceStartup >= resumeAt;
                 case Coroutine c: return c.done;
                 case AsyncOperation op: return op.isDone;
                 default: return true;
@@ -211,7 +162,7 @@ namespace UnityEngine
                     continue;
                 }
                 object y = top.Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { stack.Push(nested); continue; }
+                if (y is IEnumerator nested) { stack.Push(nested); continue; }
                 if (y is CustomYieldInstruction cy)
                 {
                     if (!cy.keepWaiting) continue;
@@ -221,7 +172,6 @@ namespace UnityEngine
                 }
                 waiting = y;
                 if (y is WaitForSeconds w) resumeAt = Time.time + w.seconds;
-                if (y is WaitForSecondsRealtime wr) resumeAt = Time.realtimeSinceStartup + wr.seconds;
                 if (y is WaitForEndOfFrame) atEndOfFrame = true;
                 return;
             }
@@ -245,15 +195,13 @@ namespace UnityEngine
         }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal bool done;
         internal float progress0;
         public bool isDone { get { return done; } }
         public float progress { get { return done ? 1 : progress0; } }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
-        internal void Complete() { done = true; progress0 = 1; completed?.Invoke(this); }
+        internal void Complete() { done = true; progress0 = 1; }
     }
 }

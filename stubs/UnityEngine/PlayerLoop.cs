@@ -20,9 +20,8 @@ namespace UnityEngine
         internal class Invocation
         {
             internal readonly string method;
-            internal float at;
-            internal readonly float repeat;
-            internal Invocation(string method, float at, float repeat) { this.method = method; this.at = at; this.repeat = repeat; }
+            internal readonly float at;
+            internal Invocation(string method, float at) { this.method = method; this.at = at; }
         }
 
         // Runs an action at the start of the next frame (used by the SDK stand-ins to answer later).
@@ -71,8 +70,7 @@ namespace UnityEngine
             foreach (Invocation inv in mb.invokes.ToArray())
             {
                 if (inv.at > Time.time || !mb.invokes.Contains(inv)) continue;
-                if (inv.repeat > 0) inv.at += inv.repeat; else mb.invokes.Remove(inv);
-                if (!mb.gameObject.activeInHierarchy && inv.repeat > 0) continue;
+                mb.invokes.Remove(inv);
                 MethodInfo m = mb.Method(inv.method);
                 if (m == null) { Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + inv.method + " couldn't be called."); continue; }
                 Guard(() => m.Invoke(mb, null));
@@ -195,17 +193,14 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
+        public static float realtimeSinceStartup { get; private set; }
         public static float timeScale { get; set; } = 1;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static int frameCount { get { return PlayerLoop.frameCount; } }
 
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt;
-            unscaledTime += dt;
+            realtimeSinceStartup += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
         }

@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {
@@ -17,15 +17,9 @@ namespace UnityEngine
         // Where the log goes; the host sets it (null: the console's error stream).
         public static Action<LogType, string> Sink;
         public static void Log(object message) { Write(LogType.Log, message, null); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Write(LogType.Warning, message, null); }
         public static void LogError(object message) { Write(LogType.Error, message, null); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e) { Write(LogType.Exception, e.GetType().Name + ": " + e.Message, e.StackTrace); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
 
         static void Write(LogType type, object message, string stack)
         {
@@ -36,7 +30,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+    public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 
     public static class Application
     {
@@ -60,9 +54,7 @@ namespace UnityEngine
                 return dir;
             }
         }
-        public static string version { get { return "1.0"; } }
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-        public static void Quit() { Debug.Log("Application.Quit"); }
     }
 
     public static class PlayerPrefs
@@ -95,19 +87,11 @@ namespace UnityEngine
         static string Unescape(string s) { return s.Replace("\\n", "\n").Replace("\\t", "\t").Replace("\\\\", "\\"); }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int def) { return Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : def; }
-        public static float GetFloat(string key) { return GetFloat(key, 0); }
-        public static float GetFloat(string key, float def)
-        {
-            return Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : def;
-        }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string def) { return Values.TryGetValue(key, out string v) ? v : def; }
         public static void SetInt(string key, int value) { Values[key] = value.ToString(); Save(); }
-        public static void SetFloat(string key, float value) { Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture); Save(); }
         public static void SetString(string key, string value) { Values[key] = value ?? ""; Save(); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save()
         {
@@ -120,7 +104,6 @@ namespace UnityEngine
         readonly string content;
         public TextAsset(string text) { content = text; }
         public string text { get { return content; } }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(content); } }
     }
 
     public class ScriptableObject : Object
@@ -181,10 +164,6 @@ namespace UnityEngine
         public static int sleepTimeout { get; set; }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; }
-
-    public enum KeyCode { None = 0, Escape = 27, Space = 32 }
-
     // No pointer or keyboard: the host drives the UI through its event interfaces. While the host
     // holds a pointer down, button 0 reads as held (a touch stands for the mouse, as on a phone).
     public static class Input
@@ -193,17 +172,13 @@ namespace UnityEngine
         public static bool pointerHeld { get; set; }
         public static bool GetMouseButton(int b) { return b == 0 && pointerHeld; }
         public static bool GetMouseButtonDown(int b) { return false; }
-        public static bool GetMouseButtonUp(int b) { return false; }
         public static float GetAxis(string name) { return 0; }
-        public static bool GetKeyDown(KeyCode k) { return false; }
-        public static int touchCount { get { return 0; } }
     }
 
     public static class Shader
     {
         public static void SetGlobalColor(string name, Color c) { }
         public static void SetGlobalFloat(string name, float f) { }
-        public static void SetGlobalVector(string name, Vector4 v) { }
         public static void SetGlobalVector(string name, Vector3 v) { }
     }
 
@@ -212,30 +187,23 @@ namespace UnityEngine
         public int fontSize;
         public FontStyle fontStyle;
         public GUIStyleState normal = new GUIStyleState();
-        public TextAnchor alignment;
         public bool richText;
         public bool wordWrap;
-        public RectOffset border = new RectOffset();
+        public RectOffset border;
     }
     public class GUIStyleState { public Color textColor; public Texture2D background; }
     public class RectOffset
     {
-        public int left, right, top, bottom;
-        public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+        public RectOffset(int left, int right, int top, int bottom) { }
     }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum FontStyle { BoldAndItalic }
 
     // No immediate-mode GUI is drawn: buttons are never pressed.
     public static class GUI
     {
         public static Color backgroundColor { get; set; }
-        public static void Label(Rect r, string text) { }
         public static void Label(Rect r, string text, GUIStyle s) { }
-        public static bool Button(Rect r, string text) { return false; }
         public static bool Button(Rect r, string text, GUIStyle s) { return false; }
-        public static string TextField(Rect r, string text) { return text; }
         public static string TextField(Rect r, string text, GUIStyle s) { return text; }
     }
     public class GUILayoutOption { }
