@@ -1,8 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using GameFrameWork;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -30,16 +29,6 @@ namespace Game.Tests
             return n < 1000 ? n.ToString() : (Math.Floor(n / 10) / 100).ToString("0.00", CultureInfo.InvariantCulture) + "K";
         }
 
-        // The save a host run left. PlayerPrefs keeps the file it has read, so an empty folder is
-        // read first to have the save read anew.
-        static UserFileData Save(string dir)
-        {
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", HostRun.NewSave());
-            PlayerPrefs.HasKey("");
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-            return UserFileData.GetInstance();
-        }
-
         // On a fresh save the sign-in goes straight into level 1.
         const string Win = "tap WxLogin; wait 3; hold Shoot 200; wait 3; show";
 
@@ -57,15 +46,15 @@ namespace Game.Tests
             Assert.Contains("PhysicalStrengthNum = 25/30", main);
             // 500 coins, plus a tenth a headshot, times 1.5 without a hit taken; on the main panel
             // the grid's pistol adds a coin a second.
-            UserFileData data = Save(save);
+            Dictionary<string, string> data = HostRun.Saved(save);
             decimal blowUp = Times(output, "BlowUpNum");
-            Assert.Equal(1 + 0.1m * data.GetIntForKey("HeadBoomKill"), blowUp);
+            Assert.Equal(1 + 0.1m * int.Parse(data["HeadBoomKill"]), blowUp);
             decimal reward = Math.Round(500 * blowUp * Times(output, "BeWithoutAffectNum"));
             Assert.Contains("AllProfitGam/AllCoin = " + Shown(reward), output);
-            Assert.InRange(decimal.Parse(data.GetStringForKey("CoinNumNow")), 500 + reward, 500 + reward + 2);
-            Assert.Equal("5", data.GetStringForKey("DiamondsNumNow"));
-            Assert.Equal(2, data.GetIntForKey("RecordOfGeneralModel"));
-            Assert.Equal(3 + 5 + 6, data.GetIntForKey("monsterKill"));
+            Assert.InRange(decimal.Parse(data["CoinNumNow"]), 500 + reward, 500 + reward + 2);
+            Assert.Equal("5", data["DiamondsNumNow"]);
+            Assert.Equal("2", data["RecordOfGeneralModel"]);
+            Assert.Equal(3 + 5 + 6, int.Parse(data["monsterKill"]));
         }
 
         [Fact]
@@ -76,11 +65,11 @@ namespace Game.Tests
             Assert.Contains("opened [TurntablePanel]", output);
             Assert.Contains("closed [TurntablePanel]", output);
             Assert.Contains("GeneralModel/LevelNum = 第2关", output.Substring(output.LastIndexOf("[MainSynthesis]")));
-            UserFileData data = Save(save);
-            int multiple = int.Parse(data.GetStringForKey("DiamondsNumNow")) / 5;
+            Dictionary<string, string> data = HostRun.Saved(save);
+            int multiple = int.Parse(data["DiamondsNumNow"]) / 5;
             Assert.Contains(multiple, new[] { 2, 3, 4, 5, 6, 10 });
             decimal reward = Math.Round(500 * Times(output, "BlowUpNum") * Times(output, "BeWithoutAffectNum"));
-            Assert.InRange(decimal.Parse(data.GetStringForKey("CoinNumNow")), 500 + reward * multiple, 500 + reward * multiple + 2);
+            Assert.InRange(decimal.Parse(data["CoinNumNow"]), 500 + reward * multiple, 500 + reward * multiple + 2);
         }
 
         [Fact]
@@ -95,7 +84,7 @@ namespace Game.Tests
             string main = output.Substring(output.LastIndexOf("[MainSynthesis]"));
             Assert.Contains("GeneralModel/LevelNum = 第1关", main);
             Assert.Contains("PhysicalStrengthNum = 25/30", main);
-            Assert.Equal(1, Save(save).GetIntForKey("RecordOfGeneralModel"));
+            Assert.Equal("1", HostRun.Saved(save, "RecordOfGeneralModel"));
         }
 
         [Fact]
@@ -110,8 +99,8 @@ namespace Game.Tests
             // The bomb clears the first wave; unlimited ammo keeps the clip full while the second is shot at.
             Assert.Contains("SurplusBGNameText = Wave 2", shown[1]);
             Assert.Contains("BulletsNum = 12/12", shown[2]);
-            Assert.True(Save(save).GetIntForKey("monsterKill") > 3);
-            Assert.True(Save(save).GetBoolForKey("Shock"));
+            Assert.True(int.Parse(HostRun.Saved(save, "monsterKill")) > 3);
+            Assert.Equal("1", HostRun.Saved(save, "Shock"));
             Assert.Equal(7, output.Split("opened [suspendPanel]").Length - 1);
             Assert.Contains("[PhysicalInterface]", output.Substring(output.LastIndexOf("[MainSynthesis]")));
         }
@@ -125,14 +114,14 @@ namespace Game.Tests
             Assert.Contains("BulletsNum = 30/30", output);
             Assert.Contains("SurplusText = 8/8", output);
             Assert.DoesNotContain("Levels/Now", output);
-            UserFileData data = Save(save);
-            int kills = data.GetIntForKey("RecordOfInfinitePatterns");
+            Dictionary<string, string> data = HostRun.Saved(save);
+            int kills = int.Parse(data["RecordOfInfinitePatterns"]);
             int wave = int.Parse(Text(output, "SurplusBGNameText").Replace("Wave ", "")) - 1;
             // Kills times the wave's coin coefficient (5, 10, 15 ...), times the headshot bonus.
             decimal reward = Math.Round(kills * 5 * (wave + 1) * Times(output, "BlowUpNum"), MidpointRounding.AwayFromZero);
             Assert.Contains("AllProfitGam/AllCoin = " + Shown(reward), output);
             Assert.Contains("InfinitePatterns/MaxBest = " + kills, output.Substring(output.LastIndexOf("[MainSynthesis]")));
-            Assert.Equal(20, data.GetIntForKey("PhysicalStrength"));
+            Assert.Equal("20", data["PhysicalStrength"]);
         }
     }
 }

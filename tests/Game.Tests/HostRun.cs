@@ -16,24 +16,33 @@ namespace Game.Tests
         // what the first start seeds, with RecordOfGeneralModel 2, and the given keys and values over it.
         public static string Returning(params string[] keysAndValues)
         {
-            Dictionary<string, string> prefs = new Dictionary<string, string>
-            {
-                { "FirstGame", "1" }, { "RecordOfGeneralModel", "2" }, { "AlredyBuy", "1_0_0_0_0_0_0_0_0_0_0_0" },
-                { "CoinNumNow", "500" }, { "DiamondsNumNow", "0" }, { "ReturnPerSecond", "0" }, { "useingGun", "1" },
-                { "MaxGunNow", "1" }, { "PhysicalStrength", "30" }, { "AlredyLockMap", "2" },
-            };
+            string save = Edit(NewSave(), "FirstGame", "1", "RecordOfGeneralModel", "2", "AlredyBuy", "1_0_0_0_0_0_0_0_0_0_0_0",
+                "CoinNumNow", "500", "DiamondsNumNow", "0", "ReturnPerSecond", "0", "useingGun", "1",
+                "MaxGunNow", "1", "PhysicalStrength", "30", "AlredyLockMap", "2");
+            return Edit(save, keysAndValues);
+        }
+
+        // Sets keys of a save (key, value, ...), new or between two runs.
+        public static string Edit(string save, params string[] keysAndValues)
+        {
+            Dictionary<string, string> prefs = Saved(save);
             for (int i = 0; i + 1 < keysAndValues.Length; i += 2) prefs[keysAndValues[i]] = keysAndValues[i + 1];
-            string save = NewSave();
             File.WriteAllLines(Path.Combine(save, "playerprefs.txt"), prefs.Select(p => p.Key + "\t" + p.Value));
             return save;
         }
 
-        // A value in a save folder's playerprefs.txt ("" when missing).
+        // The keys and values in a save folder's playerprefs.txt.
+        public static Dictionary<string, string> Saved(string save)
+        {
+            string file = Path.Combine(save, "playerprefs.txt");
+            if (!File.Exists(file)) return new Dictionary<string, string>();
+            return File.ReadAllLines(file).Select(l => l.Split('\t')).ToDictionary(p => p[0], p => p[1]);
+        }
+
+        // A value in a save ("" when missing).
         public static string Saved(string save, string key)
         {
-            foreach (string line in File.ReadAllLines(Path.Combine(save, "playerprefs.txt")))
-                if (line.StartsWith(key + "\t")) return line.Substring(key.Length + 1);
-            return "";
+            return Saved(save).TryGetValue(key, out string value) ? value : "";
         }
 
         public static string Run(string commands, string save = null)

@@ -49,8 +49,7 @@ namespace Game.Tests
         // The sum of the save's per-day counters of one name (the day is the game's own).
         static int Today(string save, string name)
         {
-            return File.ReadAllLines(Path.Combine(save, "playerprefs.txt"))
-                .Where(l => l.StartsWith(name + "_")).Sum(l => int.Parse(l.Split('\t')[1]));
+            return HostRun.Saved(save).Where(p => p.Key.StartsWith(name + "_")).Sum(p => int.Parse(p.Value));
         }
 
         [Fact]
@@ -190,7 +189,7 @@ namespace Game.Tests
             Assert.Equal("3", HostRun.Saved(save, "TimesOfSynthesis"));
             Assert.Equal(1, Today(save, "WatchAd"));
 
-            File.WriteAllText(Path.Combine(save, "playerprefs.txt"), File.ReadAllText(Path.Combine(save, "playerprefs.txt")).Replace("4_1_0_0", "4_1_1_0"));
+            HostRun.Edit(save, "AlredyBuy", "4_1_1_0_0_0_0_0_0_0_0_0");
             HostRun.Run("tap WxLogin; wait 1; tap AutomaticSynthesis; wait 2", save);
             Assert.Equal("4_2_0_0_0_0_0_0_0_0_0_0", HostRun.Saved(save, "AlredyBuy"));
             Assert.Equal("4", HostRun.Saved(save, "TimesOfSynthesis"));

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using GameFrameWork;
@@ -16,23 +15,7 @@ namespace Game.Tests
         static string Today { get { return "_" + DateTime.Now.Month + "_" + DateTime.Now.Day; } }
 
         // Today's 05:00 reset marked done, so a run does not depend on the hour it starts at.
-        static string ResetDone { get { return "DailyTurnAbleIsUpdate" + DateTime.Now.Month + "*" + DateTime.Now.Day + "\t1"; } }
-
-        static string Prefs(string save) { return Path.Combine(save, "playerprefs.txt"); }
-
-        static Dictionary<string, string> Read(string save)
-        {
-            return File.ReadAllLines(Prefs(save)).Select(l => l.Split('\t')).ToDictionary(p => p[0], p => p[1]);
-        }
-
-        // Sets keys of a save ("key\tvalue"), new or between two runs.
-        static string Edit(string save, params string[] lines)
-        {
-            Dictionary<string, string> prefs = File.Exists(Prefs(save)) ? Read(save) : new Dictionary<string, string>();
-            foreach (string[] p in lines.Select(l => l.Split('\t'))) prefs[p[0]] = p[1];
-            File.WriteAllLines(Prefs(save), prefs.Select(p => p.Key + "\t" + p.Value));
-            return save;
-        }
+        static string ResetDay { get { return "DailyTurnAbleIsUpdate" + DateTime.Now.Month + "*" + DateTime.Now.Day; } }
 
         // A save that has started once (the new player's values are in it).
         static string Started()
@@ -42,31 +25,31 @@ namespace Game.Tests
             return save;
         }
 
-        static decimal Coins(string save) { return decimal.Parse(Read(save)["CoinNumNow"]); }
+        static decimal Coins(string save) { return decimal.Parse(HostRun.Saved(save, "CoinNumNow")); }
 
         [Fact]
         public void CheckInPaysTodayOnceDoubledThroughAnAd()
         {
             // The daily reset turns the ad toggle on.
-            string save = Edit(HostRun.Returning(), ResetDone, "DoubleCheckIn\t1");
+            string save = HostRun.Returning(ResetDay, "1", "DoubleCheckIn", "1");
             string output = HostRun.Run("tap WxLogin; tap SignIn; tap Day1; wait 1; tap Day1; wait 1; tap Day2; wait 1; show", save);
             Assert.Contains("Day1/AlredyGet/Text = Claimed", output);
-            Assert.Equal("1", Read(save)["Checknum"]);
+            Assert.Equal("1", HostRun.Saved(save)["Checknum"]);
             Assert.InRange(Coins(save), 1500, 1550);
         }
 
         [Fact]
         public void CheckInWaitsForTheNextDay()
         {
-            string save = Edit(HostRun.Returning(), ResetDone);
+            string save = HostRun.Returning(ResetDay, "1");
             HostRun.Run("tap WxLogin; tap SignIn; tap Day1; tap But_Return; tap SignIn; tap Day2", save);
-            Assert.Equal("1", Read(save)["Checknum"]);
+            Assert.Equal("1", HostRun.Saved(save)["Checknum"]);
             Assert.InRange(Coins(save), 1000, 1050);
 
             // A day later the next day's reward is paid.
-            Edit(save, "lastCheckIn\t" + (long.Parse(Read(save)["lastCheckIn"]) - 86400));
+            HostRun.Edit(save, "lastCheckIn", "" + (long.Parse(HostRun.Saved(save)["lastCheckIn"]) - 86400));
             string output = HostRun.Run("tap WxLogin; tap SignIn; tap Day2; show", save);
-            Assert.Equal("2", Read(save)["Checknum"]);
+            Assert.Equal("2", HostRun.Saved(save)["Checknum"]);
             Assert.Contains("Top/DiamondsBG/DiamondsNum = 10", output);
         }
 
@@ -78,19 +61,19 @@ namespace Game.Tests
             Assert.Contains("Content/0/AlredyGet/Text = Claimed", output);
             Assert.Contains("Content/1/ResidualTimes/RewardNum = Ads left: 1", output);
             Assert.InRange(Coins(save), 700, 750);
-            Assert.Equal("1", Read(save)["WatchAd" + Today]);
+            Assert.Equal("1", HostRun.Saved(save)["WatchAd" + Today]);
         }
 
         [Fact]
         public void WheelCreditsThePrizeItStopsOn()
         {
-            string save = Edit(HostRun.Returning(), ResetDone, "DailyTurnTableTimeNum\t3");
+            string save = HostRun.Returning(ResetDay, "1", "DailyTurnTableTimeNum", "3");
             string output = HostRun.Run("tap WxLogin; tap DailyTurntable; tap FreePrizeDraw; wait 8; show; tap GetRewward; wait 0.5", save);
             Assert.Contains("TheNumberOfFree = Free spins:(2/3)", output);
             Assert.Contains("NumberResetTime = Resets in:", output);
             Assert.Contains("TipsPanel/Tip: Reward collected", output);
             string prize = Regex.Match(output, "RewardBg/RewardDatil = (.*)").Groups[1].Value;
-            Dictionary<string, string> prefs = Read(save);
+            Dictionary<string, string> prefs = HostRun.Saved(save);
             if (prize == "Pistol")
             {
                 Assert.Equal(2, prefs["AlredyBuy"].Split('_').Count(g => g == "1"));
@@ -109,9 +92,9 @@ namespace Game.Tests
         public void TasksPayDailyAndAdAchievementOnce()
         {
             // One ad more (a free spin) makes today's three and the lifetime five.
-            string save = Edit(HostRun.Returning(), ResetDone, "DailyTurnTableTimeNum\t3", "WatchAd" + Today + "\t2", "WatchAd\t4");
+            string save = HostRun.Returning(ResetDay, "1", "DailyTurnTableTimeNum", "3", "WatchAd" + Today, "2", "WatchAd", "4");
             string output = HostRun.Run("tap WxLogin; tap DailyTurntable; tap FreePrizeDraw; wait 1; tap CloseBut; tap Task; tap 0/ButGet; tap 0/ButGet; tap CareerAchievement; tap 0/ButGet; tap 0/ButGet; show", save);
-            Dictionary<string, string> prefs = Read(save);
+            Dictionary<string, string> prefs = HostRun.Saved(save);
             Assert.Equal("5", prefs["WatchAd"]);
             Assert.Equal("1", prefs["WatchAd_5Get"]);
             Assert.Equal("1", prefs["WatchAd" + Today + "Get"]);
@@ -122,7 +105,7 @@ namespace Game.Tests
         [Fact]
         public void BountyRowShowsDiamondProgressAndOpensReceiving()
         {
-            string save = Edit(Started(), "DiamondsNumNow\t150");
+            string save = HostRun.Edit(Started(), "DiamondsNumNow", "150");
             string output = HostRun.Run("tap WxLogin; tap BountyTaskBut; tap 0/ButGet; show", save);
             Assert.Contains("Rewardmainscroll/Viewport/Content/0/RewardNum = Claim", output);
             Assert.Contains("Rewardmainscroll/Viewport/Content/1/RewardNum = Not yet", output);
@@ -132,7 +115,7 @@ namespace Game.Tests
         [Fact]
         public void DiamondStoreBuffDoublesIncomeAndShortDiamondsAreRefused()
         {
-            string save = Edit(Started(), "DiamondsNumNow\t35");
+            string save = HostRun.Edit(Started(), "DiamondsNumNow", "35");
             string output = HostRun.Run("tap WxLogin; tap DiamondStore; tap 3/GetBut; tap 0/GetBut; show; wait 10; show", save);
             string[] shows = output.Split("\n[DiamondStorePanel]\n").Skip(1).ToArray();
             Assert.Contains("\n  DiamondsNum = 5\n", shows[0]);
@@ -142,28 +125,28 @@ namespace Game.Tests
             int before = int.Parse(Regex.Match(shows[0], "\n  CoinNum = (\\d+)").Groups[1].Value);
             int after = int.Parse(Regex.Match(shows[1], "\n  CoinNum = (\\d+)").Groups[1].Value);
             Assert.InRange(after - before, 18, 22);
-            Assert.Equal("1", Read(save)["DiamondStoreType_2"]);
+            Assert.Equal("1", HostRun.Saved(save)["DiamondStoreType_2"]);
         }
 
         [Fact]
         public void DiamondBuffEndsAtItsFinishTime()
         {
-            string save = Edit(Started(), "DiamondStoreType_2\t1", "BuffFinishTime2\t" + (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 1));
+            string save = HostRun.Edit(Started(), "DiamondStoreType_2", "1", "BuffFinishTime2", "" + (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 1));
             string output = HostRun.Run("tap WxLogin; wait 2; show", save);
-            Assert.Equal("0", Read(save)["DiamondStoreType_2"]);
+            Assert.Equal("0", HostRun.Saved(save)["DiamondStoreType_2"]);
             Assert.Contains("Top/CoinBG/ReturnPerSecond = +1/秒", output);
         }
 
         [Fact]
         public void ShopSellsUnlockedLevelsForCoinsOrDiamonds()
         {
-            string save = Edit(Started(), "MaxGunNow\t9", "AlredyBuy\t9_0_0_0_0_0_0_0_0_0_0_0", "DiamondsNumNow\t100");
+            string save = HostRun.Edit(Started(), "MaxGunNow", "9", "AlredyBuy", "9_0_0_0_0_0_0_0_0_0_0_0", "DiamondsNumNow", "100");
             string output = HostRun.Run("tap WxLogin; tap Shop; tap 0/BuyBut; tap 7/BuyBut; tap 8/BuyBut; show", save);
             Assert.Contains("Content/0/Price = 111", output);
             Assert.Contains("Content/7/Price = 80", output);
             Assert.DoesNotContain("Content/8/Price", output);
             Assert.Contains("\n  DiamondsNum = 20", output);
-            Assert.Equal("9_1_8_0_0_0_0_0_0_0_0_0", Read(save)["AlredyBuy"]);
+            Assert.Equal("9_1_8_0_0_0_0_0_0_0_0_0", HostRun.Saved(save)["AlredyBuy"]);
         }
 
         [Fact]
@@ -174,7 +157,7 @@ namespace Game.Tests
             Assert.Contains("Sound/Text = 关", output);
             Assert.Contains("SoundEffects/Text = 关", output);
             Assert.Contains("Shack/Text = 关", output);
-            Dictionary<string, string> prefs = Read(save);
+            Dictionary<string, string> prefs = HostRun.Saved(save);
             Assert.Equal(new[] { "1", "1", "1" }, new[] { prefs["SoundValue"], prefs["SoundEffects"], prefs["Shock"] });
         }
 
