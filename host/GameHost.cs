@@ -18,6 +18,7 @@ namespace Host
         public const float Frame = 1f / 30;
         readonly TextWriter output;
         public readonly List<string> Log = new List<string>();
+        readonly HashSet<string> printed = new HashSet<string>();
 
         public GameHost(TextWriter output) { this.output = output; }
 
@@ -30,10 +31,10 @@ namespace Host
             Environment.SetEnvironmentVariable("GAME_HOSTS", string.IsNullOrEmpty(hosts) ? timeHost : hosts + "," + timeHost);
             UnityEngine.Debug.Sink = (type, text) =>
             {
-                bool again;
-                lock (Log) { again = Log.Contains(type + ": " + text); Log.Add(type + ": " + text); }
+                string line = type + ": " + text;
+                lock (Log) Log.Add(line);
                 // Errors go to the error stream, each once.
-                if ((type == LogType.Error || type == LogType.Exception) && !again) Console.Error.WriteLine(type + ": " + text);
+                if ((type == LogType.Error || type == LogType.Exception) && printed.Add(line)) Console.Error.WriteLine(line);
             };
             Resources.Prefabs = Prefabs.Load;
             Resources.Assets = Prefabs.Asset;
@@ -121,14 +122,20 @@ namespace Host
             return string.Join("/", names);
         }
 
+        // A form's non-empty texts by their path in it.
+        static IEnumerable<KeyValuePair<string, string>> Texts(GameObject form)
+        {
+            foreach (Text t in form.GetComponentsInChildren<Text>())
+                if (!string.IsNullOrEmpty(t.text)) yield return new KeyValuePair<string, string>(PathIn(t.transform, form.transform), t.text);
+        }
+
         Dictionary<string, string> Snapshot()
         {
             Dictionary<string, string> snap = new Dictionary<string, string>();
             foreach (GameObject form in OpenForms())
             {
                 snap["[" + FormName(form) + "]"] = "open";
-                foreach (Text t in form.GetComponentsInChildren<Text>())
-                    if (!string.IsNullOrEmpty(t.text)) snap[FormName(form) + "/" + PathIn(t.transform, form.transform)] = t.text;
+                foreach (var t in Texts(form)) snap[FormName(form) + "/" + t.Key] = t.Value;
             }
             return snap;
         }
@@ -152,8 +159,7 @@ namespace Host
             foreach (GameObject form in OpenForms())
             {
                 sb.AppendLine("[" + FormName(form) + "]");
-                foreach (Text t in form.GetComponentsInChildren<Text>())
-                    if (!string.IsNullOrEmpty(t.text)) sb.AppendLine("  " + PathIn(t.transform, form.transform) + " = " + t.text.Replace("\n", " "));
+                foreach (var t in Texts(form)) sb.AppendLine("  " + t.Key + " = " + t.Value.Replace("\n", " "));
                 List<string> buttons = new List<string>();
                 foreach (Selectable s in form.GetComponentsInChildren<Selectable>())
                     if (s is Button || s is Toggle) buttons.Add(s.name);

@@ -107,18 +107,17 @@ namespace UnityEngine
                     if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || f.DeclaringType == typeof(Behaviour) || f.DeclaringType == typeof(MonoBehaviour)) continue;
                     if (!engine && !f.IsPublic) continue;
                     object v = f.GetValue(from);
-                    if (v is Object o) f.SetValue(to, o != null && map.TryGetValue(o, out Object m) ? m : o);
-                    else if (v is Array a && typeof(Object).IsAssignableFrom(a.GetType().GetElementType()))
+                    if (v is Object) f.SetValue(to, Remap(v, map));
+                    else if (v is Array a)
                     {
                         Array na = (Array)a.Clone();
-                        for (int i = 0; i < na.Length; i++) if (na.GetValue(i) is Object e && map.TryGetValue(e, out Object m)) na.SetValue(m, i);
+                        for (int i = 0; i < na.Length; i++) na.SetValue(Remap(na.GetValue(i), map), i);
                         f.SetValue(to, na);
                     }
-                    else if (v is Array a2) f.SetValue(to, a2.Clone());
                     else if (v is IList l && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
                     {
                         IList nl = (IList)Activator.CreateInstance(v.GetType());
-                        foreach (object e in l) nl.Add(e is Object eo && map.TryGetValue(eo, out Object m) ? m : e);
+                        foreach (object e in l) nl.Add(Remap(e, map));
                         f.SetValue(to, nl);
                     }
                     else if (v == null || f.FieldType.IsValueType || v is string || (!engine && !(v is Delegate))) f.SetValue(to, v);
@@ -126,11 +125,13 @@ namespace UnityEngine
             }
         }
 
-        public static T FindObjectOfType<T>() where T : Object
+        // A reference into the copied tree points at its copy; anything else stays.
+        static object Remap(object v, Dictionary<Object, Object> map)
         {
-            foreach (Object o in PlayerLoop.AllOfType(typeof(T), false)) return (T)o;
-            return null;
+            return v is Object o && o != null && map.TryGetValue(o, out Object m) ? m : v;
         }
+
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object FindObjectOfType(Type type)
         {
             foreach (Object o in PlayerLoop.AllOfType(type, false)) return o;

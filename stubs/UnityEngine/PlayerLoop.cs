@@ -138,14 +138,8 @@ namespace UnityEngine
             }
             if (obj is Component c)
             {
-                if (c is MonoBehaviour mb)
-                {
-                    if (mb.awoken && mb.isActiveAndEnabled) mb.Call("OnDisable");
-                    if (mb.awoken) mb.Call("OnDestroy");
-                    mb.coroutines.Clear();
-                    mb.invokes.Clear();
-                }
-                c.destroyed = true;
+                if (c is MonoBehaviour mb && mb.awoken && mb.isActiveAndEnabled) mb.Call("OnDisable");
+                DestroyComponent(c);
                 c.gameObject?.components.Remove(c);
                 return;
             }
@@ -155,17 +149,19 @@ namespace UnityEngine
         static void DestroyTree(GameObject go)
         {
             foreach (Transform child in go.transform.children.ToArray()) DestroyTree(child.gameObject);
-            foreach (Component c in go.components.ToArray())
-            {
-                if (c is MonoBehaviour mb)
-                {
-                    if (mb.awoken) mb.Call("OnDestroy");
-                    mb.coroutines.Clear();
-                    mb.invokes.Clear();
-                }
-                c.destroyed = true;
-            }
+            foreach (Component c in go.components.ToArray()) DestroyComponent(c);
             go.destroyed = true;
+        }
+
+        static void DestroyComponent(Component c)
+        {
+            if (c is MonoBehaviour mb)
+            {
+                if (mb.awoken) mb.Call("OnDestroy");
+                mb.coroutines.Clear();
+                mb.invokes.Clear();
+            }
+            c.destroyed = true;
         }
 
         // Destroys every root object not kept by DontDestroyOnLoad (a scene change).

@@ -43,6 +43,7 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; }
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
+        static string madeDir;
         public static string persistentDataPath
         {
             get
@@ -50,7 +51,8 @@ namespace UnityEngine
                 string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
                 if (string.IsNullOrEmpty(dir))
                     dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".mergegun");
-                Directory.CreateDirectory(dir);
+                // Made once for each folder, not on every call: PlayerPrefs asks for it on every read.
+                if (dir != madeDir) Directory.CreateDirectory(madeDir = dir);
                 return dir;
             }
         }
