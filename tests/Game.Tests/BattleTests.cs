@@ -48,7 +48,9 @@ namespace Game.Tests
             // the grid's pistol adds a coin a second.
             Dictionary<string, string> data = HostRun.Saved(save);
             decimal blowUp = Times(output, "BlowUpNum");
-            Assert.Equal(1 + 0.1m * int.Parse(data["HeadBoomKill"]), blowUp);
+            // No key when no shot hit a head.
+            data.TryGetValue("HeadBoomKill", out string heads);
+            Assert.Equal(1 + 0.1m * int.Parse(heads ?? "0"), blowUp);
             decimal reward = Math.Round(500 * blowUp * Times(output, "BeWithoutAffectNum"));
             Assert.Contains("AllProfitGam/AllCoin = " + Shown(reward), output);
             Assert.InRange(decimal.Parse(data["CoinNumNow"]), 500 + reward, 500 + reward + 2);
@@ -115,7 +117,8 @@ namespace Game.Tests
             Assert.Contains("SurplusText = 8/8", output);
             Assert.DoesNotContain("Levels/Now", output);
             Dictionary<string, string> data = HostRun.Saved(save);
-            int kills = int.Parse(data["RecordOfInfinitePatterns"]);
+            data.TryGetValue("RecordOfInfinitePatterns", out string best);
+            int kills = int.Parse(best ?? "0");
             int wave = int.Parse(Text(output, "SurplusBGNameText").Replace("Wave ", "")) - 1;
             // Kills times the wave's coin coefficient (5, 10, 15 ...), times the headshot bonus.
             decimal reward = Math.Round(kills * 5 * (wave + 1) * Times(output, "BlowUpNum"), MidpointRounding.AwayFromZero);
