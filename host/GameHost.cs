@@ -12,7 +12,8 @@ using UnityEngine.UI;
 namespace Host
 {
     // Does the Unity player's part: builds the start scene, runs frames and carries out typed
-    // commands, printing what changed on the open forms.
+    // commands, printing what changed on the open forms and the scene's UI. The whole log goes to
+    // Player.log in the save folder, as on the phone.
     public class GameHost
     {
         public const float Frame = 1f / 30;
@@ -29,10 +30,15 @@ namespace Host
             string hosts = Environment.GetEnvironmentVariable("GAME_HOSTS");
             string timeHost = "api.pinduoduo.com=" + TimeServer.Start();
             Environment.SetEnvironmentVariable("GAME_HOSTS", string.IsNullOrEmpty(hosts) ? timeHost : hosts + "," + timeHost);
+            StreamWriter playerLog = new StreamWriter(Path.Combine(Application.persistentDataPath, "Player.log")) { AutoFlush = true };
             UnityEngine.Debug.Sink = (type, text) =>
             {
                 string line = type + ": " + text;
-                lock (Log) Log.Add(line);
+                lock (Log)
+                {
+                    Log.Add(line);
+                    playerLog.WriteLine(line);
+                }
                 // Errors go to the error stream, each once.
                 if ((type == LogType.Error || type == LogType.Exception) && printed.Add(line)) Console.Error.WriteLine(line);
             };
@@ -62,6 +68,7 @@ namespace Host
             string[] parts = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length == 0 || parts[0].StartsWith("#")) return true;
             Dictionary<string, string> before = Snapshot();
+            Dictionary<string, bool> shownBefore = Switched();
             switch (parts[0])
             {
                 case "quit":
@@ -79,15 +86,27 @@ namespace Host
                 case "hold":
                     if (parts.Length < 3 || !Hold(parts[1], float.Parse(parts[2], CultureInfo.InvariantCulture))) { output.WriteLine("no button " + (parts.Length > 1 ? parts[1] : "")); return true; }
                     break;
+                case "aim":
+                    // The pointer moves by pixels, up for a positive DY (in a round the view turns with it).
+                    if (parts.Length < 3) { output.WriteLine("aim DX DY"); return true; }
+                    Input.mousePosition += new Vector3(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture), 0);
+                    Run(Frame);
+                    break;
                 case "drag":
                     if (parts.Length < 3 || !Drag(parts[1], parts[2])) { output.WriteLine("cannot drag " + string.Join(" ", parts.Skip(1))); return true; }
                     Run(0.3f);
                     break;
                 default:
-                    output.WriteLine("commands: tap NAME, hold NAME SECONDS, drag FROM TO, wait SECONDS, show, quit");
+                    output.WriteLine("commands: tap NAME, hold NAME SECONDS, drag FROM TO, aim DX DY, wait SECONDS, show, quit");
                     return true;
             }
             PrintChanges(before, Snapshot());
+            foreach (var p in Switched())
+            {
+                // An object newly in view is told only when shown.
+                if (shownBefore.TryGetValue(p.Key, out bool was) ? was != p.Value : p.Value)
+                    output.WriteLine(p.Key + ": " + (p.Value ? "shown" : "hidden"));
+            }
             return true;
         }
 
@@ -140,6 +159,29 @@ namespace Host
             return snap;
         }
 
+        // The objects that a script has shown or hidden, by path, and whether they are shown: those
+        // in the open forms, then those of the scene's UI (under the UI root, beside the forms' layers).
+        Dictionary<string, bool> Switched()
+        {
+            Dictionary<string, bool> shown = new Dictionary<string, bool>();
+            foreach (GameObject form in OpenForms()) Switched(form.transform, form.transform, FormName(form) + "/", shown);
+            SceneUI(shown);
+            return shown;
+        }
+
+        static void SceneUI(Dictionary<string, bool> shown)
+        {
+            Transform canvas = UIManager.GetInstance().transform;
+            foreach (Transform node in canvas)
+                if (node.Find("Normal") == null) Switched(node, canvas, "", shown);
+        }
+
+        static void Switched(Transform under, Transform root, string prefix, Dictionary<string, bool> shown)
+        {
+            foreach (Transform t in under.gameObject.GetComponentsInChildren<Transform>(true))
+                if (t != root && t.gameObject.switched) shown[prefix + PathIn(t, root)] = t.gameObject.activeInHierarchy;
+        }
+
         void PrintChanges(Dictionary<string, string> before, Dictionary<string, string> after)
         {
             foreach (var p in after)
@@ -164,8 +206,21 @@ namespace Host
                 foreach (Selectable s in form.GetComponentsInChildren<Selectable>())
                     if (s is Button || s is Toggle) buttons.Add(s.name);
                 if (buttons.Count > 0) sb.AppendLine("  buttons: " + string.Join(" ", buttons.Distinct()));
+                Dictionary<string, bool> inForm = new Dictionary<string, bool>();
+                Switched(form.transform, form.transform, "", inForm);
+                Shown(sb, "  ", inForm);
             }
+            Dictionary<string, bool> scene = new Dictionary<string, bool>();
+            SceneUI(scene);
+            Shown(sb, "", scene);
             return sb.ToString().TrimEnd();
+        }
+
+        // The objects that the scripts switched on.
+        static void Shown(StringBuilder sb, string indent, Dictionary<string, bool> switched)
+        {
+            List<string> on = switched.Where(p => p.Value).Select(p => p.Key).ToList();
+            if (on.Count > 0) sb.AppendLine(indent + "shown: " + string.Join(" ", on));
         }
 
         // The object named NAME (or ending in the path NAME) under the open forms, topmost first.
@@ -188,6 +243,7 @@ namespace Host
         {
             GameObject go = Find(name);
             if (go == null) return false;
+            Input.Press(go.transform.position);
             PointerEventData data = new PointerEventData(EventSystem.current) { pointerPress = go, pointerEnter = go };
             foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) PlayerLoop.Guard(() => h.OnPointerDown(data));
             foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) PlayerLoop.Guard(() => h.OnPointerUp(data));
@@ -200,6 +256,7 @@ namespace Host
         {
             GameObject go = Find(name);
             if (go == null) return false;
+            Input.Press(go.transform.position);
             PointerEventData data = new PointerEventData(EventSystem.current) { pointerPress = go, pointerEnter = go };
             foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) PlayerLoop.Guard(() => h.OnPointerDown(data));
             Input.pointerHeld = true;
@@ -221,11 +278,12 @@ namespace Host
         {
             GameObject a = Handler(Find(from)), b = Handler(Find(to));
             if (a == null || b == null) return false;
+            Input.Press(a.transform.position);
             PointerEventData data = new PointerEventData(EventSystem.current) { pointerDrag = a, pointerEnter = a, position = a.transform.position };
             foreach (IBeginDragHandler h in a.GetComponents<IBeginDragHandler>()) PlayerLoop.Guard(() => h.OnBeginDrag(data));
             PlayerLoop.Step(Frame);
             data.pointerEnter = b;
-            data.position = b.transform.position;
+            Input.mousePosition = data.position = b.transform.position;
             foreach (IDragHandler h in a.GetComponents<IDragHandler>()) PlayerLoop.Guard(() => h.OnDrag(data));
             PlayerLoop.Step(Frame);
             foreach (IEndDragHandler h in a.GetComponents<IEndDragHandler>()) PlayerLoop.Guard(() => h.OnEndDrag(data));

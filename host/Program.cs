@@ -2,7 +2,7 @@ using System;
 
 namespace Host
 {
-    // Starts the game and reads typed commands, one a line: tap NAME, hold NAME SECONDS, drag FROM TO, wait SECONDS, show, quit.
+    // Starts the game and reads typed commands, one a line: tap NAME, hold NAME SECONDS, drag FROM TO, aim DX DY, wait SECONDS, show, quit.
     public static class Program
     {
         public static int Main(string[] args)

@@ -21,12 +21,13 @@ namespace Host
             GameObject choseGun = new GameObject("ChoseGunCamera", typeof(Camera));
             new GameObject("Stand", typeof(DG.Tweening.DOTweenAnimation)).transform.SetParent(choseGun.transform);
             choseGun.AddComponent<ChoseGunModel>();
-            // The guide's steps, and the first-run panel that Manger shows once.
+            // The guide's steps, and the first-run panel that Manger shows once, in the UI root.
             GameObject guide = new GameObject("NoviceGuideScripts", typeof(NoviceGuideScripts));
             GameObject first = new GameObject("First", typeof(First));
             first.SetActive(false);
             GameObject manger = new GameObject("Manger");
             first.transform.SetParent(manger.transform);
+            manger.transform.SetParent(GameFrameWork.UIManager.GetInstance().transform);
             manger.AddComponent<Manger>();
             GameObject main = new GameObject("Main Camera") { tag = "MainCamera" };
             main.AddComponent<Camera>();
@@ -43,7 +44,7 @@ namespace Host
             // The gun preview's camera (missing art), which the main panel finds by name.
             GameObject modelCamera = GameObject.Placeholder("ModelCmera");
             // The start scene's objects outlive the level scenes that a round loads.
-            foreach (GameObject kept in new[] { uiCamera, gunCamera, character, newGun, choseGun, guide, manger, main, player, spawnPoint, modelCamera })
+            foreach (GameObject kept in new[] { uiCamera, gunCamera, character, newGun, choseGun, guide, main, player, spawnPoint, modelCamera })
                 kept.AddComponent<DontDestroyOnLoadObject>();
         }
     }

@@ -200,8 +200,12 @@ namespace UnityEngine
             get { return activeSelf0 && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
+        // Whether SetActive was called on it (the host lists what the scripts show and hide).
+        public bool switched { get; private set; }
+
         public void SetActive(bool value)
         {
+            switched = true;
             if (activeSelf0 == value) return;
             if (value)
             {

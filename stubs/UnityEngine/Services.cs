@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's static services: Debug, Application, PlayerPrefs (saved to a file in
 // persistentDataPath), Resources (text from <build>/Resources, prefabs and other assets from the
-// host's tables, blank placeholders for missing art), Screen, Input (a pointer the host holds reads
-// as mouse button 0), Shader and GUI (no rendering).
+// host's tables, blank placeholders for missing art), Screen, Input (a pointer the host presses or
+// holds reads as mouse button 0), Shader and GUI (no rendering).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -166,14 +166,22 @@ namespace UnityEngine
         public static int sleepTimeout { get; set; }
     }
 
-    // No pointer or keyboard: the host drives the UI through its event interfaces. While the host
-    // holds a pointer down, button 0 reads as held (a touch stands for the mouse, as on a phone).
+    // No pointer or keyboard: the host drives the UI through its event interfaces. A press reads as
+    // button 0 down for the next frame, and while the host holds a pointer down, button 0 reads as
+    // held (a touch stands for the mouse, as on a phone).
     public static class Input
     {
+        static int pressedFrame = -1;
         public static Vector3 mousePosition { get; set; }
         public static bool pointerHeld { get; set; }
+        // The host presses the pointer at a screen position.
+        public static void Press(Vector3 position)
+        {
+            mousePosition = position;
+            pressedFrame = PlayerLoop.frameCount + 1;
+        }
         public static bool GetMouseButton(int b) { return b == 0 && pointerHeld; }
-        public static bool GetMouseButtonDown(int b) { return false; }
+        public static bool GetMouseButtonDown(int b) { return b == 0 && PlayerLoop.frameCount == pressedFrame; }
         public static float GetAxis(string name) { return 0; }
     }
 

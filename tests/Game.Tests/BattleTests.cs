@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -57,6 +58,23 @@ namespace Game.Tests
             Assert.Equal("5", data["DiamondsNumNow"]);
             Assert.Equal("2", data["RecordOfGeneralModel"]);
             Assert.Equal(3 + 5 + 6, int.Parse(data["monsterKill"]));
+        }
+
+        [Fact]
+        public void AimingBackAfterEachBurstWinsLevelThree()
+        {
+            // The recoil climbs while the fire button is held; after each burst the pointer swings
+            // to the corner where the view stops (40 degrees right, 70 down), then back to straight ahead.
+            string save = HostRun.Returning("RecordOfGeneralModel", "3", "AlredyLockMap", "3");
+            string output = HostRun.Run("tap WxLogin; tap GeneralModel; wait 3; "
+                + string.Concat(Enumerable.Repeat("hold Shoot 4; aim 2000 -3000; aim -480 2068; ", 30)) + "wait 3; tap Reward; wait 2", save);
+            Assert.Contains("GamePanel/Levels/Now/Text: 3", output);
+            Assert.Contains("GameOver/AllProfitGam/AllCoin", output);
+            Assert.DoesNotContain("Mission failed", output);
+            // Every third level's reward comes after a full-screen ad.
+            string log = File.ReadAllText(Path.Combine(save, "Player.log"));
+            Assert.Contains("GA.FinishLevel(30003)", log);
+            Assert.Contains("show full-screen video ad", log);
         }
 
         [Fact]

@@ -355,18 +355,17 @@ namespace Game.Tests
             Assert.True(GameObject.Find("Manger").transform.GetChild(0).gameObject.activeSelf);
             Assert.True(UserFileData.GetInstance().GetBoolForKey("FistDandan"));
             host.Command("tap WxLogin");
-            Transform hand = host.Find("hand").transform;
-            Assert.Equal(1, hand.localScale.x);
             Assert.True(host.Find("Task/HaveOther") != null);
             Assert.True(host.Find("SignIn/HaveOther") != null);
             Assert.True(host.Find("DailyGifeBut/HaveOther") == null);
 
-            // After 3 s without a tap the guide's hand pulses over the endless mode, open from level 5.
+            // After 3 s without a tap the guide's hand pulses over the endless mode, open from level 5;
+            // a tap hides it.
             host.Run(3.5f);
-            Assert.True(hand.gameObject.activeInHierarchy);
+            Transform hand = host.Find("hand").transform;
             Assert.True(hand.localScale.x > 1);
-
             host.Command("tap AutomaticSynthesis");
+            Assert.False(hand.gameObject.activeInHierarchy);
             host.Run(0.5f);
             Assert.True(host.Find("DailyGifeBut/HaveOther") != null);
         }
