@@ -239,13 +239,20 @@ namespace Host
             return null;
         }
 
+        // Presses the pointer on the object: the next frame reads the mouse button going down there.
+        static PointerEventData PointerDown(GameObject go)
+        {
+            Input.Press(go.transform.position);
+            PointerEventData data = new PointerEventData(EventSystem.current) { pointerPress = go, pointerEnter = go };
+            foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) PlayerLoop.Guard(() => h.OnPointerDown(data));
+            return data;
+        }
+
         public bool Tap(string name)
         {
             GameObject go = Find(name);
             if (go == null) return false;
-            Input.Press(go.transform.position);
-            PointerEventData data = new PointerEventData(EventSystem.current) { pointerPress = go, pointerEnter = go };
-            foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) PlayerLoop.Guard(() => h.OnPointerDown(data));
+            PointerEventData data = PointerDown(go);
             foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) PlayerLoop.Guard(() => h.OnPointerUp(data));
             foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>()) PlayerLoop.Guard(() => h.OnPointerClick(data));
             return true;
@@ -256,9 +263,7 @@ namespace Host
         {
             GameObject go = Find(name);
             if (go == null) return false;
-            Input.Press(go.transform.position);
-            PointerEventData data = new PointerEventData(EventSystem.current) { pointerPress = go, pointerEnter = go };
-            foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) PlayerLoop.Guard(() => h.OnPointerDown(data));
+            PointerEventData data = PointerDown(go);
             Input.pointerHeld = true;
             Run(seconds);
             Input.pointerHeld = false;
