@@ -62,7 +62,7 @@ public class AndroidManager : Singleton<AndroidManager>
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log("error:" + www.error);
-            yield return 0;
+            yield break;
         }
 
         try

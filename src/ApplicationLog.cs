@@ -33,8 +33,8 @@ public class ApplicationLog : MonoBehaviour
     {
         get
         {
-            string filePath = "";
-            // Any other platform gives an empty string, so the log goes to "/LogFile.txt".
+            string filePath = Application.persistentDataPath + "/Log";
+            // Any other platform logs under persistentDataPath, as the phones do.
             if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
             {
                 filePath = Application.persistentDataPath + "/Log";

@@ -109,12 +109,6 @@ public class CheckUpdateMag : BaseUIForm
         yield return waitFrame;
         WWW www = new WWW(UrlRoot + "?");
         WaitForDownLoad = new List<string[]>();
-        if (!string.IsNullOrEmpty(www.error))
-        {
-            StateText.text = "下载文件失败";
-            yield break;
-        }
-
         while (true)
         {
             if (www.isDone)
@@ -123,6 +117,11 @@ public class CheckUpdateMag : BaseUIForm
                 break;
             }
             yield return waitFrame;
+        }
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            StateText.text = "下载文件失败";
+            yield break;
         }
 
         try
@@ -179,7 +178,7 @@ public class CheckUpdateMag : BaseUIForm
         server_version = Getversion("10003", 2);
         url = Getversion("10003", 4);
 
-        if (WaitForDownLoad.Count == 0)
+        if (WaitForDownLoad.Count == 0 && !IsNeedInstall)
         {
             SliderSpeed.value = 1;
             StateText.text = "已是最新版本";
@@ -244,7 +243,10 @@ public class CheckUpdateMag : BaseUIForm
                     if (www.isDone)
                     {
                         yield return waitFrame;
-                        ReplaceSave(item);
+                        if (string.IsNullOrEmpty(www.error))
+                        {
+                            ReplaceSave(item);
+                        }
                         SliderSpeed.value =( SpeedUpateDate += www.bytesDownloaded /1024)/ SizeUpdateDate;
                         break;
                     }
@@ -360,7 +362,10 @@ public class CheckUpdateMag : BaseUIForm
             Instance.StateText.text = "正在下载最新版本";
             if (www.isDone)
             {
-                PlayerPrefs.SetString(APK_VERSION, Instance.server_version);
+                if (string.IsNullOrEmpty(www.error))
+                {
+                    PlayerPrefs.SetString(APK_VERSION, Instance.server_version);
+                }
                 break;
             }
             yield return null;
@@ -369,7 +374,7 @@ public class CheckUpdateMag : BaseUIForm
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log("error:" + www.error);
-            yield return 0;
+            yield break;
         }
 
         try

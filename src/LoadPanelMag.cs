@@ -297,6 +297,7 @@ public class LoadPanelMag : BaseUIForm
                     {
                         localVersion.Clear();
                         serverVerasion.Clear();
+                        AlredyUpdateNum = 0;
                         // The second pass runs the whole check again against version2.txt, both
                         // locally and on the server.
                         VERSION_FILE = "version2.txt";
@@ -348,6 +349,7 @@ public class LoadPanelMag : BaseUIForm
         }
         if (!File.Exists(path))
         {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.Create(path).Close();
         }
         FileStream fileStream = new FileStream(path, FileMode.Create);

@@ -12,6 +12,8 @@ public class LoginController : Singleton<LoginController>
         }
         catch (System.Exception ex) {
             Debug.Log("微信授权异常："+ex.Message);
+            UIManager.GetInstance().ShowUIForms("TipsPanel", "uilayer_1");
+            TipMag.Instance.ShowText("微信授权失败");
         }
     }
 
