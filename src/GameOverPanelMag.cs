@@ -277,6 +277,9 @@ public class GameOverPanelMag : BaseUIForm {
 
 		// The same base times the blow-up multiplier; endless runs get no no-damage bonus.
 		decimal allCoin = DateManager.GetInstance.integer ((decimal)(KIllNum * float.Parse (LevelOfGameDate.Getinstan ().ValueOfEndless (WaveNumber, LevelOfGameDate.EndLessDateNode.CoefficientOfGoldCoinDrop))) * BlowUpFloat);
+		// The wheel's button multiplies this run's rewards, not those of a level played before.
+		AllCoin = allCoin;
+		Diamonds = DiamondNum;
 
 		// Endless rewards are credited here, when the screen opens. The Reward button only leaves
 		// the battlefield.

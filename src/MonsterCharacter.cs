@@ -282,7 +282,7 @@ public class MonsterCharacter : CharacterBase
 
             }
         }
-        else
+        else if (!IsDeath)
         {
             SetStatus(StatusType.BeAtk);
 

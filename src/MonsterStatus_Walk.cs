@@ -23,8 +23,7 @@ public class MonsterStatus_Walk : IStatus
     public void OnEnter(CharacterBase character)
     {
         mCharacter = character as MonsterCharacter;
-        // On the first entry playerTargetPos has not been set yet, so this check measures against
-        // the position from the previous walk.
+        playerTargetPos = PlayerMag.Instance.mTran.position;
         Vector3 dir = playerTargetPos - mCharacter.mTran.position;
         // Vector3.forward together with Translate moves along the monster's own facing direction.
         moveDir = Vector3.forward  * mCharacter.MoveSpeed * 0.01f;

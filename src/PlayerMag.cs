@@ -571,7 +571,7 @@ public class PlayerMag : MonoBehaviour
 
         if (boxColliderTran.name == "Head")  //头部击杀
         {
-            if (monster.resID == "20114")
+            if (monster && monster.resID == "20114")
             {
                 Instantiate(FactoryManager.assetFactory.EffectNotInstanceGet("Effect_maoxue_yellow"), hitData.position, hitData.gameObject.transform.rotation);
             }
@@ -617,7 +617,7 @@ public class PlayerMag : MonoBehaviour
         }
 	  
         penetrateNumNow++;
-        if (monster.resID == "20114")
+        if (monster && monster.resID == "20114")
         {
             Instantiate(FactoryManager.assetFactory.EffectNotInstanceGet("Effect_maoxue_yellow"), hitData.position, hitData.gameObject.transform.rotation);
         }
@@ -726,7 +726,7 @@ public class PlayerMag : MonoBehaviour
             Vector3 dirToTop = target.E_top.position - cameraPos;
             float angleToBody = Vector3.Angle(dirToBody, direction);
             float angleToTop = Vector3.Angle(dirToBody, dirToTop);
-            float angleToHead = float.MaxValue;
+            float angleToHead = 0;
             if (target.mTransHead != null)
             {
                 Vector3 dirToHead = target.mTransHead.position - cameraPos;

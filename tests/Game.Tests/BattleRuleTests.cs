@@ -112,12 +112,38 @@ namespace Game.Tests
             MonsterCharacter bomber = Spawn("20015", new Vector3(0, 0, 3));
             MonsterCharacter near = Spawn("20001", new Vector3(0, 0, 6));
             MonsterCharacter far = Spawn("20001", new Vector3(0, 0, 13));
-            bomber.SetStatus(CharacterBase.StatusType.Death);
+            // Its attack sets it off; a shot that hits it then does not stop the blast.
+            bomber.Attack();
+            bomber.BeAttack(20, false);
+            Assert.Equal(CharacterBase.StatusType.Death, bomber.currentStatusType);
             host.Command("wait 1.5");
             Assert.Equal(60 - 100, near.BloodNum);
             Assert.Equal(60, far.BloodNum);
             Assert.False(MonsterManager.Instance.monsterDic.ContainsValue(bomber));
             Assert.False(PlayerMag.Instance.gamePanelMag.BeWithoutAffect);
+        }
+
+        [Fact]
+        public void TheHeldTriggerFiresOnlyWithAMonsterInSight()
+        {
+            GameHost host = Game();
+            // A monster whose model has no head, 45 degrees to the right of the aim.
+            MonsterCharacter monster = Spawn("20001", new Vector3(10, 0, 10));
+            monster.mTransHead = null;
+            host.Command("hold Shoot 1");
+            Assert.Equal("12/12", GameObject.Find("BulletsNum").GetComponent<UnityEngine.UI.Text>().text);
+        }
+
+        [Fact]
+        public void AMonsterWalksToWhereThePlayerStands()
+        {
+            GameHost host = Game();
+            // The player 30 units behind the world's origin; a zombie (reach 3) spawned 2 units
+            // past it walks to him once its spawn clip is over, instead of attacking from there.
+            PlayerMag.Instance.mTran.position = new Vector3(0, 0, -30);
+            MonsterCharacter zombie = Spawn("20001", new Vector3(0, 0, 2));
+            host.Command("wait 1.5");
+            Assert.Equal(CharacterBase.StatusType.Walk, zombie.currentStatusType);
         }
 
         [Fact]
@@ -173,6 +199,19 @@ namespace Game.Tests
             host.Command("tap Reward");
             Assert.Equal("2750", UserFileData.GetInstance().GetStringForKey("CoinNumNow"));
             Assert.Contains("InfinitePatterns/MaxBest = 100", host.Show());
+
+            // The wheel after a run of 7 kills in wave 1 (5 coins each) multiplies the run's 35,
+            // paid on top of them, not the level's 750 from before.
+            host.Command("tap InfinitePatterns");
+            panel.endlessKillNum = 7;
+            panel.WaveNumber = 0;
+            PlayerMag.Instance.GameOver();
+            host.Command("wait 2.5");
+            host.Command("tap TenfoldReward");
+            host.Command("wait 5");
+            host.Command("tap Get");
+            decimal won = decimal.Parse(UserFileData.GetInstance().GetStringForKey("CoinNumNow")) - 2750 - 35;
+            Assert.Contains(won / 35, new[] { 2m, 3m, 4m, 5m, 6m, 10m });
         }
     }
 }
