@@ -32,8 +32,8 @@ public class GamePanelUIMag : MonoBehaviour
     /// <param name="NamePanel"></param>
     public void ClosePanel(string NamePanel)
     {
-        // PanelList is never assigned in the shown code, so it must be filled elsewhere before
-        // this is called.
+        // The panels are this object's children, shown or hidden, as they are at the call.
+        PanelList = GetComponentsInChildren<BaseUIForm>(true);
         foreach (BaseUIForm t in PanelList)
         {
             // Matches the GameObject name exactly; only the first panel with that name is hidden.

@@ -79,6 +79,15 @@ public class ModelRander : MonoBehaviour
 
         }
     }
+    void OnDisable()
+    {
+        // The icon goes with the enemy, destroyed or put away; LateUpdate makes a new one if the
+        // enemy comes back while off screen.
+        if (game)
+        {
+            Destroy(game);
+        }
+    }
     void OnBecameInvisible()
     {
         isInView = false;

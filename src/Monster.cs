@@ -64,8 +64,8 @@ public class Monster : MonoBehaviour {
     }
 
     /// <summary>
-    /// Called from SetDateOfId rather than by Unity. Each call adds another pair of suspend
-    /// listeners.
+    /// Called from SetDateOfId rather than by Unity. Each call adds a pair of suspend listeners,
+    /// which OnDestroy removes.
     /// </summary>
     void Awake_()
     {
@@ -77,11 +77,14 @@ public class Monster : MonoBehaviour {
 
         Hammer_Prefab = GameObject.FindGameObjectWithTag("Player").transform;
         E_top = GameTool.GetTheChildComponent<Transform>(gameObject, "E_top");
-        Messenger.AddListener("suspendStart", () => { suspend(true); });
-        Messenger.AddListener("suspendEnd", () => { suspend(false); });
+        Messenger.AddListener("suspendStart", suspendStart = () => { suspend(true); });
+        Messenger.AddListener("suspendEnd", suspendEnd = () => { suspend(false); });
     }
+    MsgCallback suspendStart, suspendEnd;
     void OnDestroy()
     {
+        Messenger.RemoveListener("suspendStart", suspendStart);
+        Messenger.RemoveListener("suspendEnd", suspendEnd);
         if (shootEffect)
             Destroy(shootEffect);
     }
@@ -232,7 +235,7 @@ public class Monster : MonoBehaviour {
         if(BloodNum <=0 && !IsDeath)
         {
             IsDeath = true;//标记死亡
-            StopMove();
+            StopMoveAttack();
             if(isHeadKill)
                 Messenger.Broadcast("mosterDie");
             else

@@ -75,6 +75,7 @@ public class ScenesLoad : MonoBehaviour
     {
         var async = SceneManager.LoadSceneAsync(currentLevelName);
         yield return async;
+        FactoryManager.assetFactory.ScenceGame(currentLevelName.ToLower());		//获取该场景中的特效
 		if (finishCallBack != null)
 		{
 			Action action = finishCallBack;
@@ -82,7 +83,6 @@ public class ScenesLoad : MonoBehaviour
 			// load can store its own callback without it being wiped.
 			finishCallBack = null;
 		      
-            FactoryManager.assetFactory.ScenceGame(currentLevelName.ToLower());		//获取该场景中的特效
 
             action(); 
             }

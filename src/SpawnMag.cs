@@ -171,13 +171,13 @@ public class SpawnMag : MonoBehaviour
                         }
                 )
                          .SetLoops(int.Parse(EachTypeNum[TwenCishu]));
+                SpawnEachList.Add(SpawnEach);
             }
-            SpawnEachList.Add(SpawnEach);
-            // Moves to the next slot. The outer loop count of EachTypeNum.Length - 1 = 3 passes
-            // means this wave visits slots 0, 1 and 2.
+            // Moves to the next slot. The outer loop makes one pass per slot, so this wave visits
+            // slots 0 to 3.
             TwenCishu++;
 
-        }).SetLoops(EachTypeNum.Length-1);
+        }).AppendInterval(SpawnTiameJiange).SetLoops(EachTypeNum.Length);
     }
 
     /// <summary>
@@ -271,12 +271,12 @@ public class SpawnMag : MonoBehaviour
 
                 }
                 ).SetLoops(int.Parse(EachTypeNum[TwenCishu]));
+                SpawnEachList.Add(SpawnEach);
             }
-            SpawnEachList.Add(SpawnEach);
-            // The outer sequence runs three passes, so the second wave visits slots 0, 1 and 2.
+            // The outer sequence runs four passes, so the second wave visits slots 0 to 3.
             TwenCishu++;
 
-        }).SetLoops(3);
+        }).AppendInterval(SpawnTiameJiange).SetLoops(4);
     }
     /// <summary>
     /// Second-wave version of EnemyID; an unknown index gives an empty string.
@@ -365,12 +365,12 @@ public class SpawnMag : MonoBehaviour
                     tran.GetComponent<Monster>().SetDateOfId(ID, BossType, this);
                 }
                 ).SetLoops(int.Parse(EachTypeNum[TwenCishu]));
+                SpawnEachList.Add(SpawnEach);
             }
-            SpawnEachList.Add(SpawnEach);
             // The outer sequence runs four passes here, so all slots 0 to 3 are visited.
             TwenCishu++;
 
-        }).SetLoops(4);
+        }).AppendInterval(SpawnTiameJiange).SetLoops(4);
     }
 
     /// <summary>
@@ -401,6 +401,7 @@ public class SpawnMag : MonoBehaviour
     {
         // Raised from the outer callback when a wave reaches its first boss slot, before that
         // slot's inner sequence is created.
+        gamePanelMag = PlayerMag.Instance.gamePanelMag;
         gamePanelMag.BossIsComing();
     }
     /// <summary>
