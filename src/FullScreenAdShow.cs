@@ -56,7 +56,8 @@ public class FullScreenAdShow
 
     public void ShowRewardAd(Action finishCallBack)
     {
-        UserFileData.GetInstance().SetBoolForKey("AdWatchFinish_" + UserFileData.GetInstance().GetIntForKey("RecordOfGeneralModel"), true);
+        // The result screen that shows this ad has already raised the level counter past the level won.
+        UserFileData.GetInstance().SetBoolForKey("AdWatchFinish_" + (UserFileData.GetInstance().GetIntForKey("RecordOfGeneralModel") - 1), true);
 
         this.finishCallBack = finishCallBack;
         if (fullScrrnAd == null)

@@ -24,9 +24,11 @@ public class MonsterSpawnAreaManager : MonoBehaviour {
     void Awake ()
     {
         Instance = this;
-        // Only the Move list is cleared, so calling Awake again from the context menu duplicates
-        // the Stand and Fly points.
+        // The lists are cleared, so calling Awake again from the context menu collects the points
+        // afresh.
         MoveAreaGroup.Clear();
+        StandAreaGroup.Clear();
+        FlyAreaGroup.Clear();
         foreach (Transform item in transform)
         {
             if(item.name.StartsWith("Move"))
@@ -76,18 +78,16 @@ public class MonsterSpawnAreaManager : MonoBehaviour {
         switch (monsterType)
         {
             case MonsterCharacter.MonsterType.Shoot:
-                // The lower bound is 1 and int Random.Range excludes the upper bound, so index 0
-                // is never picked; a list with at most one point gives Range(1,1), which returns 1
-                // and is out of range.
-                RandomIndex = Random.Range(1, StandAreaGroup.Count);
+                // int Random.Range excludes the upper bound, so any point of the list may be picked.
+                RandomIndex = Random.Range(0, StandAreaGroup.Count);
                 vector3 = StandAreaGroup[RandomIndex];
                 break;
             case MonsterCharacter.MonsterType.Fly:
-                RandomIndex = Random.Range(1, FlyAreaGroup.Count);
+                RandomIndex = Random.Range(0, FlyAreaGroup.Count);
                 vector3 = FlyAreaGroup[RandomIndex];
                 break;
             default:
-                RandomIndex = Random.Range(1, MoveAreaGroup.Count);
+                RandomIndex = Random.Range(0, MoveAreaGroup.Count);
                 vector3 = MoveAreaGroup[RandomIndex];
                 break;
         }

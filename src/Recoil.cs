@@ -25,7 +25,7 @@ public class Recoil : MonoBehaviour
 
 
         transform.localRotation = originalRotation * xmat;
-        transform.localRotation = originalRotation * ymat;
+        transform.localRotation *= ymat;
 
         move=false;
 
