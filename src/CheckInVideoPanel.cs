@@ -1,7 +1,8 @@
 /*
  * Reward popup that shows the amount TimeMag.GetInstance.allearnnum and adds it to the saved
  * CoinNumNow balance before closing itself. Awake publishes the instance through the static
- * Instance field. The first Display looks up the children, hooks btnClose and writes the amount.
+ * Instance field. The first Display looks up the children and hooks btnClose and btnVideo (the
+ * amount doubled after a rewarded ad); every Display writes the amount.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -37,10 +38,10 @@ public class CheckInVideoPanel : BaseUIForm
             imaIcon = GameTool.GetTheChildComponent<Image>(go, "imaIcon");
 
             btnClose.onClick.AddListener(() => { OnBtnClick(btnClose); });
-            // The amount text is written only on the first Display, so later displays keep this
-            // value.
-            txtNum.text = TimeMag.GetInstance.allearnnum.ToString();
+            btnVideo.onClick.AddListener(() => { ADSSdkManager.Instance.ShowRewardAd(delegate { Messenger.Broadcast("WatchVideoThisDay"); OnBtnClick(btnVideo); }); });
         }
+        // The amount text is written on every Display, so it matches what the buttons credit.
+        txtNum.text = TimeMag.GetInstance.allearnnum.ToString();
     }
 
     void OnBtnClick(Button btn)

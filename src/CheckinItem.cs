@@ -101,7 +101,7 @@ void ToggleFire()
                 string SpeStrName = DateManager.GetInstance.SomeGunsSomeDate(SpeName, 20);
                 GunIconThis.sprite = FactoryManager.assetFactory.LoadSprite(SpeStrName);
                 NumText.gameObject.SetActive(true);
-                NumText.text = DateManager.GetInstance.SomeGunsSomeDate(int.Parse(value),2);
+                NumText.text = DateManager.GetInstance.SomeGunsSomeDate(SpeName,2);
                 break;
             case "4":
                 CurrencyThis.gameObject.SetActive(false);
@@ -224,8 +224,6 @@ void ToggleFire()
 
     private void CheckIN()
     {
-        // The item is switched to its signed-in look before any payout branch runs.
-        IsAlreadCheckIn = false;
         GameObject TU=null;
         switch (type)
         {
@@ -249,17 +247,17 @@ void ToggleFire()
                 FinishClick();
                 break;
             case "3":
-                // The factor multiplies the offset before subtracting. For example, max 10, value
-                // 3 and factor 2 gives weapon 4, with a minimum of 1.
-                int waringIndex = GameFrameWork.UserFileData.GetInstance().GetIntForKey("MaxGunNow") - (int.Parse(mCheckFactor)*int.Parse(value));
+                // The weapon shown: max 10 and value 3 gives weapon 7, with a minimum of 1. The
+                // factor gives that many of it.
+                int waringIndex = GameFrameWork.UserFileData.GetInstance().GetIntForKey("MaxGunNow") - int.Parse(value);
                 if (waringIndex<=0)
                 {waringIndex = 1; }
-                // A weapon needs an empty slot. Without one a tip is shown and FinishClick is
+                // Each weapon needs an empty slot. Without them a tip is shown and FinishClick is
                 // skipped, so the check-in is not recorded.
-                if (DateManager.GetInstance.IsHaveNull())
+                if (DateManager.GetInstance.CountOdNull() >= int.Parse(mCheckFactor))
                 {
                     
-                    DateManager.GetInstance.insertList(waringIndex);
+                    for (int i = 0; i < int.Parse(mCheckFactor); i++) DateManager.GetInstance.insertList(waringIndex);
                     FinishClick();
                 }
                 else
@@ -269,10 +267,10 @@ void ToggleFire()
                 }
                 break;
             case "4":
-                // With no empty slot this branch does nothing and shows no tip.
-                if (DateManager.GetInstance.IsHaveNull())
+                // With too few empty slots this branch does nothing and shows no tip.
+                if (DateManager.GetInstance.CountOdNull() >= int.Parse(mCheckFactor))
                 {
-                    DateManager.GetInstance.insertList(int.Parse(mCheckFactor) * int.Parse(value));
+                    for (int i = 0; i < int.Parse(mCheckFactor); i++) DateManager.GetInstance.insertList(int.Parse(value));
                     FinishClick();
                 }
                 break;
@@ -287,6 +285,8 @@ void ToggleFire()
 
     void FinishClick()
     {
+        // The item is switched to its signed-in look only once a reward is paid.
+        IsAlreadCheckIn = false;
         GameFrameWork.UserFileData.GetInstance().SetIntForKey("Checknum", GameFrameWork.UserFileData.GetInstance().GetIntForKey("Checknum") + 1);
         // Stores seconds since the epoch, which the same-day test reads back.
         GameFrameWork.UserFileData.GetInstance().SetStringForKey("lastCheckIn", TimeMag.GetInstance.getUtcNow() + "");

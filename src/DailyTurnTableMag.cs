@@ -351,7 +351,7 @@ public class DailyTurntablePanelag : BaseUIForm
         for (int i = 0; i < DailyTurntableList.Count; i++)
         {
             string[] value = DailyTurntableList[i];
-            DailyTurntableDateList.Add(new DailyTurntableDate() { id = int.Parse(value[0]), RewardValue = int.Parse(value[1]),RewardNum=int.Parse(value[2]),probability = float.Parse(value[3]),RewardName=value[4] });
+            DailyTurntableDateList.Add(new DailyTurntableDate() { id = int.Parse(value[0]), RewardValue = int.Parse(value[1]),RewardNum=int.Parse(value[2]),probability = float.Parse(value[3], System.Globalization.CultureInfo.InvariantCulture),RewardName=value[4] });
         }
     }
 }

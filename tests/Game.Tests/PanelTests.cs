@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using GameFrameWork;
+using Host;
 using UnityEngine;
 using Xunit;
 
@@ -51,6 +54,72 @@ namespace Game.Tests
             string output = HostRun.Run("tap WxLogin; tap SignIn; tap Day2; show", save);
             Assert.Equal("2", HostRun.Saved(save)["Checknum"]);
             Assert.Contains("Top/DiamondsBG/DiamondsNum = 10", output);
+        }
+
+        [Fact]
+        public void CheckInGunIsTheOneShownTwiceThroughAnAdAndNeedsItsSlots()
+        {
+            // Day 3: the gun two below the highest (Desert Eagle, level 3).
+            string save = HostRun.Returning(ResetDay, "1", "DoubleCheckIn", "1", "Checknum", "2", "MaxGunNow", "5", "AlredyBuy", "5_0_0_0_0_0_0_0_0_0_0_0");
+            string output = HostRun.Run("tap WxLogin; tap SignIn; tap Day3; wait 1; show", save);
+            Assert.Contains("Day3/Num = Desert Eagle", output);
+            Assert.Equal("5_3_3_0_0_0_0_0_0_0_0_0", HostRun.Saved(save, "AlredyBuy"));
+
+            // Day 6: gun 3.
+            string dayBefore = "" + (long.Parse(HostRun.Saved(save, "lastCheckIn")) - 86400);
+            HostRun.Edit(save, "Checknum", "5", "lastCheckIn", dayBefore);
+            HostRun.Run("tap WxLogin; tap SignIn; tap Day6; wait 1", save);
+            Assert.Equal("5_3_3_3_3_0_0_0_0_0_0_0", HostRun.Saved(save, "AlredyBuy"));
+
+            // With one slot free nothing is paid, and the day is not shown as claimed.
+            HostRun.Edit(save, "Checknum", "5", "lastCheckIn", dayBefore, "AlredyBuy", "5_1_1_1_1_1_1_1_1_1_1_0");
+            output = HostRun.Run("tap WxLogin; tap SignIn; tap Day6; wait 1; show", save);
+            Assert.Equal("5_1_1_1_1_1_1_1_1_1_1_0", HostRun.Saved(save, "AlredyBuy"));
+            Assert.DoesNotContain("Day6/AlredyGet/Text", output);
+        }
+
+        // A game signed in on a returning save, in this process.
+        static GameHost Game(params string[] keysAndValues)
+        {
+            Engine.Fresh();
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", HostRun.Returning(keysAndValues));
+            GameHost host = new GameHost(TextWriter.Null);
+            host.Start();
+            host.Command("tap WxLogin");
+            return host;
+        }
+
+        [Fact]
+        public void CheckInVideoShowsTheAmountItCreditsAndDoublesItForAnAd()
+        {
+            GameHost host = Game();
+            UserFileData data = UserFileData.GetInstance();
+            foreach (string amount in new[] { "100", "300" })
+            {
+                TimeMag.GetInstance.allearnnum = amount;
+                UIManager.GetInstance().ShowUIForms("CheckInVideoPanel");
+                Assert.Contains("txtNum = " + amount, host.Show());
+                decimal coins = decimal.Parse(data.GetStringForKey("CoinNumNow"));
+                host.Command("tap btnVideo");
+                host.Run(1);
+                Assert.InRange(decimal.Parse(data.GetStringForKey("CoinNumNow")), coins + 2 * decimal.Parse(amount), coins + 2 * decimal.Parse(amount) + 3);
+                Assert.DoesNotContain("[CheckInVideoPanel]", host.Show());
+            }
+        }
+
+        [Fact]
+        public void WheelLoadsItsTableOnACommaDecimalDevice()
+        {
+            GameHost host = Game(ResetDay, "1", "DailyTurnTableTimeNum", "3");
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+                host.Command("tap DailyTurntable");
+            }
+            finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
+            string shown = host.Show();
+            Assert.Contains("TheNumberOfFree = Free spins:(3/3)", shown);
+            Assert.Contains("Index3/TextTitle = 10 minutes of income", shown);
         }
 
         [Fact]
