@@ -183,7 +183,7 @@ public class CheckInMag : BaseUIForm
         Scrollrect.velocity = Scrollrect.velocity;
         // The target is three cell heights past the current offset; a press while a move is
         // already running is ignored.
-        targetPos = (content.anchoredPosition.y + (cellHeight) * 3);
+        targetPos = isNextPage ? targetPos : (content.anchoredPosition.y + (cellHeight) * 3);
         if ((Mathf.Abs(content.anchoredPosition.y - (targetPos)) <= 2f) || isNextPage)
         {
             return;

@@ -134,9 +134,6 @@ public class DailyGifeItem : MonoBehaviour
         decimal number;
         GameObject Teffecr = null;
       
-        // The statistics event fires before the payout, even in the weapon case when it ends with
-        // the no-space tip.
-        SetEvent();
         switch (type)
         {
             case "1":
@@ -189,6 +186,8 @@ public class DailyGifeItem : MonoBehaviour
 
     void Finish()
     {
+        // The statistics event fires only for a claim that pays, not for the no-space tip.
+        SetEvent();
         GameFrameWork.UserFileData.GetInstance().SetBoolForKey(KeyOfIsAlredyGet, true);
         GameFrameWork.Messenger.Broadcast("UpdateDailyGigtItem");
     }

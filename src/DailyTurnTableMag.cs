@@ -83,8 +83,6 @@ public class DailyTurntablePanelag : BaseUIForm
                 // below gun 1. For example, with a maximum of 10 and RewardNum 3, the offer is gun
                 // 7. MaxGunValue is read once in Awake, so later unlocks do not change the offer.
                 GunLevel = (MaxGunValue - DailyTurntableDateList[i].RewardNum) > 0 ? (MaxGunValue - DailyTurntableDateList[i].RewardNum) : 1;
-                // GunLevel, GunSprites and GunName are fields, so Finish reuses whatever the last
-                // gun row on the wheel set here.
                 GunSprites = DateManager.GetInstance.SomeGunsSomeDate(GunLevel, 20);
                 GunName= DateManager.GetInstance.SomeGunsSomeDate(GunLevel, 2);
                 NowRewardIMg.sprite = FactoryManager.assetFactory.LoadSprite(GunSprites);
@@ -184,6 +182,10 @@ public class DailyTurntablePanelag : BaseUIForm
                 });
                 break;
             case 4://枪支BUFF
+                // The won row's gun, by the same formula as its slot in Display.
+                GunLevel = (MaxGunValue - currentWinDate.RewardNum) > 0 ? (MaxGunValue - currentWinDate.RewardNum) : 1;
+                GunSprites = DateManager.GetInstance.SomeGunsSomeDate(GunLevel, 20);
+                GunName = DateManager.GetInstance.SomeGunsSomeDate(GunLevel, 2);
                 GunImgGam.gameObject.SetActive(true);
                 RewardIcon.sprite = FactoryManager.assetFactory.LoadTaskSprite("qiangBaoxiang");
                 GunImgGam.sprite = FactoryManager.assetFactory.LoadSprite(GunSprites);
@@ -223,15 +225,15 @@ public class DailyTurntablePanelag : BaseUIForm
         {
             int h = TimeMag.GetInstance.GetHour();
             int min = TimeMag.GetInstance.getMinute();
-            // The countdown uses a reset hour of 5 before 5 o'clock and 4 after it. For example,
-            // at 10:20:15 it shows 18:40:45.
+            // The countdown runs to the next 5 o'clock, in whole seconds. For example, at 10:20:15
+            // it shows 18:39:44.
             if (h<5)
             {
-                NumberResetTime.text = "" + TextCsvDate.Getinstance().TextValue("80086")+":" + (5 - h) +":"+ (60-min) + ":" + (60 - TimeMag.GetInstance.getSecond());
+                NumberResetTime.text = "" + TextCsvDate.Getinstance().TextValue("80086")+":" + (4 - h) +":"+ (59-min) + ":" + (59 - TimeMag.GetInstance.getSecond());
             }
             else
             {
-                NumberResetTime.text = "" + TextCsvDate.Getinstance().TextValue("80086") + ":" + (24 - h+4) + ":" + (60 - min) + ":" + (60 - TimeMag.GetInstance.getSecond());
+                NumberResetTime.text = "" + TextCsvDate.Getinstance().TextValue("80086") + ":" + (24 - h+4) + ":" + (59 - min) + ":" + (59 - TimeMag.GetInstance.getSecond());
             }
         }
     }

@@ -76,8 +76,7 @@ public class RewardTaskItem : MonoBehaviour
             }
             else
             {
-                // FloatValue is not recomputed for a claimed task, so the slider keeps the last
-                // value this row held.
+                FloatValue = (float) Diamonds / (float) NeedValue;
                 getType = GetType.AlreadyGet;
             }
         }
