@@ -61,6 +61,8 @@ public class NoviceGuidePanel : BaseUIForm
             HandImaGroup.alpha = 1;
             HandImaGroup.transform.localScale = new Vector3(1, 1, 1);
         }
+        // A move still looping from an earlier call is stopped, so only one drives the hand.
+        MoveTween.Kill(false);
         MoveTween = DOTween.Sequence().
        PrependCallback((() =>
        {
@@ -76,6 +78,8 @@ public class NoviceGuidePanel : BaseUIForm
     }
     public void TwinkleTweenEvent(Vector3 TargetPos, bool IsFlip = false)
     {
+        // A pulse still looping from an earlier call is stopped; the scale is reset below.
+        TwinkleTween.Kill(false);
         HandImaGroup.transform.localScale = new Vector3(1, 1, 1);
         if (IsFlip)
         {

@@ -197,14 +197,16 @@ public class SoundManager : MonoBehaviour
         {
             list = new List<AudioSource>();
         }
-        // isReplace stops earlier copies of this ID; their sources are then returned to the pool
-        // by Update.
+        // isReplace stops earlier copies of this ID and returns their sources to the pool at once,
+        // so Update does not take a stopped copy for the end of the new one.
         if (isReplace)
         {
             for (int i = 0; i < list.Count; i++)
             {
                 StopAudioClip(list[i]);
+                RemoveAudioSource(list[i]);
             }
+            list.Clear();
         }
         AudioSource audioSource = GetAudioSource();
 
@@ -334,10 +336,11 @@ public class SoundManager : MonoBehaviour
 
     /// <summary>
     /// Every frame, finished sources go back to the pool and the callback for their ID runs once.
+    /// It walks a copy of the table, as a callback may play another sound.
     /// </summary>
     void Update()
     {
-        foreach (var item in SoundEnableAudioSourceList)
+        foreach (var item in new Dictionary<int, List<AudioSource>>(SoundEnableAudioSourceList))
         {
             for (int i = 0; i < item.Value.Count; i++)
             {
@@ -350,8 +353,10 @@ public class SoundManager : MonoBehaviour
                     item.Value.RemoveAt(i);
                     if (SoundEffectCallBackList.ContainsKey(item.Key))
                     {
-                        SoundEffectCallBackList[item.Key]();
+                        // Taken out first, so a callback that plays this ID again keeps its own.
+                        Action callBack = SoundEffectCallBackList[item.Key];
                         SoundEffectCallBackList.Remove(item.Key);
+                        callBack();
                     }
                 }
             }

@@ -84,10 +84,10 @@ public abstract class BaseTween : MonoBehaviour {
         int LoopType = (int)mLoopType;
         ProgressValue = ProgressValue > 0 ? ProgressValue : 0;
         // Elapsed time is clamped to between 0 and TweenTime. With TweenTime 0, 0/0 gives NaN and
-        // is treated as the start.
+        // is treated as the end.
         ProgressValue = ProgressValue > TweenTime ? TweenTime : ProgressValue;
         float timeProgress = ProgressValue / TweenTime;
-        timeProgress = float.IsNaN(timeProgress) ? 0 : timeProgress;
+        timeProgress = float.IsNaN(timeProgress) ? 1 : timeProgress;
         float progress = mTweenData.GetValueByProgress(timeProgress);
         UpdateProgress(progress);
 
@@ -145,7 +145,7 @@ public abstract class BaseTween : MonoBehaviour {
         ProgressValue = ProgressValue > 0 ? ProgressValue : 0;
         ProgressValue = ProgressValue > TweenTime ? TweenTime : ProgressValue;
         float timeProgress = ProgressValue / TweenTime;
-        timeProgress = float.IsNaN(timeProgress) ? 0 : timeProgress;
+        timeProgress = float.IsNaN(timeProgress) ? 1 : timeProgress;
         float progress = mTweenData.GetValueByProgress(timeProgress);
         UpdateProgress(progress);
 
@@ -190,7 +190,7 @@ public abstract class BaseTween : MonoBehaviour {
     /// The tween is stopped and the callback is cleared before the call. This lets the callback
     /// start a new tween on the same object without it being stopped or called a second time.
     /// </summary>
-    private void CallBackFinish()
+    protected void CallBackFinish()
     {
         Stop();
         if (FinishCallBack != null)

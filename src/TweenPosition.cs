@@ -20,15 +20,14 @@ public class TweenPosition : BaseTween {
     }
 
     /// <summary>
-    /// Starts from the world position even when isLocalPos is true, which mixes the two spaces when
-    /// local is chosen.
+    /// Starts from the localPosition when isLocalPos is true, else from the world position.
     /// </summary>
     public static void Begin(GameObject go, Vector3 to, float time, TweenCallbackDelegate finishCallBack, bool isLocalPos) {
-        Begin(go, go.transform.position, to, time, TweenType.EasyInOut.ToString(), TweenLoopType.Once, finishCallBack, isLocalPos);
+        Begin(go, isLocalPos ? go.transform.localPosition : go.transform.position, to, time, TweenType.EasyInOut.ToString(), TweenLoopType.Once, finishCallBack, isLocalPos);
     }
 
     public static void Begin(GameObject go, Vector3 to, float time, string type, TweenCallbackDelegate finishCallBack, bool isLocalPos) {
-        Begin(go, go.transform.position, to, time, type, TweenLoopType.Once, finishCallBack, isLocalPos);
+        Begin(go, isLocalPos ? go.transform.localPosition : go.transform.position, to, time, type, TweenLoopType.Once, finishCallBack, isLocalPos);
     }
 
     /// <summary>

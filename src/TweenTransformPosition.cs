@@ -80,15 +80,10 @@ public class TweenTransformPosition : BaseTween {
 
     protected override void UpdateProgress(float progress) {
         if (mTran != null && ToTransform != null) {
-            // Vector3.Slerp blends the direction and the length of the two positions as vectors
-            // from the origin, so the path curves rather than going straight.
-            mTran.position = Vector3.Slerp(FromPosition, ToTransform.position, progress);
+            mTran.position = Vector3.Lerp(FromPosition, ToTransform.position, progress);
         } else {
-            // When the target is destroyed, the finish callback runs on every step without the
-            // tween being stopped, so it can be called many times.
-            if (FinishCallBack != null) {
-                FinishCallBack();
-            }
+            // When the target is destroyed, the tween stops and the finish callback runs once.
+            CallBackFinish();
         }
     }
 }

@@ -150,6 +150,21 @@ public class UIWarpContent : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         scrollRect.onValueChanged.RemoveAllListeners();
         scrollRect.onValueChanged.AddListener(onValueChanged);
 
+        // Views of an earlier Init go, unless their form has destroyed them already.
+        foreach (UIWarpContentItem item in listItem)
+        {
+            if (item != null)
+            {
+                Destroy(item.gameObject);
+            }
+        }
+        foreach (UIWarpContentItem item in unUseItem)
+        {
+            if (item != null)
+            {
+                Destroy(item.gameObject);
+            }
+        }
         unUseItem.Clear();
         listItem.Clear();
 
@@ -390,6 +405,7 @@ public class UIWarpContent : MonoBehaviour, IBeginDragHandler, IEndDragHandler
                 }
                 else
                 {
+                    item.Index = -1;
                     unUseItem.Enqueue(item);
                 }
             }
@@ -401,6 +417,9 @@ public class UIWarpContent : MonoBehaviour, IBeginDragHandler, IEndDragHandler
                 item.Index = current - 1;
             }
         }
+
+        // The slot freed at the end of the window takes the next item.
+        setUpdateRectItem(curScrollPerLineIndex);
     }
 
     /// <summary>
@@ -425,7 +444,7 @@ public class UIWarpContent : MonoBehaviour, IBeginDragHandler, IEndDragHandler
                 // Horizontal: x is the center of the cell's line, e.g. index 5, maxPerLine 1,
                 // width 200, spacing 20 and disWidth 0 give 5 * 220 + 100 = 1200.
                 x = (index / maxPerLine) * (cellWidth + cellWidthSpace) + disWidth + cellWidth / 2;
-                y = -cellHeight / 2;
+                y = -(index % maxPerLine) * (cellHeight + cellHeightSpace) - cellHeight / 2;
 
                 break;
             case Arrangement.Vertical:
@@ -435,7 +454,7 @@ public class UIWarpContent : MonoBehaviour, IBeginDragHandler, IEndDragHandler
                 }
                 else
                 {
-                    x = cellWidth / 2;
+                    x = index % maxPerLine * (cellWidth + cellWidthSpace) + cellWidth / 2;
                 }
 
                 // Rows grow downward as negative y; index 4 with maxPerLine 2, height 200 and
@@ -544,7 +563,7 @@ public class UIWarpContent : MonoBehaviour, IBeginDragHandler, IEndDragHandler
                 {
                     // Content height is lines times (cellHeight + spacing), e.g. 4 * (200 + 10) =
                     // 840.
-                    content.sizeDelta = new Vector2(-content.sizeDelta.x, cellHeight * unitContentSize + cellHeightSpace * unitContentSize);
+                    content.sizeDelta = new Vector2(content.sizeDelta.x, cellHeight * unitContentSize + cellHeightSpace * unitContentSize);
                 }
                 break;
         }
@@ -708,14 +727,15 @@ public class UIWarpContent : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 
         if (arrangement == Arrangement.Horizontal)
         {
-            // Horizontal targets include the spacing, while the vertical target uses cellHeight
-            // alone.
+            // Targets include the spacing, as the item positions do.
             targetPos = -(cellWidth + cellWidthSpace) * movePerLine;//水平翻页，连续翻页时候，Item会有一个间距,所以cellWidth后需要添加个
         }
         else
         {
-            targetPos = cellHeight * movePerLine;
+            targetPos = (cellHeight + cellHeightSpace) * movePerLine;
         }
+        // The drag's inertia would carry the content past the snap.
+        scrollRect.velocity = Vector2.zero;
         startMoveTime = 0;
         isMoveAction = true;
         // isDragEndTrue marks this move as coming from a drag, so Update reports its page when it
@@ -763,7 +783,7 @@ public class UIWarpContent : MonoBehaviour, IBeginDragHandler, IEndDragHandler
             else
             {
                 setUpdateRectItem(index - 2);
-                content.anchoredPosition = new Vector2(content.anchoredPosition.x, -disWidth - (cellHeight + cellHeightSpace) * index);
+                content.anchoredPosition = new Vector2(content.anchoredPosition.x, -disHight + (cellHeight + cellHeightSpace) * index);
             }
         }
     }
@@ -799,15 +819,14 @@ public class UIWarpContent : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         int num = getCurScrollPerLineIndexHigh();
         if (IfMoveLeft == false)
         {
-            // The bounds are checked only against exactly the first index or dataCount - 1, before
-            // scrollCount is applied.
+            // At the first or the last index nothing moves; else the move stops at that end.
             if (num == 0)
             {
                 return;
             }
             else
             {
-                num = num - scrollCount;
+                num = Mathf.Max(num - scrollCount, 0);
             }
         }
         else
@@ -818,7 +837,7 @@ public class UIWarpContent : MonoBehaviour, IBeginDragHandler, IEndDragHandler
             }
             else
             {
-                num = num + scrollCount;
+                num = Mathf.Min(num + scrollCount, dataCount - 1);
             }
         }
         if (arrangement == Arrangement.Horizontal)
@@ -827,7 +846,7 @@ public class UIWarpContent : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         }
         else
         {
-            targetPos = cellHeight * num;
+            targetPos = (cellHeight + cellHeightSpace) * num;
         }
 
         // The x value of 0.5 clears the horizontal range check, so the window is rebuilt for the
@@ -928,12 +947,11 @@ public class UIWarpContent : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 
             if (arrangement == Arrangement.Horizontal)
             {
-                // Slider targets use cellWidth without spacing.
-                targetPos = -cellWidth * num;
+                targetPos = -(cellWidth + cellWidthSpace) * num;
             }
             else
             {
-                targetPos = cellHeight * num;
+                targetPos = (cellHeight + cellHeightSpace) * num;
             }
 
             isDrag = false;

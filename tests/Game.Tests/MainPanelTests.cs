@@ -369,5 +369,32 @@ namespace Game.Tests
             host.Run(0.5f);
             Assert.True(host.Find("DailyGifeBut/HaveOther") != null);
         }
+
+        [Fact]
+        public void GuideHandStaysHiddenAfterARepeatedHintIsStopped()
+        {
+            Engine.Fresh();
+            GameObject form = GameObject.Placeholder("NoviceGuide(Clone)");
+            NoviceGuidePanel guide = form.AddComponent<NoviceGuidePanel>();
+            guide.Display();
+            Transform hand = form.transform.Find("hand");
+
+            // A hint given again while the first still loops; a tap stops it.
+            guide.MoveTweenEvent(Vector3.zero, Vector3.one);
+            Engine.Frames(10);
+            guide.MoveTweenEvent(Vector3.one, Vector3.zero);
+            Engine.Frames(10);
+            Messenger.Broadcast("StopMoveTweenJiaocheng");
+            Engine.Frames(90);
+            Assert.False(hand.gameObject.activeSelf);
+
+            guide.TwinkleTweenEvent(Vector3.zero);
+            Engine.Frames(10);
+            guide.TwinkleTweenEvent(Vector3.one);
+            Engine.Frames(10);
+            Messenger.Broadcast("StopTwinkleTweenJiaocheng");
+            Engine.Frames(60);
+            Assert.False(hand.gameObject.activeSelf);
+        }
     }
 }

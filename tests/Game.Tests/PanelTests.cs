@@ -150,6 +150,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ShopClosedByItsBackgroundReopensWithOneRowAGun()
+        {
+            string output = HostRun.Run("tap WxLogin; tap Shop; tap ShopPanel; tap Shop; show", Started());
+            string shop = output.Substring(output.LastIndexOf("[ShopPanel]"));
+            Assert.Single(Regex.Matches(shop, "Content/0/Price = "));
+        }
+
+        [Fact]
         public void SettingsAreSavedAndShownOnReopen()
         {
             string save = HostRun.Returning();
