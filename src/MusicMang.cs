@@ -40,6 +40,6 @@ public class MusicMang : MonoBehaviour
     }
     void PlayButMusic(string IndexOfList)
     {
-        MusicBg.PlayOneShot(FactoryManager.assetFactory.GetAudio(IndexOfList));
+        ButMusic.PlayOneShot(FactoryManager.assetFactory.GetAudio(IndexOfList));
     }
 }

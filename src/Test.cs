@@ -25,8 +25,8 @@ public class Test : MonoBehaviour {
     void OnGUI()
     {
         ApplicationLog log = ApplicationLog.Instacne;
-        // The field is parsed again on every GUI pass, so text that is not a number throws here.
-        times = int.Parse(GUILayout.TextArea(times.ToString(), GUILayout.Width(200), GUILayout.Height(100)));
+        // The field is parsed again on every GUI pass; text that is not a number reads as 0.
+        int.TryParse(GUILayout.TextArea(times.ToString(), GUILayout.Width(200), GUILayout.Height(100)), out times);
         if (GUILayout.Button("Vibrate", GUILayout.Width(200), GUILayout.Height(100))) {
             SDKManager.Instance.Vibrate(times);
         }
