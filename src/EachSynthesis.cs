@@ -181,12 +181,13 @@ public class EachSynthesis : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
             GetCom();
         }
         DragImg.transform.localPosition = new Vector3(0, 0, 0);
-        GUnLevel = levelNUm;
         if (levelNUm >= 10000)
         {
             // Exactly 10000 would open to level 0, so it is treated as empty.
             if (!isReset || levelNUm == 10000)
             {
+                BoxClear.Kill();
+                BoxClear = null;
                 GUnLevel = 0;
                 SetLevelNum(GUnLevel);
                 return;
@@ -198,6 +199,7 @@ public class EachSynthesis : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
                     return;
                 }
             }
+            GUnLevel = levelNUm;
             isnNull = true;
             GameObject EffectGam = FactoryManager.assetFactory.EffectGet("Effect_hecheng");
             LevelBgGam.SetActive(false);
@@ -214,12 +216,16 @@ public class EachSynthesis : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
               });
             return;
         }
+        BoxClear.Kill();
+        BoxClear = null;
+        GUnLevel = levelNUm;
         SetLevelNum(levelNUm);
     }
 
     /// <summary>
-    /// Rewrites the saved "AlredyBuy" list, where levels are joined by '_', so the first box entry
-    /// (10000 or more) becomes its real level; e.g. "3_10005_0" becomes "3_5_0".
+    /// Rewrites the saved "AlredyBuy" list, where levels are joined by '_', so this slot's box entry
+    /// (10000 or more) becomes its real level; e.g. "3_10005_0" becomes "3_5_0". The slot's place
+    /// in the list is its cell's name ("1" to N) less one.
     /// </summary>
     private void RePreservation()
     {
@@ -228,9 +234,7 @@ public class EachSynthesis : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
         string[] allBuyKey = UserFileData.GetInstance().GetStringForKey("AlredyBuy").Split('_');        //生成字符串数组
         for (int i = 0; i < allBuyKey.Length; i++)
         {
-            // Only one box is converted per call, so with two boxes the first one in the list is
-            // changed, whichever slot opened.
-            if (int.Parse(allBuyKey[i]) >= 10000)
+            if (int.Parse(allBuyKey[i]) >= 10000 && i == int.Parse(transform.parent.name) - 1)
             {
                 allBuyKey[i] = (int.Parse(allBuyKey[i]) - 10000) + "";
                 break;

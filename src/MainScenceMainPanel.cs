@@ -932,7 +932,7 @@ public class MainScenceMainPanel : BaseUIForm
             "+" + DateManager.GetInstance.ChangeCompany(ChangeReturnPerSecond, 2) + "/秒";
         // A gap of 300 seconds or more is treated as offline time. The base rate times the gap is
         // handed to the offline reward panel and not added here. A shorter gap adds the rate shown
-        // above, doubled while the diamond store flag is on.
+        // above for each second of it (at least one), doubled while the diamond store flag is on.
         if (NewTimeNow >= 300)
         {//五分钟以上执行 客户端的操作
             TimeMag.GetInstance.allearnnum =
@@ -944,7 +944,7 @@ public class MainScenceMainPanel : BaseUIForm
         {
             //五分钟之内的收益计算
             UserFileData.GetInstance().SetStringForKey("CoinNumNow", StringArithmetic.GetInstance().
-                AddString(CurrentCoin + "", ChangeReturnPerSecond + ""));
+                AddString(CurrentCoin + "", ChangeReturnPerSecond * Math.Max(NewTimeNow, 1) + ""));
         }
 
         UserFileData.GetInstance().SetStringForKey("lastProfitTime", UTCTimeNow + "");//更新时间
@@ -984,6 +984,7 @@ public class MainScenceMainPanel : BaseUIForm
 
     void QuickBuy()
     {
+        ChangeCoinOrGun();//按存储的最新金币判断和扣费
         if (CanBuyQuick)
         {//可以购买
             Reordering();
@@ -1306,9 +1307,8 @@ public class MainScenceMainPanel : BaseUIForm
     /// <param name="GunIndex"></param>
     public void SellThisGun(int GunIndex)
     {
-        // This adds to CurrentCoin as last read, not the stored balance.
         UserFileData.GetInstance().SetStringForKey("CoinNumNow",
-         CurrentCoin + decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(GunIndex, 3)) + "");
+         decimal.Parse(UserFileData.GetInstance().GetStringForKey("CoinNumNow")) + decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(GunIndex, 3)) + "");
         Messenger.Broadcast("ChangeCoin");
     }
 
@@ -1357,22 +1357,14 @@ public class MainScenceMainPanel : BaseUIForm
 
         string[] Guns = UserFileData.GetInstance().GetStringForKey("AlredyBuy").Split('_');
         List<int> GunsLevel = new List<int>();
-        int indexNum = 0;
-        string StrNum = null;
 
-        // Entries of 10000 or more are kept out of merging. Only the last one seen keeps its slot
-        // index, and it is written back to that slot afterwards. Zeros mark empty slots and are
-        // skipped.
+        // Entries of 10000 or more are kept out of merging and keep their slots. Zeros mark empty
+        // slots and are skipped.
         for (int i = 0; i < Guns.Length; i++)
         {
             if (Guns[i] != "0")
             {
-                if (int.Parse(Guns[i]) >= 10000)
-                {
-                    indexNum = i;
-                    StrNum = Guns[i];
-                }
-                else
+                if (int.Parse(Guns[i]) < 10000)
                 {
                     GunsLevel.Add(int.Parse(Guns[i]));
                 }
@@ -1401,25 +1393,28 @@ public class MainScenceMainPanel : BaseUIForm
             GunsLevel.Sort();
             GunsLevel.Reverse();
             string ReorderingStr = "";
+            string[] GunsNow = UserFileData.GetInstance().GetStringForKey("AlredyBuy").Split('_');
+            int MergedIndex = 0;
             // Rebuilds the underscore-joined slot string with the same slot count as before.
-            // Merged levels go first in descending order, then the kept 10000+ entry at its old
-            // index, then zeros. Slot 0 gets no leading separator.
+            // The 10000+ entries and the guns that came into empty slots during the delay stay
+            // at their slots as they are now; merged levels fill the other slots from the front in
+            // descending order, then zeros. Slot 0 gets no leading separator.
             for (int i = 0; i < Guns.Length; i++)
             {
-                if (i < GunsLevel.Count)
+                if (int.Parse(Guns[i]) >= 10000 || (Guns[i] == "0" && GunsNow[i] != "0"))
+                {
+                    ReorderingStr += (i == 0 ? "" : "_") + GunsNow[i];
+                }
+                else if (MergedIndex < GunsLevel.Count)
                 {
                     if (i == 0)
                     {
-                        ReorderingStr += GunsLevel[i];
+                        ReorderingStr += GunsLevel[MergedIndex++];
                     }
                     else
                     {
-                        ReorderingStr += "_" + GunsLevel[i];
+                        ReorderingStr += "_" + GunsLevel[MergedIndex++];
                     }
-                }
-                else if (i == indexNum && !string.IsNullOrEmpty(StrNum))
-                {
-                    ReorderingStr += "_" + StrNum;
                 }
                 else
                 {

@@ -73,7 +73,7 @@ public class ModelRotate : MonoBehaviour
          gam.transform.localRotation = Quaternion.Euler(new Vector3(0,0,0));
          // Parent before setting the local position, so that the zero position is relative to the
          // rotating child.
-         gam.transform.parent = RoateGameGun.transform;
+         gam.transform.SetParent(RoateGameGun.transform, false);
          gam.transform.localPosition = Vector3.zero;
          ModelCsvDate.Getinstance().ValueGet(DateManager.GetInstance.SomeGunsSomeDate(indexOfGun,19), 
              ModelCsvDate.TagOfCSV.Name);

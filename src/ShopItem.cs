@@ -67,8 +67,7 @@ public class ShopItem : MonoBehaviour
         WhaterGamTwo = GameTool.GetTheChildComponent<Image>(Two, "WhterIma").gameObject;
         lockGamOne = GameTool.GetTheChildComponent<Image>(One, "LockImg").gameObject;
         lockGamTwo = GameTool.GetTheChildComponent<Image>(Two, "LockImg").gameObject;
-        // MaxGunNow is read once here for the last-level check in ShowTwo, while the branches read
-        // it fresh on every refresh.
+        // MaxGunNow is read here and again on each ShowTwo for its last-level check.
         NowGunLevel = UserFileData.GetInstance().GetIntForKey("MaxGunNow");
     }
 
@@ -98,13 +97,14 @@ public class ShopItem : MonoBehaviour
 
     private void ShowOne(int Gunindex)
     {
-        // A half past the last weapon is hidden. Nothing here shows it again if the row is later
-        // reused for a lower index.
+        // A half past the last weapon is hidden, and shown again when the row is reused for a
+        // lower index.
         if (Gunindex > DateManager.GetInstance.LenthGun())
         {
             One.SetActive(false);
             return;
         }
+        One.SetActive(true);
 
         One_Buy.onClick.RemoveAllListeners();
         One_LevelNum.text = "" + Gunindex;
@@ -175,6 +175,8 @@ public class ShopItem : MonoBehaviour
             Two.SetActive(false);
             return;
         }
+        Two.SetActive(true);
+        NowGunLevel = UserFileData.GetInstance().GetIntForKey("MaxGunNow");
 
         Two_Buy.onClick.RemoveAllListeners();
         Two_LevelNum.text = "" + Gunindex;

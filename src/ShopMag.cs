@@ -105,15 +105,15 @@ public class ShopMag : BaseUIForm
         Messenger.Broadcast("UpdateGunShow");
     }
     /// <summary>
-    /// Needs Tipstext, which is only looked up on the first Display. The tip fades in over 0.2 s
-    /// and holds for 0.5 s, and then a separate 0.3 s fade-out starts.
+    /// Needs Tipstext, which is only looked up on the first Display. The tip fades in over 0.2 s,
+    /// holds for 0.5 s and fades out over 0.3 s before it is hidden.
     /// </summary>
     public void ShowTextTips(string tips)
     {
         Tipstext.gameObject.GetComponent<Text>().text = tips;
         Tipstext.alpha = 0;
         Tipstext.gameObject.SetActive(true);
-        DOTween.Sequence().Append(Tipstext.DOFade(1, 0.2f)).AppendInterval(0.5f).AppendCallback(delegate { Tipstext.DOFade(0, 0.3f); }).OnComplete(delegate { Tipstext.gameObject.SetActive(false); });
+        DOTween.Sequence().Append(Tipstext.DOFade(1, 0.2f)).AppendInterval(0.5f).Append(Tipstext.DOFade(0, 0.3f)).OnComplete(delegate { Tipstext.gameObject.SetActive(false); });
     }
     private void ShowCoin()
     {

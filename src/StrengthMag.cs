@@ -32,9 +32,9 @@ public class StrengthMag  {
         if(StrengthNumNow>= StrengthNum)
         {
             isTrue = true;
-            // The recovery clock starts only when spending from a full bar. While below full, it
-            // keeps its earlier start.
-            if(StrengthNumNow== AllStrengthNum)
+            // The recovery clock starts only when spending from a full (or overfull) bar. While
+            // below full, it keeps its earlier start.
+            if(StrengthNumNow>= AllStrengthNum)
             {
                 //设置体力回复的时间
                 UserFileData.GetInstance().SetStringForKey("PhysicalTime", TimeMag.GetInstance.getUtcNow() + "");

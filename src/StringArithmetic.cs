@@ -316,10 +316,10 @@ public class StringArithmetic
         string re = builder.ToString();
         //消除前导零
         for (; re.Length > 0 && re[0] == '0'; re = re.Substring(1)) ;
-        //去掉小数部分
+        //去掉小数部分，整数部分为空时为0
         if (PointPosition != 0)
         {
-            re = re.Remove(re.Length - PointPosition);
+            re = re.Length > PointPosition ? re.Remove(re.Length - PointPosition) : "0";
         }
 
         return re;

@@ -21,6 +21,7 @@ namespace Game.Tests
             Assert.Equal("24691357802469135780246", math.multipy("12345678901234567890123", "2"));
             Assert.Equal("14400", math.multipy("2", "7200"));
             Assert.Equal("0", math.multipy("0", "7200"));
+            Assert.Equal("0", math.multipy("0.1", "0.1"));
             Assert.Equal("14.40K", math.TransformationCoin("14400"));
         }
 
@@ -135,6 +136,24 @@ namespace Game.Tests
             Assert.Contains("OfflineRetwardPanel/txtNum: 14.40K", output);
             Assert.Contains("closed [OfflineRetwardPanel]", output);
             Assert.InRange(decimal.Parse(HostRun.Saved(save, "CoinNumNow")), 500 + 2 * 14400, 500 + 2 * 14400 + 6);
+
+            // A gap under five minutes, as after a round, is paid at once for each of its seconds.
+            save = HostRun.Returning("AlredyBuy", "1_1_0_0_0_0_0_0_0_0_0_0", "lastProfitTime", Ago(100));
+            HostRun.Run("tap WxLogin; wait 1", save);
+            Assert.InRange(decimal.Parse(HostRun.Saved(save, "CoinNumNow")), 500 + 2 * 100, 500 + 2 * 100 + 20);
+        }
+
+        [Fact]
+        public void CoinsPaidOutByAnotherPanelStayWhenAGunIsSoldOrBoughtInTheSameSecond()
+        {
+            // 2 coins a second for 1000 s away, paid on closing the pop-up; a level-1 gun sells and costs 100.
+            string save = HostRun.Returning("AlredyBuy", "1_1_0_0_0_0_0_0_0_0_0_0", "lastProfitTime", Ago(1000));
+            HostRun.Run("tap WxLogin; wait 1; tap btnClose; drag 2 Trash", save);
+            Assert.InRange(decimal.Parse(HostRun.Saved(save, "CoinNumNow")), 500 + 2000 + 100, 500 + 2000 + 100 + 20);
+
+            save = HostRun.Returning("AlredyBuy", "1_1_0_0_0_0_0_0_0_0_0_0", "lastProfitTime", Ago(1000));
+            HostRun.Run("tap WxLogin; wait 1; tap btnClose; tap QuickPurchase", save);
+            Assert.InRange(decimal.Parse(HostRun.Saved(save, "CoinNumNow")), 500 + 2000 - 100, 500 + 2000 - 100 + 20);
         }
 
         [Fact]
@@ -225,6 +244,59 @@ namespace Game.Tests
                 string shown = host.Show();
                 Assert.Contains("Tip = Not enough empty slots", shown);
                 Assert.DoesNotContain("[MaterialBox]", shown);
+            }
+            finally { TimeServer.Clock = () => DateTimeOffset.UtcNow; }
+        }
+
+        [Fact]
+        public void EachRefillBoxOpensIntoItsOwnSlotAndASlotSetAnewDropsItsBox()
+        {
+            Engine.Fresh();
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", HostRun.Returning());
+            GameHost host = new GameHost(TextWriter.Null);
+            try
+            {
+                host.Start();
+                host.Command("tap WxLogin");
+                host.Run(1);
+                Away(host, 61);
+                Away(host, 61);
+                Assert.Equal("1_10001_10001_0_0_0_0_0_0_0_0_0", UserFileData.GetInstance().GetStringForKey("AlredyBuy"));
+                // The later box opened first.
+                host.Command("tap 3/Gun");
+                Assert.Equal("1_10001_1_0_0_0_0_0_0_0_0_0", UserFileData.GetInstance().GetStringForKey("AlredyBuy"));
+
+                // A box for a slot that holds a gun leaves the gun; a box emptied before it opens stays empty.
+                EachSynthesis opened = host.Find("3/Gun").GetComponent<EachSynthesis>();
+                opened.InitializationLevel(10001, true);
+                Assert.Equal(1, opened.GetLevel());
+                EachSynthesis box = host.Find("2/Gun").GetComponent<EachSynthesis>();
+                box.InitializationLevel(0, true);
+                host.Run(11);
+                Assert.Equal(0, box.GetLevel());
+            }
+            finally { TimeServer.Clock = () => DateTimeOffset.UtcNow; }
+        }
+
+        [Fact]
+        public void AutoMergeKeepsTheRefillBoxesInTheirSlotsAndAGunBoughtMeanwhile()
+        {
+            Engine.Fresh();
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", HostRun.Returning("AlredyBuy", "1_0_0_1_1_0_0_0_0_0_0_0", "EveryDayAutomaticSynthesis", Ago(0)));
+            GameHost host = new GameHost(TextWriter.Null);
+            try
+            {
+                host.Start();
+                host.Command("tap WxLogin");
+                host.Run(1);
+                Away(host, 61);
+                Away(host, 61);
+                Assert.Equal("1_10001_10001_1_1_0_0_0_0_0_0_0", UserFileData.GetInstance().GetStringForKey("AlredyBuy"));
+                // The merged guns are written a second after the tap; the gun bought before then takes the next empty slot.
+                host.Command("tap AutomaticSynthesis");
+                host.Command("tap QuickPurchase");
+                host.Run(1);
+                Assert.Equal("2_10001_10001_1_0_1_0_0_0_0_0_0", UserFileData.GetInstance().GetStringForKey("AlredyBuy"));
             }
             finally { TimeServer.Clock = () => DateTimeOffset.UtcNow; }
         }
@@ -332,6 +404,12 @@ namespace Game.Tests
             Assert.Equal("30", HostRun.Saved(save, "PhysicalStrength"));
             HostRun.Run("tap WxLogin; wait 1; tap GeneralModel", save);
             Assert.Equal("25", HostRun.Saved(save, "PhysicalStrength"));
+            Assert.InRange(long.Parse(HostRun.Saved(save, "PhysicalTime")), long.Parse(Ago(60)), long.Parse(Ago(-60)));
+
+            // Play from above the cap (a reward's stamina) starts the period too.
+            save = HostRun.Returning("PhysicalStrength", "32", "PhysicalTime", Ago(3000));
+            HostRun.Run("tap WxLogin; wait 1; tap GeneralModel", save);
+            Assert.Equal("27", HostRun.Saved(save, "PhysicalStrength"));
             Assert.InRange(long.Parse(HostRun.Saved(save, "PhysicalTime")), long.Parse(Ago(60)), long.Parse(Ago(-60)));
         }
 

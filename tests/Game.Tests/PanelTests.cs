@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using GameFrameWork;
+using Host;
 using UnityEngine;
 using Xunit;
 
@@ -147,6 +149,26 @@ namespace Game.Tests
             Assert.DoesNotContain("Content/8/Price", output);
             Assert.Contains("\n  DiamondsNum = 20", output);
             Assert.Equal("9_1_8_0_0_0_0_0_0_0_0_0", HostRun.Saved(save)["AlredyBuy"]);
+        }
+
+        [Fact]
+        public void TwoGunShopRowShowsItsSecondGunAgainWhenReusedForALowerIndex()
+        {
+            Engine.Fresh();
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", HostRun.Returning());
+            GameHost host = new GameHost(TextWriter.Null);
+            host.Start();
+            host.Command("tap WxLogin");
+            host.Command("tap Shop");
+            GameObject row = host.Find("Content/0");
+            ShopItem item = row.AddComponent<ShopItem>();
+            // Row 7 holds levels 15 and 16, past the last gun.
+            row.GetComponent<UIWarpContentItem>().Index = 7;
+            item.ShowShopItem();
+            Assert.False(row.transform.Find("ItemTwo").gameObject.activeSelf);
+            row.GetComponent<UIWarpContentItem>().Index = 0;
+            item.ShowShopItem();
+            Assert.True(row.transform.Find("ItemTwo").gameObject.activeSelf);
         }
 
         [Fact]
