@@ -227,6 +227,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TwoGunShopRowShowsItsSecondGunAgainWhenReusedForALowerIndex()
+        {
+            GameHost host = Game();
+            host.Command("tap Shop");
+            GameObject row = host.Find("Content/0");
+            ShopItem item = row.AddComponent<ShopItem>();
+            // Row 7 holds levels 15 and 16, past the last gun.
+            row.GetComponent<UIWarpContentItem>().Index = 7;
+            item.ShowShopItem();
+            Assert.False(row.transform.Find("ItemTwo").gameObject.activeSelf);
+            row.GetComponent<UIWarpContentItem>().Index = 0;
+            item.ShowShopItem();
+            Assert.True(row.transform.Find("ItemTwo").gameObject.activeSelf);
+        }
+
+        [Fact]
         public void SettingsAreSavedAndShownOnReopen()
         {
             string save = HostRun.Returning();
