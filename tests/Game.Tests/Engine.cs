@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Host;
 using UnityEngine;
 using Xunit;
 
@@ -18,6 +19,17 @@ namespace Game.Tests
             // The last game's message listeners and loaded bundles go with its objects.
             ((System.Collections.IDictionary)typeof(GameFrameWork.Messenger).GetField("_DicEvents", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             typeof(AssetBundleManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
+        // A game started as the host starts it and signed in, on a returning save with the given keys.
+        public static GameHost SignedIn(params string[] keysAndValues)
+        {
+            Fresh();
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", HostRun.Returning(keysAndValues));
+            GameHost host = new GameHost(TextWriter.Null);
+            host.Start();
+            host.Command("tap WxLogin");
+            return host;
         }
 
         public static void Frames(int n)

@@ -133,11 +133,7 @@ namespace Game.Tests
         [Fact]
         public void SoundCallbacksRunOnceWhenTheirSoundEnds()
         {
-            Engine.Fresh();
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", HostRun.Returning());
-            GameHost host = new GameHost(TextWriter.Null);
-            host.Start();
-            host.Command("tap WxLogin");
+            GameHost host = Engine.SignedIn();
             SoundManager sound = SoundManager.Instance;
             List<string> heard = new List<string>();
 

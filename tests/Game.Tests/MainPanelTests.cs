@@ -159,13 +159,9 @@ namespace Game.Tests
         [Fact]
         public void SecondOfflineRewardInOneRunShowsTheAmountItCredits()
         {
-            Engine.Fresh();
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", HostRun.Returning("AlredyBuy", "1_1_0_0_0_0_0_0_0_0_0_0"));
-            GameHost host = new GameHost(TextWriter.Null);
+            GameHost host = Engine.SignedIn("AlredyBuy", "1_1_0_0_0_0_0_0_0_0_0_0");
             try
             {
-                host.Start();
-                host.Command("tap WxLogin");
                 host.Run(1);
                 foreach (int away in new[] { 1000, 5000 })
                 {
@@ -218,13 +214,9 @@ namespace Game.Tests
         [Fact]
         public void RefillBoxComesEachMinuteAndTheAirdropBoxGivesItsPrizeForAnAd()
         {
-            Engine.Fresh();
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", HostRun.Returning());
-            GameHost host = new GameHost(TextWriter.Null);
+            GameHost host = Engine.SignedIn();
             try
             {
-                host.Start();
-                host.Command("tap WxLogin");
                 host.Run(1);
                 Away(host, 61);
                 Assert.Equal("1_10001_0_0_0_0_0_0_0_0_0_0", UserFileData.GetInstance().GetStringForKey("AlredyBuy"));
@@ -251,13 +243,9 @@ namespace Game.Tests
         [Fact]
         public void EachRefillBoxOpensIntoItsOwnSlotAndASlotSetAnewDropsItsBox()
         {
-            Engine.Fresh();
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", HostRun.Returning());
-            GameHost host = new GameHost(TextWriter.Null);
+            GameHost host = Engine.SignedIn();
             try
             {
-                host.Start();
-                host.Command("tap WxLogin");
                 host.Run(1);
                 Away(host, 61);
                 Away(host, 61);
@@ -281,13 +269,9 @@ namespace Game.Tests
         [Fact]
         public void AutoMergeKeepsTheRefillBoxesInTheirSlotsAndAGunBoughtMeanwhile()
         {
-            Engine.Fresh();
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", HostRun.Returning("AlredyBuy", "1_0_0_1_1_0_0_0_0_0_0_0", "EveryDayAutomaticSynthesis", Ago(0)));
-            GameHost host = new GameHost(TextWriter.Null);
+            GameHost host = Engine.SignedIn("AlredyBuy", "1_0_0_1_1_0_0_0_0_0_0_0", "EveryDayAutomaticSynthesis", Ago(0));
             try
             {
-                host.Start();
-                host.Command("tap WxLogin");
                 host.Run(1);
                 Away(host, 61);
                 Away(host, 61);
@@ -304,11 +288,7 @@ namespace Game.Tests
         [Fact]
         public void RandomUpgradeGivesTheUpgradedGunForTheAdOrElseThePlainOne()
         {
-            Engine.Fresh();
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", HostRun.Returning("AlredyBuy", "5_3_3_0_0_0_0_0_0_0_0_0", "MaxGunNow", "5", "CoinNumNow", "1000"));
-            GameHost host = new GameHost(TextWriter.Null);
-            host.Start();
-            host.Command("tap WxLogin");
+            GameHost host = Engine.SignedIn("AlredyBuy", "5_3_3_0_0_0_0_0_0_0_0_0", "MaxGunNow", "5", "CoinNumNow", "1000");
             int seed = Enumerable.Range(0, 1000).First(s => new System.Random(s).Next(0, 100) <= 10);
 
             // A merge of two level-3 guns offers level 4 or, for the ad, level 5.
@@ -341,11 +321,7 @@ namespace Game.Tests
         [Fact]
         public void GunChoiceSetsAnOwnedGunInUseWithItsPreview()
         {
-            Engine.Fresh();
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", HostRun.Returning("AlredyBuy", "2_2_1_0_0_0_0_0_0_0_0_0", "MaxGunNow", "2"));
-            GameHost host = new GameHost(TextWriter.Null);
-            host.Start();
-            host.Command("tap WxLogin");
+            GameHost host = Engine.SignedIn("AlredyBuy", "2_2_1_0_0_0_0_0_0_0_0_0", "MaxGunNow", "2");
             Transform newGunStand = GameObject.Find("NewGunCamera").transform.GetChild(0);
             Transform choseStand = GameObject.Find("ChoseGunCamera").transform.GetChild(0);
 

@@ -78,21 +78,10 @@ namespace Game.Tests
             Assert.DoesNotContain("Day6/AlredyGet/Text", output);
         }
 
-        // A game signed in on a returning save, in this process.
-        static GameHost Game(params string[] keysAndValues)
-        {
-            Engine.Fresh();
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", HostRun.Returning(keysAndValues));
-            GameHost host = new GameHost(TextWriter.Null);
-            host.Start();
-            host.Command("tap WxLogin");
-            return host;
-        }
-
         [Fact]
         public void CheckInVideoShowsTheAmountItCreditsAndDoublesItForAnAd()
         {
-            GameHost host = Game();
+            GameHost host = Engine.SignedIn();
             UserFileData data = UserFileData.GetInstance();
             foreach (string amount in new[] { "100", "300" })
             {
@@ -110,7 +99,7 @@ namespace Game.Tests
         [Fact]
         public void WheelLoadsItsTableOnACommaDecimalDevice()
         {
-            GameHost host = Game(ResetDay, "1", "DailyTurnTableTimeNum", "3");
+            GameHost host = Engine.SignedIn(ResetDay, "1", "DailyTurnTableTimeNum", "3");
             try
             {
                 CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
@@ -229,7 +218,7 @@ namespace Game.Tests
         [Fact]
         public void TwoGunShopRowShowsItsSecondGunAgainWhenReusedForALowerIndex()
         {
-            GameHost host = Game();
+            GameHost host = Engine.SignedIn();
             host.Command("tap Shop");
             GameObject row = host.Find("Content/0");
             ShopItem item = row.AddComponent<ShopItem>();
