@@ -248,7 +248,7 @@ public class DateManager : MonoBehaviour
     public decimal GetPrice(int level)
     {
         decimal Price = decimal.Parse (SomeGunsSomeDate(level, (int)TagOgGunDate.Coin));
-        float PriceGrow = float.Parse(SomeGunsSomeDate(level, (int)TagOgGunDate.PriceGrowthCoefficient));
+        float PriceGrow = float.Parse(SomeGunsSomeDate(level, (int)TagOgGunDate.PriceGrowthCoefficient), System.Globalization.CultureInfo.InvariantCulture);
 
         for (int i = 0; i < UserFileData.GetInstance().GetIntForKey("NumOfGunBuy_" + level); i++)
         {

@@ -104,6 +104,8 @@ namespace Game.Tests
             {
                 CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
                 host.Command("tap DailyTurntable");
+                // A coin prize is worth a gun's price, grown by the table's factor ("1.1").
+                Assert.Equal(100, DateManager.GetInstance.GetPrice(1));
             }
             finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
             string shown = host.Show();
