@@ -498,10 +498,10 @@ public class MainScenceMainPanel : BaseUIForm
                 //刷新枪库时间
                 UserFileData.GetInstance().SetStringForKey("RefreshFirearms", UTCTimeNow + "");
                 //当前枪库的最大枪
-                int MaxGunType = UserFileData.GetInstance().GetIntForKey("MaxGunNow");
+                int MaxGunLevel = UserFileData.GetInstance().GetIntForKey("MaxGunNow");
                 //获取配置文件里每分钟刷新枪数量的类型
                 int AmountOfRefreshFirearms = int.Parse(DateManager.GetInstance.
-                    SomeGunsSomeDate(MaxGunType, 13));
+                    SomeGunsSomeDate(MaxGunLevel, 13));
                 //如果没有枪则不刷新
                 if (AmountOfRefreshFirearms == 0)
                 {
@@ -510,7 +510,7 @@ public class MainScenceMainPanel : BaseUIForm
                 if (DateManager.GetInstance.IsHaveNull())
                 {//判断是否有空位
                     int Guntype = int.Parse(DateManager.GetInstance.
-                        SomeGunsSomeDate(MaxGunType, 13));
+                        SomeGunsSomeDate(MaxGunLevel, 13));
                     if (Guntype <= 0)
                     {
                         return;
@@ -892,25 +892,25 @@ public class MainScenceMainPanel : BaseUIForm
             return;
         }
 
-        long NewTimeNow = 1;
+        long ElapsedTime = 1;
 
         // On the first run there is no timestamp, so it is stored and one second is counted.
         if (UserFileData.GetInstance().GetStringForKey("lastProfitTime") == "")
         {
-            NewTimeNow = 1;
+            ElapsedTime = 1;
             UserFileData.GetInstance().SetStringForKey("lastProfitTime", UTCTimeNow + "");
         }
         else
         {
             // Elapsed seconds are capped at MaxOfflineRevenueTime. A negative gap, from the clock
             // going backwards, skips this tick without updating lastProfitTime.
-            NewTimeNow = UTCTimeNow -
+            ElapsedTime = UTCTimeNow -
                           long.Parse(UserFileData.GetInstance().GetStringForKey("lastProfitTime"));//计算离线时间
-            if (NewTimeNow > MaxOfflineRevenueTime)
+            if (ElapsedTime > MaxOfflineRevenueTime)
             {
-                NewTimeNow = MaxOfflineRevenueTime;
+                ElapsedTime = MaxOfflineRevenueTime;
             }
-            else if (NewTimeNow < 0)
+            else if (ElapsedTime < 0)
             {
                 return;
             }
@@ -933,18 +933,18 @@ public class MainScenceMainPanel : BaseUIForm
         // A gap of 300 seconds or more is treated as offline time. The base rate times the gap is
         // handed to the offline reward panel and not added here. A shorter gap adds the rate shown
         // above for each second of it (at least one), doubled while the diamond store flag is on.
-        if (NewTimeNow >= 300)
+        if (ElapsedTime >= 300)
         {//五分钟以上执行 客户端的操作
             TimeMag.GetInstance.allearnnum =
                 StringArithmetic.GetInstance().multipy(UserFileData.GetInstance().
-                GetStringForKey("ReturnPerSecond"), NewTimeNow + "");//每秒收益 * 离线时间 = 离线收益
+                GetStringForKey("ReturnPerSecond"), ElapsedTime + "");//每秒收益 * 离线时间 = 离线收益
             UIManager.GetInstance().ShowUIForms("OfflineRetwardPanel");
         }
         else
         {
             //五分钟之内的收益计算
             UserFileData.GetInstance().SetStringForKey("CoinNumNow", StringArithmetic.GetInstance().
-                AddString(CurrentCoin + "", ChangeReturnPerSecond * Math.Max(NewTimeNow, 1) + ""));
+                AddString(CurrentCoin + "", ChangeReturnPerSecond * Math.Max(ElapsedTime, 1) + ""));
         }
 
         UserFileData.GetInstance().SetStringForKey("lastProfitTime", UTCTimeNow + "");//更新时间
@@ -1322,7 +1322,7 @@ public class MainScenceMainPanel : BaseUIForm
         bool Sure = true;
         string[] Guns = UserFileData.GetInstance().GetStringForKey("AlredyBuy").Split('_');
 
-        int str = 0;
+        int MaxGunCount = 0;
         // Selling a gun at the current top level needs at least two of them. It compares against
         // maxLevelText, which ChangeCoinOrGun fills with MaxgunNow.
         if (GunLevel == UserFileData.GetInstance().GetIntForKey("MaxGunNow"))
@@ -1331,10 +1331,10 @@ public class MainScenceMainPanel : BaseUIForm
             {
                 if (Str == maxLevelText.text)
                 {
-                    str++;
+                    MaxGunCount++;
                 }
             }//遍历枪械等级是否等于最大值
-            if (str < 2)
+            if (MaxGunCount < 2)
             {//是最大值枪 且枪的数量最少两把 没有就不能卖
                 Sure = false;
             }
