@@ -96,12 +96,12 @@ void ToggleFire()
                 CurrencyThis.gameObject.SetActive(false);
                 // The weapon shown is the highest owned weapon minus the configured offset, with a
                 // minimum of 1. For example, max 10 and offset 3 shows weapon 7.
-                int SpeName = GameFrameWork.UserFileData.GetInstance().GetIntForKey("MaxGunNow") - int.Parse(value);
-                SpeName = SpeName > 0 ? SpeName : 1;
-                string SpeStrName = DateManager.GetInstance.SomeGunsSomeDate(SpeName, 20);
+                int GunLevel = GameFrameWork.UserFileData.GetInstance().GetIntForKey("MaxGunNow") - int.Parse(value);
+                GunLevel = GunLevel > 0 ? GunLevel : 1;
+                string SpeStrName = DateManager.GetInstance.SomeGunsSomeDate(GunLevel, 20);
                 GunIconThis.sprite = FactoryManager.assetFactory.LoadSprite(SpeStrName);
                 NumText.gameObject.SetActive(true);
-                NumText.text = DateManager.GetInstance.SomeGunsSomeDate(SpeName,2);
+                NumText.text = DateManager.GetInstance.SomeGunsSomeDate(GunLevel,2);
                 break;
             case "4":
                 CurrencyThis.gameObject.SetActive(false);
@@ -143,11 +143,11 @@ void ToggleFire()
                 string LastCheckIn = GameFrameWork.UserFileData.GetInstance().GetStringForKey("lastCheckIn");
                 if (LastCheckIn != "")
                 {
-                    long s = long.Parse(LastCheckIn);
-                    long mname = TimeMag.GetInstance.getUtcNow();
+                    long LastCheckInL = long.Parse(LastCheckIn);
+                    long NowTimeL = TimeMag.GetInstance.getUtcNow();
                     // Highlighted only when the last check-in was on a different calendar day, or
                     // when there was none.
-                    if (!isoneDay(s, mname))
+                    if (!isoneDay(LastCheckInL, NowTimeL))
                         CanSign.SetActive(true);
                     else
                         CanSign.SetActive(false);
@@ -218,8 +218,7 @@ void ToggleFire()
     DateTime UtcToDate(long Utctime)
     {
         DateTime DTstart = new DateTime(1970, 1, 1, 0, 0, 0);
-        DateTime targertime = DTstart.AddSeconds(Utctime);//Date 时间
-        return targertime;
+        return DTstart.AddSeconds(Utctime);//Date 时间
     }
 
     private void CheckIN()
