@@ -56,8 +56,7 @@ public class NewShopItemScripts : MonoBehaviour
         // of its previous level as well.
         ButtonImg.onClick.RemoveAllListeners();
         LevelNum.text = "等级" + indexThis;
-        var sound = DateManager.GetInstance.SomeGunsSomeDate(indexThis, 20);
-        GunImg.sprite = FactoryManager.assetFactory.LoadSprite(sound);
+        GunImg.sprite = FactoryManager.assetFactory.LoadSprite(DateManager.GetInstance.SomeGunsSomeDate(indexThis, 20));
         GunName.text = DateManager.GetInstance.SomeGunsSomeDate(indexThis, 2);
         int maxBuy = shopMag.MaxCanBuy;
         // Levels above MaxCanBuy but below MaxGunNow can be bought only with diamonds; for
@@ -156,7 +155,7 @@ public class NewShopItemScripts : MonoBehaviour
     private void BuyGun(int level)
     {
         decimal money = DateManager.GetInstance.GetPrice(level);
-        float TimeNeed = float.Parse(DateManager.GetInstance.SomeGunsSomeDate(level, 18));
+        float PriceGrowth = float.Parse(DateManager.GetInstance.SomeGunsSomeDate(level, 18));
         decimal HasMoney = decimal.Parse(UserFileData.GetInstance().GetStringForKey("CoinNumNow"));
         if (HasMoney >= money && DateManager.GetInstance.IsHaveNull())
         {
