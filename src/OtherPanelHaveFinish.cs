@@ -85,18 +85,18 @@ public class OtherPanelHaveFinish : MonoBehaviour
         for (int i = 1; i < TaskNumMax + 1; i++)
         {
             string SpecialType = TaskDate.GetInstance().GetValueOfDate(i, TaskDate.TaskEnum.TargetId);
-            string Task_1 = TaskDate.GetInstance().GetValueOfDate(i, TaskDate.TaskEnum.Type);
+            string TaskType = TaskDate.GetInstance().GetValueOfDate(i, TaskDate.TaskEnum.Type);
             string GetTaskKey;
             // Rows without a TargetId map their Type to a shared counter, and any other type falls
             // back to the ad counter. Every daily key ends with _month_day, so progress is per
             // day.
             if (SpecialType == "")
             {
-                if (Task_1 == "1")
+                if (TaskType == "1")
                 {
                     GetTaskKey = "monsterKill" + monthday;
                 }
-                else if (Task_1 == "3")
+                else if (TaskType == "3")
                 {
                     GetTaskKey = "TimesOfSynthesis" + monthday;
                 }
@@ -132,18 +132,18 @@ public class OtherPanelHaveFinish : MonoBehaviour
         for (int i = 1; i < achievementLenth + 1; i++)
         {
             SpecialId = TaskDate.GetInstance().GetValueAchievement(i, TaskDate.TaskEnum.TargetId);
-            string Task_1 = TaskDate.GetInstance().GetValueAchievement(i, TaskDate.TaskEnum.Type);
+            string TaskType = TaskDate.GetInstance().GetValueAchievement(i, TaskDate.TaskEnum.Type);
             if (string.IsNullOrEmpty(SpecialId))
             {
-                if (Task_1 == "1")
+                if (TaskType == "1")
                 {
                     GetTaskKey = "monsterKill";
                 }
-                else if (Task_1 == "3")
+                else if (TaskType == "3")
                 {
                     GetTaskKey = "TimesOfSynthesis";
                 }
-                else if (Task_1 == "5")
+                else if (TaskType == "5")
                 {
                     GetTaskKey = "HeadBoomKill";
                 }
