@@ -20,7 +20,7 @@ public class MonsterStatus_Idle : IStatus
     {
         mCharacter = character as MonsterCharacter;
         character.mAnim.CrossFade(mAnimName);
-        float aniName = character.mAnim[mAnimName].length;
+        float aniLength = character.mAnim[mAnimName].length;
         currentIdleTime = 0;
     }
 
