@@ -45,8 +45,7 @@ public class UIWarpContentItem : MonoBehaviour
 
             index = value;
 
-            Vector3 pos = warpContent.getLocalPositionByIndex(index);
-            transform.localPosition = pos;
+            transform.localPosition = warpContent.getLocalPositionByIndex(index);
 
             // Pooled views (-1) are placed but not refreshed and get no callback.
             if (index < 0)
