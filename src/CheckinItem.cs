@@ -98,17 +98,17 @@ void ToggleFire()
                 // minimum of 1. For example, max 10 and offset 3 shows weapon 7.
                 int GunLevel = GameFrameWork.UserFileData.GetInstance().GetIntForKey("MaxGunNow") - int.Parse(value);
                 GunLevel = GunLevel > 0 ? GunLevel : 1;
-                string SpeStrName = DateManager.GetInstance.SomeGunsSomeDate(GunLevel, 20);
+                string SpeStrName = DateManager.GetInstance.SomeGunsSomeDate(GunLevel, (int)DateManager.TagOgGunDate.Icon);
                 GunIconThis.sprite = FactoryManager.assetFactory.LoadSprite(SpeStrName);
                 NumText.gameObject.SetActive(true);
-                NumText.text = DateManager.GetInstance.SomeGunsSomeDate(GunLevel,2);
+                NumText.text = DateManager.GetInstance.SomeGunsSomeDate(GunLevel,(int)DateManager.TagOgGunDate.Name);
                 break;
             case "4":
                 CurrencyThis.gameObject.SetActive(false);
-                string GunName = DateManager.GetInstance.SomeGunsSomeDate(int.Parse(value), 20);
+                string GunName = DateManager.GetInstance.SomeGunsSomeDate(int.Parse(value), (int)DateManager.TagOgGunDate.Icon);
                 GunIconThis.sprite=FactoryManager.assetFactory.LoadSprite(GunName);
                 NumText.gameObject.SetActive(false);
-                NumText.text = DateManager.GetInstance.SomeGunsSomeDate(int.Parse(value), 2);
+                NumText.text = DateManager.GetInstance.SomeGunsSomeDate(int.Parse(value), (int)DateManager.TagOgGunDate.Name);
                 break;
 
     }

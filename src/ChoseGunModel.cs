@@ -27,7 +27,7 @@ public class ChoseGunModel : MonoBehaviour {
 	/// </summary>
 	public void ChangeModel(int index)
 	{
-		string gunName = DateManager.GetInstance.SomeGunsSomeDate(index, 19);
+		string gunName = DateManager.GetInstance.SomeGunsSomeDate(index, (int)DateManager.TagOgGunDate.Model);
 		string gameObjName = ModelCsvDate.Getinstance().ValueGet(gunName, ModelCsvDate.TagOfCSV.Name);
 
 		//判断情况的枪械模型是否是已经在创建的对象

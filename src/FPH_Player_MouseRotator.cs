@@ -37,9 +37,9 @@ public class FPH_Player_MouseRotator : MonoBehaviour
 	public void resetCamera(){
 		// Loads columns 21, 24 and 25 of the equipped gun's data as the kick strength and the yaw
 		// range. The zeroed rotation only reaches the camera on the next Update or Houzuo.
-		HOuzuoli=float.Parse(DateManager.GetInstance.SomeGunsSomeDate(GameFrameWork.UserFileData.GetInstance().GetIntForKey("useingGun"), 21));
-		 MinHorizontal=int.Parse(DateManager.GetInstance.SomeGunsSomeDate(GameFrameWork.UserFileData.GetInstance().GetIntForKey("useingGun"), 24));
-		 MaxHorizontal=int.Parse(DateManager.GetInstance.SomeGunsSomeDate(GameFrameWork.UserFileData.GetInstance().GetIntForKey("useingGun"), 25));
+		HOuzuoli=float.Parse(DateManager.GetInstance.SomeGunsSomeDate(GameFrameWork.UserFileData.GetInstance().GetIntForKey("useingGun"), (int)DateManager.TagOgGunDate.Recoilforce));
+		 MinHorizontal=int.Parse(DateManager.GetInstance.SomeGunsSomeDate(GameFrameWork.UserFileData.GetInstance().GetIntForKey("useingGun"), (int)DateManager.TagOgGunDate.MinHorizontal));
+		 MaxHorizontal=int.Parse(DateManager.GetInstance.SomeGunsSomeDate(GameFrameWork.UserFileData.GetInstance().GetIntForKey("useingGun"), (int)DateManager.TagOgGunDate.MaxHorizontal));
         m_camRot = Vector3.zero;
 
 	}

@@ -156,7 +156,7 @@ public class MainScenceMainPanel : BaseUIForm
         {ModelNameText.text = DateManager.GetInstance.
                 SomeGunsSomeDate(
                     UserFileData.GetInstance().
-                    GetIntForKey("useingGun"), 2); });//改变枪械名字
+                    GetIntForKey("useingGun"), (int)DateManager.TagOgGunDate.Name); });//改变枪械名字
 
         Messenger.AddListener("PlayGameOne", () => { ThingOfGeneralModel(); });//点击多模式引导
 
@@ -501,7 +501,7 @@ public class MainScenceMainPanel : BaseUIForm
                 int MaxGunLevel = UserFileData.GetInstance().GetIntForKey("MaxGunNow");
                 //获取配置文件里每分钟刷新枪数量的类型
                 int AmountOfRefreshFirearms = int.Parse(DateManager.GetInstance.
-                    SomeGunsSomeDate(MaxGunLevel, 13));
+                    SomeGunsSomeDate(MaxGunLevel, (int)DateManager.TagOgGunDate.RefreshLevel));
                 //如果没有枪则不刷新
                 if (AmountOfRefreshFirearms == 0)
                 {
@@ -510,7 +510,7 @@ public class MainScenceMainPanel : BaseUIForm
                 if (DateManager.GetInstance.IsHaveNull())
                 {//判断是否有空位
                     int Guntype = int.Parse(DateManager.GetInstance.
-                        SomeGunsSomeDate(MaxGunLevel, 13));
+                        SomeGunsSomeDate(MaxGunLevel, (int)DateManager.TagOgGunDate.RefreshLevel));
                     if (Guntype <= 0)
                     {
                         return;
@@ -1229,7 +1229,7 @@ public class MainScenceMainPanel : BaseUIForm
             // Refill codes of 10000 or more are saved in the string but count for nothing.
             if (ThisGun != 0 && ThisGun < 10000)
             {//检测枪械等级是否在不正常文件取值
-                ReturnValue += decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(ThisGun,11));//获取值
+                ReturnValue += decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(ThisGun,(int)DateManager.TagOgGunDate.SpeedOfCoin));//获取值
                 MaxGun = ThisGun > MaxGun ? ThisGun : MaxGun;//状态如果满足则给不满足则传值
             }
             gunvalue += ThisGun;
@@ -1308,7 +1308,7 @@ public class MainScenceMainPanel : BaseUIForm
     public void SellThisGun(int GunIndex)
     {
         UserFileData.GetInstance().SetStringForKey("CoinNumNow",
-         decimal.Parse(UserFileData.GetInstance().GetStringForKey("CoinNumNow")) + decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(GunIndex, 3)) + "");
+         decimal.Parse(UserFileData.GetInstance().GetStringForKey("CoinNumNow")) + decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(GunIndex, (int)DateManager.TagOgGunDate.Coin)) + "");
         Messenger.Broadcast("ChangeCoin");
     }
 
@@ -1481,7 +1481,7 @@ public class MainScenceMainPanel : BaseUIForm
 
     void QuickShow()
     {
-        string Path = DateManager.GetInstance.SomeGunsSomeDate(CanBuyLevel, 20);
+        string Path = DateManager.GetInstance.SomeGunsSomeDate(CanBuyLevel, (int)DateManager.TagOgGunDate.Icon);
         QuickPurchaseImg.sprite = FactoryManager.assetFactory.LoadSprite(Path);
         PriceOfQuickBuy.text = DateManager.GetInstance.ChangeCompany(CoinNeed,2);
     }

@@ -56,14 +56,14 @@ public class NewShopItemScripts : MonoBehaviour
         // of its previous level as well.
         ButtonImg.onClick.RemoveAllListeners();
         LevelNum.text = "等级" + indexThis;
-        GunImg.sprite = FactoryManager.assetFactory.LoadSprite(DateManager.GetInstance.SomeGunsSomeDate(indexThis, 20));
-        GunName.text = DateManager.GetInstance.SomeGunsSomeDate(indexThis, 2);
+        GunImg.sprite = FactoryManager.assetFactory.LoadSprite(DateManager.GetInstance.SomeGunsSomeDate(indexThis, (int)DateManager.TagOgGunDate.Icon));
+        GunName.text = DateManager.GetInstance.SomeGunsSomeDate(indexThis, (int)DateManager.TagOgGunDate.Name);
         int maxBuy = shopMag.MaxCanBuy;
         // Levels above MaxCanBuy but below MaxGunNow can be bought only with diamonds; for
         // example, with MaxCanBuy 5 and MaxGunNow 9, levels 6 to 8 cost diamonds.
         if (indexThis > maxBuy && indexThis < UserFileData.GetInstance().GetIntForKey("MaxGunNow"))
         {
-            PriceOne = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(indexThis, 4));
+            PriceOne = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(indexThis, (int)DateManager.TagOgGunDate.Diamonds));
             PriceText.text = DateManager.GetInstance.DiamondsNum(PriceOne, 2);
             PriceImg.sprite = FactoryManager.assetFactory.LoadTaskSprite("Diamonds");
             ButtonImg.onClick.AddListener(() =>
@@ -83,7 +83,7 @@ public class NewShopItemScripts : MonoBehaviour
         }
         else if (indexThis >= UserFileData.GetInstance().GetIntForKey("MaxGunNow")&&indexThis!=1)
         {
-            PriceOne = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(indexThis, 4));
+            PriceOne = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(indexThis, (int)DateManager.TagOgGunDate.Diamonds));
             PriceText.text = DateManager.GetInstance.DiamondsNum(PriceOne, 2);
             PriceImg.sprite = FactoryManager.assetFactory.LoadTaskSprite("Diamonds");
             PriceImg.gameObject.SetActive(false);
@@ -119,7 +119,7 @@ public class NewShopItemScripts : MonoBehaviour
         }
         else
         {
-            decimal money = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(index, 4));
+            decimal money = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(index, (int)DateManager.TagOgGunDate.Diamonds));
             decimal HasMoney = decimal.Parse(UserFileData.GetInstance().GetStringForKey("DiamondsNumNow"));
             // A purchase needs both enough diamonds and IsHaveNull to hold; each failure shows its
             // own tip, and the shortage tip comes first when both fail.
@@ -155,7 +155,7 @@ public class NewShopItemScripts : MonoBehaviour
     private void BuyGun(int level)
     {
         decimal money = DateManager.GetInstance.GetPrice(level);
-        float PriceGrowth = float.Parse(DateManager.GetInstance.SomeGunsSomeDate(level, 18));
+        float PriceGrowth = float.Parse(DateManager.GetInstance.SomeGunsSomeDate(level, (int)DateManager.TagOgGunDate.PriceGrowthCoefficient));
         decimal HasMoney = decimal.Parse(UserFileData.GetInstance().GetStringForKey("CoinNumNow"));
         if (HasMoney >= money && DateManager.GetInstance.IsHaveNull())
         {
