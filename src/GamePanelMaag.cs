@@ -552,20 +552,20 @@ public class GamePanelMaag:BaseUIForm
     private void Showblood()
     {
         //每个星星的血量
-        int AllBloodNum = BloodNumAll/2;
+        int FullStarNum = BloodNumAll/2;
         int ShenyuBlood = BloodNumAll % 2;
         //对应血星的前几个索引
-        for (int i = 0; i < AllBloodNum; i++)
+        for (int i = 0; i < FullStarNum; i++)
         {
             BloodList[i].fillAmount = 1;
         }
         //剩下的是索引
-        for (int i = AllBloodNum; i < BloodList.Count; i++)
+        for (int i = FullStarNum; i < BloodList.Count; i++)
         {
             BloodList[i].fillAmount = 0;
             if (ShenyuBlood == 1)
             {
-                BloodList[AllBloodNum].fillAmount = 0.5f;
+                BloodList[FullStarNum].fillAmount = 0.5f;
             }
         }
 
@@ -1023,16 +1023,16 @@ public class GamePanelMaag:BaseUIForm
         Dictionary<long, MonsterCharacter> listItem = MonsterManager.Instance.monsterDic;
         // A random monster is picked by walking the dictionary to a random index. With an empty
         // dictionary itemMonster keeps its previous value.
-        int num = UnityEngine.Random.Range(0, listItem.Count);
+        int randomIndex = UnityEngine.Random.Range(0, listItem.Count);
 
-        int iii = 0;
+        int index = 0;
         foreach(KeyValuePair<long, MonsterCharacter> item in listItem)
         {
-            if (iii == num)
+            if (index == randomIndex)
             {
                 itemMonster = item.Value;
             }
-            iii++;
+            index++;
         }
 
         //从准心位置移动到目标对象位置
