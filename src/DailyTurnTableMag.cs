@@ -67,7 +67,7 @@ public class DailyTurntablePanelag : BaseUIForm
         {
             // Slots on the wheel are found by path Index1, Index2 and so on, in CSV row order. The
             // wheel needs at least as many slots as there are rows.
-            UnityEngineExtend.GetText(this.gameObject, "RotatorRoot/BG/Index" + (i + 1) + "/TextTitle").text = (DailyTurntableDateList[i].RewardName).ToString();
+            UnityEngineExtend.GetText(this.gameObject, "RotatorRoot/BG/Index" + (i + 1) + "/TextTitle").text = DailyTurntableDateList[i].RewardName;
             Image NowRewardIMg = UnityEngineExtend.GetImage(this.gameObject, "RotatorRoot/BG/Index" + (i + 1) + "/Image");
             if (DailyTurntableDateList[i].RewardValue == 1 || DailyTurntableDateList[i].RewardValue == 3)
             {
@@ -83,12 +83,12 @@ public class DailyTurntablePanelag : BaseUIForm
                 // below gun 1. For example, with a maximum of 10 and RewardNum 3, the offer is gun
                 // 7. MaxGunValue is read once in Awake, so later unlocks do not change the offer.
                 GunLevel = (MaxGunValue - DailyTurntableDateList[i].RewardNum) > 0 ? (MaxGunValue - DailyTurntableDateList[i].RewardNum) : 1;
-                GunSprites = DateManager.GetInstance.SomeGunsSomeDate(GunLevel, 20);
-                GunName= DateManager.GetInstance.SomeGunsSomeDate(GunLevel, 2);
+                GunSprites = DateManager.GetInstance.SomeGunsSomeDate(GunLevel, (int)DateManager.TagOgGunDate.Icon);
+                GunName= DateManager.GetInstance.SomeGunsSomeDate(GunLevel, (int)DateManager.TagOgGunDate.Name);
                 NowRewardIMg.sprite = FactoryManager.assetFactory.LoadSprite(GunSprites);
             }
         }
-        TheNumberOfFree.text = TheNumberOfFree.text = TextCsvDate.Getinstance().TextValue("80085") + ":(" + UserFileData.GetInstance().GetIntForKey("DailyTurnTableTimeNum") + "/" + ConfigXlsDate.Getinstan().ValueOfID("50061") + ")";
+        TheNumberOfFree.text = TextCsvDate.Getinstance().TextValue("80085") + ":(" + UserFileData.GetInstance().GetIntForKey("DailyTurnTableTimeNum") + "/" + ConfigXlsDate.Getinstan().ValueOfID("50061") + ")";
         IsSureBg.SetActive(false);
         RewardBg.SetActive(false);
         TurnBg.SetActive(true);
@@ -105,21 +105,21 @@ public class DailyTurntablePanelag : BaseUIForm
         }
         // Speed drops in proportion to the distance left once the wheel is within one turn of the
         // target, which eases it to a stop. At most it moves 800 degrees per second.
-        float num = Mathf.Abs(targetRotatorZ - tempRotatorZ);
-        if (num > 360)
+        float distance = Mathf.Abs(targetRotatorZ - tempRotatorZ);
+        if (distance > 360)
         {
             speed = 1;
         }
         else
         {
-            speed = num / 360;
+            speed = distance / 360;
         }
 
         tempRotatorZ -= Time.deltaTime * speed * 800;
         TurntableBg.transform.localRotation = Quaternion.Euler(0, 0, tempRotatorZ);
 
         // The spin stops once the wheel is less than 1 degree from the target angle.
-        if (num < 1)
+        if (distance < 1)
         {
             isGo = false;
             Finish();
@@ -184,8 +184,8 @@ public class DailyTurntablePanelag : BaseUIForm
             case 4://枪支BUFF
                 // The won row's gun, by the same formula as its slot in Display.
                 GunLevel = (MaxGunValue - currentWinDate.RewardNum) > 0 ? (MaxGunValue - currentWinDate.RewardNum) : 1;
-                GunSprites = DateManager.GetInstance.SomeGunsSomeDate(GunLevel, 20);
-                GunName = DateManager.GetInstance.SomeGunsSomeDate(GunLevel, 2);
+                GunSprites = DateManager.GetInstance.SomeGunsSomeDate(GunLevel, (int)DateManager.TagOgGunDate.Icon);
+                GunName = DateManager.GetInstance.SomeGunsSomeDate(GunLevel, (int)DateManager.TagOgGunDate.Name);
                 GunImgGam.gameObject.SetActive(true);
                 RewardIcon.sprite = FactoryManager.assetFactory.LoadTaskSprite("qiangBaoxiang");
                 GunImgGam.sprite = FactoryManager.assetFactory.LoadSprite(GunSprites);
@@ -241,13 +241,13 @@ public class DailyTurntablePanelag : BaseUIForm
     {     
         // This is a weighted pick. If the probabilities add up to less than the roll, no row
         // matches, and the wheel does not spin even though the cost has already been paid.
-        float num = UnityEngine.Random.Range(0f, 1f);
+        float roll = UnityEngine.Random.Range(0f, 1f);
         float tempNum = 0;
         for (int i = 0; i < DailyTurntableDateList.Count; i++)
         {
-            DailyTurntableDate tem = DailyTurntableDateList[i];
-            tempNum += tem.probability;
-            if (num <= tempNum)
+            DailyTurntableDate row = DailyTurntableDateList[i];
+            tempNum += row.probability;
+            if (roll <= tempNum)
             {
                 currentWinDate = DailyTurntableDateList[i];
                 Go(i);
@@ -329,7 +329,7 @@ public class DailyTurntablePanelag : BaseUIForm
                 // The count is lowered only after the ad reward comes back, using the value read
                 // before the ad played.
                 UserFileData.GetInstance().SetIntForKey("DailyTurnTableTimeNum", NumOfFee - 1);
-                TheNumberOfFree.text= TheNumberOfFree.text = TextCsvDate.Getinstance().TextValue("80085") + ":(" + UserFileData.GetInstance().GetIntForKey("DailyTurnTableTimeNum") + "/"+ ConfigXlsDate.Getinstan().ValueOfID("50061") +")";
+                TheNumberOfFree.text= TextCsvDate.Getinstance().TextValue("80085") + ":(" + UserFileData.GetInstance().GetIntForKey("DailyTurnTableTimeNum") + "/"+ ConfigXlsDate.Getinstan().ValueOfID("50061") +")";
                 StartTurn();
             });       
         });
