@@ -261,7 +261,7 @@ public class GameOverPanelMag : BaseUIForm {
 		}
 		// Base coins are kills times the wave's coin coefficient, computed in float and then cast.
 		// This is the amount shown before multipliers.
-		decimal number = (decimal)(KIllNum * float.Parse (LevelOfGameDate.Getinstan ().ValueOfEndless (WaveNumber, LevelOfGameDate.EndLessDateNode.CoefficientOfGoldCoinDrop)));
+		decimal baseCoin = (decimal)(KIllNum * float.Parse (LevelOfGameDate.Getinstan ().ValueOfEndless (WaveNumber, LevelOfGameDate.EndLessDateNode.CoefficientOfGoldCoinDrop)));
 		decimal DiamondNum = DiamondnumGet (KIllNum);
 
 		int AlredyLockMap = UserFileData.GetInstance().GetIntForKey("AlredyLockMap");
@@ -288,7 +288,7 @@ public class GameOverPanelMag : BaseUIForm {
 		DateManager.GetInstance.SetDiamonds (DiamondNum.ToString ());
 		Messenger.Broadcast("ChangeDiamonds");
 	
-		string From = DateManager.GetInstance.ChangeCompany (number, 2);
+		string From = DateManager.GetInstance.ChangeCompany (baseCoin, 2);
 		string DiamondFrom = DateManager.GetInstance.DiamondsNum (DiamondNum, 2);
 		BlowUpNum.text = "X " + BlowUpFloat;
 		CoinNum.text = From;
