@@ -46,9 +46,9 @@ public class SoundManager : MonoBehaviour
         var Sheet = CSVDemo.SaveRead.ReadCSV("audio");
         for (int i = 1; i < Sheet.Count; i++)
         {
-            string[] re = Sheet[i];
-            int id = int.Parse(re[0]);
-            string path = re[1];
+            string[] row = Sheet[i];
+            int id = int.Parse(row[0]);
+            string path = row[1];
             soundPathDic[id] = path;
         }
     }
