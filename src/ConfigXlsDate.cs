@@ -259,17 +259,17 @@ public class ConfigXlsDate
     {
         // The enum value doubles as the row key: it is turned into text and matched against column
         // 0, so 50001 matches only a cell reading exactly "50001".
-        int s = (int)col;
+        int id = (int)col;
         // A missing ID gives an empty string rather than null, so callers that parse the result
         // will throw on a missing row.
         string valueOfID = "";
-        foreach (string[] stringS in configXlsDate)
+        foreach (string[] row in configXlsDate)
         {
             // Column 0 holds the ID and column 2 the value; every row must have at least three
             // cells or this index throws.
-            if (s + "" == stringS[0])
+            if (id + "" == row[0])
             {
-                valueOfID = stringS[2];
+                valueOfID = row[2];
                 // The first matching row wins; a duplicate ID further down is never read.
                 break;
             }
@@ -285,11 +285,11 @@ public class ConfigXlsDate
     public string ValueOfID(string Id)
     {
         string valueOfID = "";
-        foreach (string[] stringS in configXlsDate)
+        foreach (string[] row in configXlsDate)
         {
-            if (Id == stringS[0])
+            if (Id == row[0])
             {
-                valueOfID = stringS[2];
+                valueOfID = row[2];
                 break;
             }
         }
