@@ -56,9 +56,9 @@ public class DailyGifeItem : MonoBehaviour
         int RewardCoefficient= int.Parse(DailyGift.GetInstance().GetValueOfIndex(indexThis, DailyGift.DailyEnum.RewardCoefficient));//奖励系数
         // Shows remaining views, as Frequency minus today's count. For example, 5 − 2 shows 3.
         ResidualTimesText.text = ResidualTimesStr[0] + (Frequency - NowCount) + ResidualTimesStr[1];
-        int RIndex = GameFrameWork.UserFileData.GetInstance().GetIntForKey("MaxGunNow");
+        int MaxGunLevel = GameFrameWork.UserFileData.GetInstance().GetIntForKey("MaxGunNow");
         RewardQuantity = int.Parse(DailyGift.GetInstance().GetValueOfIndex(indexThis, DailyGift.DailyEnum.RewardNum));
-        Rewardindex = RIndex - RewardCoefficient;
+        Rewardindex = MaxGunLevel - RewardCoefficient;
         ResidualTimes.onClick.RemoveAllListeners();
         // && binds tighter than ||. Gift 1 is always open, and any other gift opens when it is
         // unclaimed and the previous gift has been claimed.
@@ -86,11 +86,11 @@ public class DailyGifeItem : MonoBehaviour
                 IconImg.sprite = FactoryManager.assetFactory.LoadTaskSprite("Dailytubiao1");
                 // Amount = the level's value in column 3 × quantity. Diamonds use column 4 the
                 // same way.
-                RewardNum.text = "X " + DateManager.GetInstance.ChangeCompany(decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Rewardindex, 3)) * RewardQuantity, 2);
+                RewardNum.text = "X " + DateManager.GetInstance.ChangeCompany(decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Rewardindex, (int)DateManager.TagOgGunDate.Coin)) * RewardQuantity, 2);
                 break;
             case "2":
                 IconImg.sprite = FactoryManager.assetFactory.LoadTaskSprite("Dailytubiao2");
-                RewardNum.text = "X " + DateManager.GetInstance.DiamondsNum(decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Rewardindex, 4)) * RewardQuantity, 2);
+                RewardNum.text = "X " + DateManager.GetInstance.DiamondsNum(decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Rewardindex, (int)DateManager.TagOgGunDate.Diamonds)) * RewardQuantity, 2);
                 break;
             case "3":
                 IconImg.sprite = FactoryManager.assetFactory.LoadTaskSprite("tubiao1");
@@ -138,7 +138,7 @@ public class DailyGifeItem : MonoBehaviour
         {
             case "1":
                 Teffecr= FactoryManager.assetFactory.EffectGet("Effect_jinbi");
-                number= decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Rewardindex, 3)) * RewardQuantity;
+                number= decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Rewardindex, (int)DateManager.TagOgGunDate.Coin)) * RewardQuantity;
                 GameFrameWork.UserFileData.GetInstance().SetStringForKey("CoinNumNow", (decimal.Parse(GameFrameWork.UserFileData.GetInstance().GetStringForKey("CoinNumNow")) + number) + "");
                 GameFrameWork.Messenger.Broadcast("ChangeCoin");
                 SoundManager.Instance.PlayAudioOnce(120057, null, 1, false);
@@ -146,7 +146,7 @@ public class DailyGifeItem : MonoBehaviour
                 break; 
             case "2":
                 Teffecr= FactoryManager.assetFactory.EffectGet("Effect_zuanshi");
-                number= decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Rewardindex, 4)) * RewardQuantity;
+                number= decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Rewardindex, (int)DateManager.TagOgGunDate.Diamonds)) * RewardQuantity;
                 DateManager.GetInstance.SetDiamonds(number + "");
                 GameFrameWork.Messenger.Broadcast("ChangeDiamonds");
                 SoundManager.Instance.PlayAudioOnce(120067, null, 1, false);
