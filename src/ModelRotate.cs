@@ -55,9 +55,9 @@ public class ModelRotate : MonoBehaviour
     /// </summary>
     public void ChangeModelOfGun(int indexOfGun)
     {
-        string idOfGun = DateManager.GetInstance.SomeGunsSomeDate(indexOfGun,19);//某个枪的id 
+        string idOfGun = DateManager.GetInstance.SomeGunsSomeDate(indexOfGun,(int)DateManager.TagOgGunDate.Model);//某个枪的id 
         string prefabNmae = ModelCsvDate.Getinstance().ValueGet(idOfGun,ModelCsvDate.TagOfCSV.Name);//某个枪的prefab名字   1  
-        float folt = float.Parse(ModelCsvDate.Getinstance().ValueGet(idOfGun, ModelCsvDate.TagOfCSV.Roportion));//某个枪的缩放   1
+        float scale = float.Parse(ModelCsvDate.Getinstance().ValueGet(idOfGun, ModelCsvDate.TagOfCSV.Roportion));//某个枪的缩放   1
         // The lookup is lazy because ShowThis can run this before anything else has filled the
         // references.
         if (!RoateGameGun) getGam();
@@ -75,9 +75,9 @@ public class ModelRotate : MonoBehaviour
          // rotating child.
          gam.transform.SetParent(RoateGameGun.transform, false);
          gam.transform.localPosition = Vector3.zero;
-         ModelCsvDate.Getinstance().ValueGet(DateManager.GetInstance.SomeGunsSomeDate(indexOfGun,19), 
+         ModelCsvDate.Getinstance().ValueGet(DateManager.GetInstance.SomeGunsSomeDate(indexOfGun,(int)DateManager.TagOgGunDate.Model), 
              ModelCsvDate.TagOfCSV.Name);
-         gam.transform.localScale = Vector3.one* folt;
+         gam.transform.localScale = Vector3.one* scale;
          gam.SetActive(true);
 
         // Destroy is deferred to the end of the frame, so childCount does not shrink during the
@@ -102,7 +102,6 @@ public class ModelRotate : MonoBehaviour
     {
         transform.gameObject.SetActive(true);
         // The gun shown is the one stored under the "useingGun" key.
-        int tepUseNum = UserFileData.GetInstance().GetIntForKey("useingGun");
-        ChangeModelOfGun(tepUseNum);
+        ChangeModelOfGun(UserFileData.GetInstance().GetIntForKey("useingGun"));
     }
 }
