@@ -40,9 +40,9 @@ public class ShopMag : BaseUIForm
     public override void Display()
     {
         base.Display();
-        string BigNUm= DateManager.GetInstance.SomeGunsSomeDate(UserFileData.GetInstance().GetIntForKey("MaxGunNow"), 16);
+        string BigNUm= DateManager.GetInstance.SomeGunsSomeDate(UserFileData.GetInstance().GetIntForKey("MaxGunNow"), (int)DateManager.TagOgGunDate.QuickBuyLevel);
         // int.Parse throws a FormatException if the looked-up value is not a plain integer.
-        MaxCanBuy = int.Parse(BigNUm.ToString());
+        MaxCanBuy = int.Parse(BigNUm);
         if (!isFirstOpenThis)
         {
             isFirstOpenThis = true;
