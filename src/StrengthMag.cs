@@ -66,9 +66,9 @@ public class StrengthMag  {
         }
         string time=UserFileData.GetInstance().GetStringForKey("PhysicalTime");
         if (string.IsNullOrEmpty(time)) time = 0 + "";
-        long newTime = long.Parse(time);
+        long lastTime = long.Parse(time);
         //用时间戳计算一共增多了多少体力
-        int newStrength= (int)((UtcNow - newTime) / RecoveryTime);
+        int newStrength= (int)((UtcNow - lastTime) / RecoveryTime);
         
         if (newStrength >= 1)
         {
