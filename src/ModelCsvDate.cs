@@ -57,12 +57,12 @@ public class ModelCsvDate
     public string[] GetList(string ID)
     {
         string[] LiveList = null;
-        foreach (string[] Lives in modelTag)
+        foreach (string[] row in modelTag)
         {
             // GetHashCode on an int enum returns its underlying value, so this is column 0.
-            if (Lives [TagOfCSV.Id.GetHashCode()]== ID)
+            if (row [TagOfCSV.Id.GetHashCode()]== ID)
             {
-                LiveList = Lives;
+                LiveList = row;
                 break;
             }
         }
