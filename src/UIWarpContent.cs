@@ -585,7 +585,7 @@ public class UIWarpContent : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 
         // SetParent with worldPositionStays false keeps the prefab's local layout under the
         // content, and the layer is matched to the parent so the canvas renders it.
-        GameObject go = GameObject.Instantiate(goPrefab) as GameObject;
+        GameObject go = GameObject.Instantiate(goPrefab);
         go.layer = parent.gameObject.layer;
         go.transform.SetParent(parent, false);
 
@@ -618,14 +618,12 @@ public class UIWarpContent : MonoBehaviour, IBeginDragHandler, IEndDragHandler
                 // When the move completes after a drag on a horizontal list, the page reached is
                 // reported once through AfterMove, using the rounded-up line index.
                 isMoveAction = false;
-                int num;
                 if (Fracjiton > 0.5f)
                 {
                     //每次移动一次触发 传输ui页面事件(事件只会触发一次)
                     if (arrangement == Arrangement.Horizontal && isDragEndTrue)  
                     {
-                        num = getCurScrollPerLineIndexHigh();
-                        AfterMove(num);
+                        AfterMove(getCurScrollPerLineIndexHigh());
                         isDragEndTrue = false;
                     }
                 }
@@ -770,8 +768,7 @@ public class UIWarpContent : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 
             // The page reached is read back from the new offset and reported to the parent
             // ChoseOtherGunsMag, if any.
-            int TempContent = getCurScrollPerLineIndex();
-            AfterMove(TempContent);
+            AfterMove(getCurScrollPerLineIndex());
         }
         else if (arrangement == Arrangement.Vertical)
         {
@@ -923,8 +920,7 @@ public class UIWarpContent : MonoBehaviour, IBeginDragHandler, IEndDragHandler
                     content.anchoredPosition = new Vector2(-disWidth - (cellWidth + cellWidthSpace) * finalPageNumber, content.anchoredPosition.y);
                 }
 
-                int TempContent = getCurScrollPerLineIndexHigh();
-                AfterMove(TempContent);
+                AfterMove(getCurScrollPerLineIndexHigh());
             }
             else if (arrangement == Arrangement.Vertical)
             {
