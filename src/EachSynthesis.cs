@@ -385,7 +385,7 @@ public class EachSynthesis : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
             // Both images meet at the target, move apart 0.7 world units and come back in 0.4s,
             // and then the source is emptied and the target is upgraded.
             float startPos_ = drag.DragImg.transform.position.x;
-            Vector3 ssss = drag.DragImg.transform.position;
+            Vector3 mergePos = drag.DragImg.transform.position;
             DOTween.Sequence().AppendCallback(() =>
              {
                  this.DragImg.transform.position = drag.DragImg.transform.position;
@@ -399,7 +399,7 @@ public class EachSynthesis : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
                   drag.DragImg.transform.DOMoveX(startPos_, 0.2f);
               }).OnComplete(() =>
               {
-                  FactoryManager.assetFactory.EffectGet("Effect_hecheng").transform.position = ssss;
+                  FactoryManager.assetFactory.EffectGet("Effect_hecheng").transform.position = mergePos;
                   this.DragImg.transform.localPosition = this.beginPos;
                   GameParent.SetActive(false);
                   isnNull = false;
@@ -435,8 +435,8 @@ public class EachSynthesis : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
     private void chanSprite()//图片换皮肤用的
     {
         //下面开始更换被拖动的Image的图片和大小
-        string eac = DateManager.GetInstance.SomeGunsSomeDate(GUnLevel, (int)DateManager.TagOgGunDate.Icon);
-        VirtualShadowImg.sprite = DragImg.sprite = FactoryManager.assetFactory.LoadSprite(eac);
+        string iconName = DateManager.GetInstance.SomeGunsSomeDate(GUnLevel, (int)DateManager.TagOgGunDate.Icon);
+        VirtualShadowImg.sprite = DragImg.sprite = FactoryManager.assetFactory.LoadSprite(iconName);
         LevelBgGam.SetActive(true);
         datetimeall = 0;//将计时器归零
     }
