@@ -108,7 +108,7 @@ public class ShopItem : MonoBehaviour
 
         One_Buy.onClick.RemoveAllListeners();
         One_LevelNum.text = "" + Gunindex;
-        One_Name.text = DateManager.GetInstance.SomeGunsSomeDate(Gunindex, 2);
+        One_Name.text = DateManager.GetInstance.SomeGunsSomeDate(Gunindex, (int)DateManager.TagOgGunDate.Name);
         int maxBuy = shopMag.MaxCanBuy;
         WhaterGamOne.SetActive(true);
         One_Buy.gameObject.SetActive(true);
@@ -118,7 +118,7 @@ public class ShopItem : MonoBehaviour
         if (Gunindex > maxBuy &&
             Gunindex < UserFileData.GetInstance().GetIntForKey("MaxGunNow"))
         {
-            PriceOne = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Gunindex, 4));
+            PriceOne = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Gunindex, (int)DateManager.TagOgGunDate.Diamonds));
             ShoePriceOne = DateManager.GetInstance.DiamondsNum(PriceOne, 2);
             One_ImgCoin.sprite = FactoryManager.assetFactory.LoadTaskSprite("Diamonds");
             One_Buy.onClick.AddListener(() =>
@@ -137,7 +137,7 @@ public class ShopItem : MonoBehaviour
         }
         else if (Gunindex >= UserFileData.GetInstance().GetIntForKey("MaxGunNow"))
         {
-            PriceOne = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Gunindex, 4));
+            PriceOne = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Gunindex, (int)DateManager.TagOgGunDate.Diamonds));
             ShoePriceOne = DateManager.GetInstance.DiamondsNum(PriceOne, 2);
             One_ImgCoin.sprite = FactoryManager.assetFactory.LoadTaskSprite("Diamonds");
             BackGroundOneLeft.sprite = FactoryManager.assetFactory.LoadTaskSprite("ShopItemTwo");
@@ -163,8 +163,8 @@ public class ShopItem : MonoBehaviour
 
         // The picture and price text are set after the branches, so every visible half gets them
         // whatever its state.
-        var sound = DateManager.GetInstance.SomeGunsSomeDate(Gunindex, 20);
-        One_Img.sprite = FactoryManager.assetFactory.LoadSprite(sound);
+        var iconName = DateManager.GetInstance.SomeGunsSomeDate(Gunindex, (int)DateManager.TagOgGunDate.Icon);
+        One_Img.sprite = FactoryManager.assetFactory.LoadSprite(iconName);
         One_Price.text = (ShoePriceOne);
     }
 
@@ -181,7 +181,7 @@ public class ShopItem : MonoBehaviour
         Two_Buy.onClick.RemoveAllListeners();
         Two_LevelNum.text = "" + Gunindex;
         Two_Buy.gameObject.SetActive(true);
-        Two_Name.text = DateManager.GetInstance.SomeGunsSomeDate(Gunindex, 2);
+        Two_Name.text = DateManager.GetInstance.SomeGunsSomeDate(Gunindex, (int)DateManager.TagOgGunDate.Name);
         int maxBuy = shopMag.MaxCanBuy;
         WhaterGamTwo.SetActive(true);
         Two_Img.gameObject.SetActive(true);
@@ -194,7 +194,7 @@ public class ShopItem : MonoBehaviour
             (NowGunLevel == DateManager.GetInstance.LenthGun() &&
              NowGunLevel == Gunindex))
         {
-            PriceTwo = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Gunindex, 4));
+            PriceTwo = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Gunindex, (int)DateManager.TagOgGunDate.Diamonds));
             ShoePriceTwo = DateManager.GetInstance.DiamondsNum(PriceTwo, 2);
             Two_ImgCoin.sprite = FactoryManager.assetFactory.LoadTaskSprite("Diamonds");
             Two_Buy.onClick.AddListener(() =>
@@ -213,7 +213,7 @@ public class ShopItem : MonoBehaviour
         }
         else if (Gunindex >= UserFileData.GetInstance().GetIntForKey("MaxGunNow"))
         {
-            PriceTwo = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Gunindex, 4));
+            PriceTwo = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Gunindex, (int)DateManager.TagOgGunDate.Diamonds));
             ShoePriceTwo = DateManager.GetInstance.DiamondsNum(PriceTwo, 2);
             Two_ImgCoin.sprite = FactoryManager.assetFactory.LoadTaskSprite("Diamonds");
             BackGroundTwoLeft.sprite = FactoryManager.assetFactory.LoadTaskSprite("ShopItemTwo");
@@ -237,8 +237,8 @@ public class ShopItem : MonoBehaviour
             lockGamTwo.SetActive(false);
         }
 
-        var sound = DateManager.GetInstance.SomeGunsSomeDate(Gunindex, 20);
-        Two_Img.sprite = FactoryManager.assetFactory.LoadSprite(sound);
+        var iconName = DateManager.GetInstance.SomeGunsSomeDate(Gunindex, (int)DateManager.TagOgGunDate.Icon);
+        Two_Img.sprite = FactoryManager.assetFactory.LoadSprite(iconName);
         Two_Price.text = (ShoePriceTwo);
     }
 
@@ -254,7 +254,7 @@ public class ShopItem : MonoBehaviour
         }
         else
         {
-            decimal money = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(index, 4));
+            decimal money = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(index, (int)DateManager.TagOgGunDate.Diamonds));
             decimal HasMoney = decimal.Parse(UserFileData.GetInstance().GetStringForKey("DiamondsNumNow"));
             if (HasMoney >= money && DateManager.GetInstance.IsHaveNull())
             {
@@ -283,7 +283,7 @@ public class ShopItem : MonoBehaviour
     private void BuyGun(int level)
     {
         decimal money = DateManager.GetInstance.GetPrice(level);
-        float TimeNeed = float.Parse(DateManager.GetInstance.SomeGunsSomeDate(level, 18));
+        float PriceGrow = float.Parse(DateManager.GetInstance.SomeGunsSomeDate(level, (int)DateManager.TagOgGunDate.PriceGrowthCoefficient));
         decimal HasMoney = decimal.Parse(UserFileData.GetInstance().GetStringForKey("CoinNumNow"));
         // A failed purchase changes nothing and shows the shortage tip or the tip for a failed
         // IsHaveNull check.
