@@ -61,8 +61,8 @@ public class NewGunMag : BaseUIForm
         // All displayed data is keyed by the current "MaxGunNow" value and refreshed on every
         // Display.
         int MaxGunLevel = UserFileData.GetInstance().GetIntForKey("MaxGunNow");
-        string spiteName = DateManager.GetInstance.SomeGunsSomeDate(MaxGunLevel, 20);
-        NameText.text = DateManager.GetInstance.SomeGunsSomeDate(MaxGunLevel, 2);
+        string spiteName = DateManager.GetInstance.SomeGunsSomeDate(MaxGunLevel, (int)DateManager.TagOgGunDate.Icon);
+        NameText.text = DateManager.GetInstance.SomeGunsSomeDate(MaxGunLevel, (int)DateManager.TagOgGunDate.Name);
         LevelText.text = MaxGunLevel + "";
         RewardIcon.sprite = FactoryManager.assetFactory.LoadTaskSprite("Diamonds");
         RewardNumText.text = "x" + ConfigXlsDate.Getinstan().ValueOfID(ConfigXlsDate.Column.FirstGetGunGetDiamond);
