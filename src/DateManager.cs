@@ -137,7 +137,7 @@ public class DateManager : MonoBehaviour
 
     private void Awake()
     {
-        var dateTime = ApplicationLog.Instacne;
+        var log = ApplicationLog.Instacne;
         ADSSdkManager.Instance.LoadRewardAd();
         FullScreenAdShow.Instance.LoadFullAd();
         // The configured value is a fraction, so 0.3 becomes 30.
@@ -146,9 +146,9 @@ public class DateManager : MonoBehaviour
     }
     void Init()
     {
-        List<string[]> ValueOfBackGound = CSVDemo.SaveRead.ReadCSV("gundate");
+        List<string[]> GunRows = CSVDemo.SaveRead.ReadCSV("gundate");
         GunDate = new List<string[]>();
-        foreach (var item in ValueOfBackGound)
+        foreach (var item in GunRows)
         {
             // Only rows whose first column is an integer are kept, so header rows are dropped and
             // GunDate[level - 1] is the row for that level.
@@ -388,9 +388,9 @@ public class DateManager : MonoBehaviour
         string value = null;
         int count = 0;
         //大于这个数  那么需要继续除1000；
-        while (num >= (decimal)1000)
+        while (num >= 1000m)
         {
-            num = num / (decimal)1000;
+            num = num / 1000m;
             count++;
 
         }
