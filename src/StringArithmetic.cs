@@ -108,7 +108,7 @@ public class StringArithmetic
         {
             int AddNumValue;
             int NowCoinNumValue;
-            bool valueBool=false;
+            bool addNumUsedUp=false;
 
 
             Count++;
@@ -119,7 +119,7 @@ public class StringArithmetic
             else
             {
                 AddNumValue = 0;
-                valueBool = true;
+                addNumUsedUp = true;
             }
             if(Count <= NowCoinNum.Length)
             {
@@ -128,7 +128,7 @@ public class StringArithmetic
             else
             {
                 NowCoinNumValue = 0;
-                if (valueBool &&  Advance==0) 
+                if (addNumUsedUp &&  Advance==0) 
                     break;
             }
 
