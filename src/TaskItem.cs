@@ -49,7 +49,7 @@ public class TaskItem : MonoBehaviour
         RewardId = TaskDate.GetInstance().GetValueOfDate(tagertData, TaskDate.TaskEnum.TargetId);
         NeedValue = int.Parse(TaskDate.GetInstance().GetValueOfDate(tagertData, TaskDate.TaskEnum.NeedValue));
         RewardValue = decimal.Parse(TaskDate.GetInstance().GetValueOfDate(tagertData, TaskDate.TaskEnum.RewardValue));
-        rewardNum.text = DateManager.GetInstance.ChangeCompany(RewardValue, 2) + "";
+        rewardNum.text = DateManager.GetInstance.ChangeCompany(RewardValue, 2);
         RewardType = TaskDate.GetInstance().GetValueOfDate(tagertData, TaskDate.TaskEnum.RewardType);
 
        
@@ -81,11 +81,11 @@ public class TaskItem : MonoBehaviour
         {
             KeySave = RewardId + timeDay;
         }
-        float ValueNow = (float)UserFileData.GetInstance().GetIntForKey(KeySave);
+        float ValueNow = UserFileData.GetInstance().GetIntForKey(KeySave);
        
         // NeedValue comes from data. If it is 0, the ratio becomes infinity or NaN, and the claim
         // check below treats infinity as complete.
-        float ValueSpeed = ((float)(ValueNow) / NeedValue);
+        float ValueSpeed = (ValueNow / NeedValue);
         NowSpeed.value = ValueSpeed;
 
         
