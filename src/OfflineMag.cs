@@ -51,13 +51,13 @@ public class OfflineMag : BaseUIForm
         {
             // Coin totals are strings added with StringArithmetic, so values beyond the range of
             // built-in numeric types are kept.
-            UserFileData.GetInstance().SetStringForKey("CoinNumNow", StringArithmetic.GetInstance().AddString(TimeMag.GetInstance.allearnnum, UserFileData.GetInstance().GetStringForKey("CoinNumNow")) + "");
+            UserFileData.GetInstance().SetStringForKey("CoinNumNow", StringArithmetic.GetInstance().AddString(TimeMag.GetInstance.allearnnum, UserFileData.GetInstance().GetStringForKey("CoinNumNow")));
         }
         else if (btn == btnVideo)
         {
             // Video path: the earnings are multiplied by 2 before being added. For example, 150
             // offline plus 1000 owned gives 1300.
-            UserFileData.GetInstance().SetStringForKey("CoinNumNow", StringArithmetic.GetInstance().AddString(StringArithmetic.GetInstance().multipy(TimeMag.GetInstance.allearnnum, 2 + ""), UserFileData.GetInstance().GetStringForKey("CoinNumNow")) + "");
+            UserFileData.GetInstance().SetStringForKey("CoinNumNow", StringArithmetic.GetInstance().AddString(StringArithmetic.GetInstance().multipy(TimeMag.GetInstance.allearnnum, 2 + ""), UserFileData.GetInstance().GetStringForKey("CoinNumNow")));
         }
         UIManager.GetInstance().CloseUIForms("OfflineRetwardPanel");
     }

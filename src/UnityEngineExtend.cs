@@ -11,7 +11,7 @@ public static class UnityEngineExtend
 		GameObject item = null;
         if (prefab != null)
         {
-			item = Object.Instantiate(prefab) as GameObject;
+			item = Object.Instantiate(prefab);
 			// Keeps the prefab's name, without the "(Clone)" that Instantiate adds, so lookups by
 			// name still work.
 			item.name = prefab.name;
