@@ -512,11 +512,11 @@ public class PlayerMag : MonoBehaviour
         // all rays of the shot.
         if (isSniperRifle && BoxCollider != null)
         {
-            foreach (var tmp in BoxCollider)
+            foreach (var hidden in BoxCollider)
             {
-                if (tmp)
+                if (hidden)
                 {
-                    tmp.SetActive(true);
+                    hidden.SetActive(true);
                 }
             }
         }
@@ -561,7 +561,7 @@ public class PlayerMag : MonoBehaviour
     {
         Transform boxColliderTran = hitData.gameObject.transform;
         MonsterCharacter monster =hitData.gameObject.transform.parent.GetComponentInParent<MonsterCharacter>();
-        int rate = 0;
+        int damage = 0;
         bool isAttenu = false;
         if (attenuationDistance < Vector3.Distance(boxColliderTran.position,transform.position))
         {
@@ -583,15 +583,15 @@ public class PlayerMag : MonoBehaviour
             // Beyond attenuationDistance the falloff replaces the headshot multiplier instead of
             // stacking with it. Example: AttackNum 100 and multiplier 2 give 200 up close; with
             // RangeAttenuation 0.5 a far headshot deals 50.
-            int num = int.Parse( ConfigXlsDate.Getinstan().ValueOfID(ConfigXlsDate.Column.HeadBoomAttackMultiple));
-            rate =  AttackNum * num;
+            int multiple = int.Parse( ConfigXlsDate.Getinstan().ValueOfID(ConfigXlsDate.Column.HeadBoomAttackMultiple));
+            damage =  AttackNum * multiple;
             if (isAttenu)
             {
-                rate =(int)(AttackNum *RangeAttenuation);
+                damage =(int)(AttackNum *RangeAttenuation);
             }
 			if(monster)
 			{
-            	monster.BeAttack(rate,true); 
+            	monster.BeAttack(damage,true); 
 			}
             if (isSniperRifle)
             {
@@ -629,14 +629,14 @@ public class PlayerMag : MonoBehaviour
         {
             Instantiate(FactoryManager.assetFactory.EffectNotInstanceGet("Effect_maoxue_02"), hitData.position, hitData.gameObject.transform.rotation);
         }
-        rate = AttackNum;
+        damage = AttackNum;
         if (isAttenu)
         {
-            rate = (int)(AttackNum * RangeAttenuation);
+            damage = (int)(AttackNum * RangeAttenuation);
         }
 		if(monster)
 		{
-        	monster.BeAttack(rate, false); 
+        	monster.BeAttack(damage, false); 
 		}
         if (isSniperRifle)
         {
@@ -675,17 +675,17 @@ public class PlayerMag : MonoBehaviour
 	private void PlayAnimatorGuns(AnimatorGun animator)
 	{
         float speed = 0;
-        string gunaim = GunAnimStr[animator];
+        string handClip = GunAnimStr[animator];
         gunAnim = Enum.GetName(animator.GetType(), animator);
         Animation anim = HandAnimation;
         if (animator == AnimatorGun.kaiqiang001)
         {
             // The fire clip is sped up to fit one fire interval. Example: a 0.5 s clip with
             // FiringRate 0.25 plays at speed 2; Stop before Play restarts it on every shot.
-            speed = anim[gunaim].length/ FiringRate;
-            anim[gunaim].speed = speed;
+            speed = anim[handClip].length/ FiringRate;
+            anim[handClip].speed = speed;
             anim.Stop();
-            anim.Play(gunaim);
+            anim.Play(handClip);
 
 
 
@@ -697,7 +697,7 @@ public class PlayerMag : MonoBehaviour
             
 			return;
 		}
-		anim.Play(gunaim);
+		anim.Play(handClip);
         if (GunAnim && GunAnim[gunAnim])
             GunAnim.Play(gunAnim);
 
