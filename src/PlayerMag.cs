@@ -276,9 +276,9 @@ public class PlayerMag : MonoBehaviour
         gamePanelMag.ShowBulletsNum(NumberOfBullets);
         // Per-gun values from the gun table: the damage multiplier beyond range, the range itself,
         // and the aim-cone scale used by ShootNow and IsInRange.
-        RangeAttenuation = float.Parse(DateManager.GetInstance.SomeGunsSomeDate(level,30));
-        attenuationDistance = float.Parse(DateManager.GetInstance.SomeGunsSomeDate(level,17));
-        AttackRangeScaling = float.Parse(DateManager.GetInstance.SomeGunsSomeDate(level, 31));
+        RangeAttenuation = float.Parse(DateManager.GetInstance.SomeGunsSomeDate(level,(int)DateManager.TagOgGunDate.RangeAttenuation));
+        attenuationDistance = float.Parse(DateManager.GetInstance.SomeGunsSomeDate(level,(int)DateManager.TagOgGunDate.AttackDistance));
+        AttackRangeScaling = float.Parse(DateManager.GetInstance.SomeGunsSomeDate(level, (int)DateManager.TagOgGunDate.AttackRangeScaling));
 
     }
 
