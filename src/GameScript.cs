@@ -170,10 +170,10 @@ public class GameScript : MonoBehaviour {
         // reloads the gun chosen then.
         if (!GunGam)
         {
-			string nameofCSV = ModelCsvDate.Getinstance().ValueGet(DateManager.GetInstance.SomeGunsSomeDate(Weaponryid, 19), ModelCsvDate.TagOfCSV.Name);//找到枪械模型的名称
+			string nameofCSV = ModelCsvDate.Getinstance().ValueGet(DateManager.GetInstance.SomeGunsSomeDate(Weaponryid, (int)DateManager.TagOgGunDate.Model), ModelCsvDate.TagOfCSV.Name);//找到枪械模型的名称
             // Gun data column 23 sets the gun type; only types 1 and 2 broadcast a screen position
             // in PlayGunFireFlower.
-            gunType = int.Parse(DateManager.GetInstance.SomeGunsSomeDate(Weaponryid, 23));
+            gunType = int.Parse(DateManager.GetInstance.SomeGunsSomeDate(Weaponryid, (int)DateManager.TagOgGunDate.GunType));
 
 
             GunGam = FactoryManager.assetFactory.GunsLoad(nameofCSV);

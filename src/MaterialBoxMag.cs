@@ -90,13 +90,13 @@ public class MaterialBoxMag : BaseUIForm
                 RewardText.text = TextCsvDate.Getinstance().TextValue("80058");
                 break;
             case 1:
-                RewardCoin = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Level, 3));
+                RewardCoin = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Level, (int)DateManager.TagOgGunDate.Coin));
                 RewardText.text = TextCsvDate.Getinstance().TextValue("80059");
                 break;
             case 2:
                 // The diamond reward is a fifth of the table value, truncated to a whole number.
                 // For example, 23 gives 4 and 4 gives 0.
-                RewardCoin = (int)(decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Level, 4)) / 5);
+                RewardCoin = (int)(decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(Level, (int)DateManager.TagOgGunDate.Diamonds)) / 5);
                 RewardText.text = TextCsvDate.Getinstance().TextValue("80060");
                 break;
         }

@@ -27,7 +27,7 @@ public class NewGunModel : MonoBehaviour
 	{
 		transform.SetAsLastSibling();
 		int gunNum = GameFrameWork.UserFileData.GetInstance().GetIntForKey("MaxGunNow");
-		string id = DateManager.GetInstance.SomeGunsSomeDate(gunNum,19);
+		string id = DateManager.GetInstance.SomeGunsSomeDate(gunNum,(int)DateManager.TagOgGunDate.Model);
 		string Name = ModelCsvDate.Getinstance().ValueGet(id,ModelCsvDate.TagOfCSV.Name);
 		if (RoateGameGun.transform.childCount >= 1 && RoateGameGun.transform.GetChild(0).name == Name) {
 			return;
