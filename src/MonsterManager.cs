@@ -248,10 +248,10 @@ public class MonsterManager : BaseMonoInstance<MonsterManager>
         for (int i = 0; i < monsterNum; i++)
         {
             string ProbebanliyID = monsterType[Random.Range(0, monsterType.Length)]; ;//先去出来一个种类字符
-            float num = Random.Range(0f, 1f);//从0-1间取一个数值
+            float roll = Random.Range(0f, 1f);//从0-1间取一个数值
             for (int k = 0; k < monstorProbability.Count; k++)//希瑶寻找的数字在0-1间的坐落位置
             {
-                if (monstorProbability[k] > num)//现在在0-1概率的位置小于从0-1间取一个数字 说明概率由该怪物产生
+                if (monstorProbability[k] > roll)//现在在0-1概率的位置小于从0-1间取一个数字 说明概率由该怪物产生
                 {
                     if (monstorNum[k] <= 0)//这个种类可以刷出来的数量达到上限 直接循环
                     {
@@ -284,8 +284,8 @@ public class MonsterManager : BaseMonoInstance<MonsterManager>
                 string modelid = LevelOfGameDate.Getinstan().getValueWithEnemy(monsterID, LevelOfGameDate.EnemyHorDate.ModelName);
                 string modelName = ModelCsvDate.Getinstance().ValueGet(modelid  ,ModelCsvDate.TagOfCSV.Name);
                 GameObject monster = FactoryManager.assetFactory.EnemyGameObj(modelName);
-                GameObject temps = gameObject.CreateLocalChild(monster);
-                MonsterCharacter monsterIns = temps.AddComponent<MonsterCharacter>();
+                GameObject monsterObj = gameObject.CreateLocalChild(monster);
+                MonsterCharacter monsterIns = monsterObj.AddComponent<MonsterCharacter>();
                 
                 tempID++;
                 // Init runs before the enemy is added to monsterDic and positioned. The spawn
@@ -294,7 +294,7 @@ public class MonsterManager : BaseMonoInstance<MonsterManager>
                 // Enemies that spawn while attacks are switched off start with attacks disabled.
                 monsterIns.SetAttackActive(isMonsterAttackActive);
                 monsterDic[tempID] = monsterIns;
-                temps.transform.position = MonsterSpawnAreaManager.Instance.GetSpawnPos(monsterIns.monsterType);
+                monsterObj.transform.position = MonsterSpawnAreaManager.Instance.GetSpawnPos(monsterIns.monsterType);
 				                if (++currentMonsterIndex >= monsterGroup.Count)
                 {
                     break;
