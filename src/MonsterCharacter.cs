@@ -167,15 +167,15 @@ public class MonsterCharacter : CharacterBase
         int value = int.Parse(LevelOfGameDate.Getinstan().getValueWithEnemy(resID, LevelOfGameDate.EnemyHorDate.Health));
         int ListLenth = LevelOfGameDate.Getinstan().lenthOfList();
         float Xishu = 1;
-        int temp = 0;
+        int row = 0;
         for (int i = 0; i < MonsterManager.Instance.EndLessXishu; i++)
         {
-            temp = i;
+            row = i;
             if (i > ListLenth)
             {
-                temp = ListLenth;
+                row = ListLenth;
             }
-            Xishu *= float.Parse( LevelOfGameDate.Getinstan().ValueOfEndless(temp, LevelOfGameDate.EndLessDateNode.MonsterBloodAdd));
+            Xishu *= float.Parse( LevelOfGameDate.Getinstan().ValueOfEndless(row, LevelOfGameDate.EndLessDateNode.MonsterBloodAdd));
         }
         return (int)(value * Xishu);
     }
@@ -339,7 +339,6 @@ public class MonsterCharacter : CharacterBase
     /// </summary>
     public int RandomInt()
     {
-        int ResultInt =  UnityEngine.Random.Range(0, 100);
-        return ResultInt;
+        return UnityEngine.Random.Range(0, 100);
     }
 }
