@@ -149,20 +149,20 @@ public class ChoseOtherGunsMag : BaseUIForm
         string now_speed = DateManager.GetInstance.SomeGunsSomeDate(index, 5);
         int now_capacity = int.Parse(DateManager.GetInstance.SomeGunsSomeDate(index, 7));
         int now_EffectiveRange = int.Parse(DateManager.GetInstance.SomeGunsSomeDate(index, 17));
-        float l_num= (float)now_attack / int.Parse(AllMaxDate[0]);
-        float K_num=float.Parse(now_speed) / float.Parse(AllMaxDate[1]);
-        float J_num= (float)now_capacity /int.Parse(AllMaxDate[2]);
-        float I_num= (float)now_EffectiveRange /int.Parse(AllMaxDate[3]);
+        float attackFill= (float)now_attack / int.Parse(AllMaxDate[0]);
+        float speedFill=float.Parse(now_speed) / float.Parse(AllMaxDate[1]);
+        float capacityFill= (float)now_capacity /int.Parse(AllMaxDate[2]);
+        float rangeFill= (float)now_EffectiveRange /int.Parse(AllMaxDate[3]);
         AttackSliderText.text = "" + now_attack;
         CapacitySliderText.text = "" + now_capacity;
         SpeedSliderText.text = "" + now_speed;
         EffectiveThrowSliderText.text = "" + now_EffectiveRange;
         // A zero attack ratio fills the attack bar completely instead of leaving it empty.
-        if (l_num == 0){ l_num = 1f; }
-        AttackSlider.value = l_num;
-        CapacitySlider.value = J_num;
-        SpeedSlider.value = K_num;
-        EffectiveThrowSlider.value = I_num;
+        if (attackFill == 0){ attackFill = 1f; }
+        AttackSlider.value = attackFill;
+        CapacitySlider.value = capacityFill;
+        SpeedSlider.value = speedFill;
+        EffectiveThrowSlider.value = rangeFill;
         NameOfThisGun.text = DateManager.GetInstance.SomeGunsSomeDate(index, 2);
         // Button art order: locked comes first, then in use, then switchable. A locked gun always
         // shows the unlock art, even if its number matches the saved gun in use.
