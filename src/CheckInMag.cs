@@ -152,9 +152,9 @@ public class CheckInMag : BaseUIForm
         // Four columns fit across the view, and each row is 15 less than a third of its height;
         // e.g. a 400x630 view gives 100x195 cells. The content height reserves eight rows of
         // cellHeight + 20, which is 1720 here.
-        float onece = center.rect.width / 4;
+        float cellWidth = center.rect.width / 4;
         cellHeight = (center.rect.height / 3) - 15;
-        gridLayoutGroup.cellSize = new Vector2(onece, cellHeight);
+        gridLayoutGroup.cellSize = new Vector2(cellWidth, cellHeight);
         gridLayoutGroup.spacing = new Vector2(0, 22);
         content.sizeDelta = new Vector2(0, (cellHeight + 20) * 8);
     }
