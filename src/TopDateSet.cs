@@ -105,13 +105,13 @@ public class TopDateSet : MonoBehaviour
     /// <summary>
     /// 显示自动合成时间文本
     /// </summary>
-    private void ShowAutomaticSynthesisTextTime(int AutomaticSynthesisTime)
+    private void ShowAutomaticSynthesisTextTime(int SecondsLeft)
     {
-        // Although named Hour, this is minutes within the hour, so the text reads mm:ss. Example:
+        // Minutes within the hour, so the text reads mm:ss. Example:
         // 225 gives 3 and 45, shown "03:45".
-        int Hour = (AutomaticSynthesisTime % 3600) / 60;
-        int Second = (AutomaticSynthesisTime % 3600) % 60;
-        PhysicalStrengthTime.text = Weishu(Hour) + ":" + Weishu(Second);
+        int Minute = (SecondsLeft % 3600) / 60;
+        int Second = (SecondsLeft % 3600) % 60;
+        PhysicalStrengthTime.text = Weishu(Minute) + ":" + Weishu(Second);
     }
 
     /// <summary>
