@@ -105,21 +105,21 @@ public class ApplicationLog : MonoBehaviour
             return;
         lock (lockObj)
         {
-            string temp = "";
+            string line = "";
             // Only errors and exceptions include the stack trace.
             if (type == LogType.Error || type == LogType.Exception)
             {
-                temp = string.Format("[{2}]{1}:  {0}    \n{3}", condition, type.ToString(), DateTime.Now.ToString("MM_dd HH:mm:ss"), stackTrace);
+                line = string.Format("[{2}]{1}:  {0}    \n{3}", condition, type.ToString(), DateTime.Now.ToString("MM_dd HH:mm:ss"), stackTrace);
             }
             else
             {
-                temp = string.Format("[{2}]{1}:  {0}   ", condition, type.ToString(), DateTime.Now.ToString("MM_dd HH:mm:ss"));
+                line = string.Format("[{2}]{1}:  {0}   ", condition, type.ToString(), DateTime.Now.ToString("MM_dd HH:mm:ss"));
             }
             // The message is built before this check, but plain Log messages are never written.
             if (type == LogType.Log)
                 return;
 
-            mStreamWrite.WriteLine(temp);
+            mStreamWrite.WriteLine(line);
             // Flushing every line keeps the file complete if the app crashes.
             mStreamWrite.Flush();
 
@@ -160,9 +160,9 @@ public class ApplicationLog : MonoBehaviour
         else
         {
             strFileLine = strFileLine.Replace("\\", "/");
-            int length = strFileLine.IndexOf("/Scripts/");
+            int index = strFileLine.IndexOf("/Scripts/");
             // If "/Scripts/" is missing, IndexOf gives -1 and the whole string is returned.
-            return strFileLine.Substring(length + 1, strFileLine.Length - length - 1);
+            return strFileLine.Substring(index + 1, strFileLine.Length - index - 1);
         }
     }
 
