@@ -56,32 +56,32 @@ public class TaskDate
     /// </summary>
     private void Init()
     {
-        List<string[]> MotivationalMonstersInfos = SaveRead.ReadCSV("mission");
+        List<string[]> TaskRows = SaveRead.ReadCSV("mission");
         CheckList = new List<string[]>();
-        foreach (string[] MotivationalMonster in MotivationalMonstersInfos)
+        foreach (string[] TaskRow in TaskRows)
         {
             // Rows with a blank ID, such as trailing empty lines, are dropped so indices count
             // real tasks only.
-            if (!string.IsNullOrEmpty(MotivationalMonster[(int)TaskEnum.ID]))
+            if (!string.IsNullOrEmpty(TaskRow[(int)TaskEnum.ID]))
             {
-                CheckList.Add(MotivationalMonster);
+                CheckList.Add(TaskRow);
             }
         }
         // Only the temporary list is cleared; the kept row arrays are shared with CheckList.
-        MotivationalMonstersInfos.Clear();
+        TaskRows.Clear();
 
 
-        List<string[]> MotivationalMonstersInfos2 = SaveRead.ReadCSV("Achievement");
+        List<string[]> AchievementRows = SaveRead.ReadCSV("Achievement");
         AchievementList = new List<string[]>();
 
-        foreach (string[] Monster2 in MotivationalMonstersInfos2)
+        foreach (string[] AchievementRow in AchievementRows)
         {
-            if (!string.IsNullOrEmpty(Monster2[(int)TaskEnum.ID]))
+            if (!string.IsNullOrEmpty(AchievementRow[(int)TaskEnum.ID]))
             {
-                AchievementList.Add(Monster2);
+                AchievementList.Add(AchievementRow);
             }
         }
-        MotivationalMonstersInfos2.Clear();
+        AchievementRows.Clear();
 
     }
 
