@@ -382,19 +382,19 @@ public class Monster : MonoBehaviour {
         // Both bounds are widened from the config: 5 below the lower one and 10 above the upper
         // one. The spawn point is 3 times this distance along the same bearing, and both points
         // are lifted 10 units.
-        float distanceMAx = float.Parse(ConfigXlsDate.Getinstan().ValueOfID(ConfigXlsDate.Column.MinDistance)) - 5;
-        float distanceMin = float.Parse(ConfigXlsDate.Getinstan().ValueOfID(ConfigXlsDate.Column.MaxDistance)) + 10;
+        float distanceMin = float.Parse(ConfigXlsDate.Getinstan().ValueOfID(ConfigXlsDate.Column.MinDistance)) - 5;
+        float distanceMax = float.Parse(ConfigXlsDate.Getinstan().ValueOfID(ConfigXlsDate.Column.MaxDistance)) + 10;
         if (!Hammer_Prefab )
         {
             Hammer_Prefab = transform.parent.Find("Hammer_Prefab");
         }
-        float DistanceNow = Random.Range(distanceMAx , distanceMin);
+        float DistanceNow = Random.Range(distanceMin , distanceMax);
 
         float ToOneAngle = Random.Range(-20, 20);//两边角度偏移
-        Quaternion ToOnePos = Quaternion.Euler(Hammer_Prefab.rotation.eulerAngles.x, Hammer_Prefab.rotation.eulerAngles.y + ToOneAngle, Hammer_Prefab.rotation.eulerAngles.z);//这个的旋转角度
+        Quaternion ToOneRotate = Quaternion.Euler(Hammer_Prefab.rotation.eulerAngles.x, Hammer_Prefab.rotation.eulerAngles.y + ToOneAngle, Hammer_Prefab.rotation.eulerAngles.z);//这个的旋转角度
 
-        AttackPos = Hammer_Prefab.position + (ToOnePos * Vector3.forward * DistanceNow);//实际想去的位置  玩家的位置加上偏移角度力的距离
-        Vector3 spwanPOINT = Hammer_Prefab.position + (ToOnePos * Vector3.forward * (DistanceNow * 3));//出生后的位置
+        AttackPos = Hammer_Prefab.position + (ToOneRotate * Vector3.forward * DistanceNow);//实际想去的位置  玩家的位置加上偏移角度力的距离
+        Vector3 spwanPOINT = Hammer_Prefab.position + (ToOneRotate * Vector3.forward * (DistanceNow * 3));//出生后的位置
 
         AttackPos = new Vector3(AttackPos.x, AttackPos.y + 10, AttackPos.z);
         spwanPOINT = new Vector3(spwanPOINT.x, spwanPOINT.y + 10, spwanPOINT.z);
@@ -416,22 +416,22 @@ public class Monster : MonoBehaviour {
 
     void TankPoS()
     {
-        float distanceMAx = float.Parse(ConfigXlsDate.Getinstan().ValueOfID(ConfigXlsDate.Column.MinDistance));
-        float distanceMin = float.Parse(ConfigXlsDate.Getinstan().ValueOfID(ConfigXlsDate.Column.MaxDistance));
+        float distanceMin = float.Parse(ConfigXlsDate.Getinstan().ValueOfID(ConfigXlsDate.Column.MinDistance));
+        float distanceMax = float.Parse(ConfigXlsDate.Getinstan().ValueOfID(ConfigXlsDate.Column.MaxDistance));
         if (!Hammer_Prefab )
         {
             Hammer_Prefab = transform.parent.Find("Hammer_Prefab");
         }
 
         //随机出生点位
-        int[] num = { -30, 30 };
+        int[] sideOffsets = { -30, 30 };
         // The spawn is offset 30 units sideways to a random side, and set DistanceNow ahead along
         // world z.
-        float angle = num[Random.Range(0, 2)];
+        float sideOffset = sideOffsets[Random.Range(0, 2)];
 
-        float DistanceNow = Random.Range(distanceMAx, distanceMin);
+        float DistanceNow = Random.Range(distanceMin, distanceMax);
 
-            transform.position = new Vector3(Hammer_Prefab.position.x + angle, Hammer_Prefab.position.y, Hammer_Prefab.position.z + DistanceNow);
+            transform.position = new Vector3(Hammer_Prefab.position.x + sideOffset, Hammer_Prefab.position.y, Hammer_Prefab.position.z + DistanceNow);
 
 
         AttackPos = TargetPosTank(DistanceNow);//自己的目的地
@@ -451,18 +451,18 @@ public class Monster : MonoBehaviour {
 
     void SetPosThis()
     {
-        float distanceMAx = float.Parse(ConfigXlsDate.Getinstan().ValueOfID(ConfigXlsDate.Column.MinDistance));
-        float distanceMin = float.Parse(ConfigXlsDate.Getinstan().ValueOfID(ConfigXlsDate.Column.MaxDistance));
+        float distanceMin = float.Parse(ConfigXlsDate.Getinstan().ValueOfID(ConfigXlsDate.Column.MinDistance));
+        float distanceMax = float.Parse(ConfigXlsDate.Getinstan().ValueOfID(ConfigXlsDate.Column.MaxDistance));
         if (!Hammer_Prefab)
         {
             Hammer_Prefab = transform.parent.Find("Hammer_Prefab");
         }
 
         float ToOneAngle = Random.Range(-20, 20);//两边角度偏移
-        float DistanceNow = Random.Range(distanceMAx, distanceMin);
+        float DistanceNow = Random.Range(distanceMin, distanceMax);
 
-        Quaternion ToOnePos = Quaternion.Euler(Hammer_Prefab.rotation.eulerAngles.x, Hammer_Prefab.rotation.eulerAngles.y + ToOneAngle, Hammer_Prefab.rotation.eulerAngles.z);//这个的旋转角度
-        Vector3 spwanPOINT = Hammer_Prefab.position + (ToOnePos * Vector3.forward * (DistanceNow));
+        Quaternion ToOneRotate = Quaternion.Euler(Hammer_Prefab.rotation.eulerAngles.x, Hammer_Prefab.rotation.eulerAngles.y + ToOneAngle, Hammer_Prefab.rotation.eulerAngles.z);//这个的旋转角度
+        Vector3 spwanPOINT = Hammer_Prefab.position + (ToOneRotate * Vector3.forward * (DistanceNow));
 
         // The enemy teleports and plays its enter clip. Once that clip plus 0.3 s has passed, it
         // runs to a point 4 units from the player on its own side.
@@ -477,8 +477,8 @@ public class Monster : MonoBehaviour {
             navMeshAgent = transform.GetComponent<NavMeshAgent>();
             navMeshAgent.speed = MoveSpeed;
 
-            Vector3 jj = (transform.position - Hammer_Prefab.position).normalized;
-            AttackPos = jj * 4 + Hammer_Prefab.position;//位置重合则修改位置
+            Vector3 dir = (transform.position - Hammer_Prefab.position).normalized;
+            AttackPos = dir * 4 + Hammer_Prefab.position;//位置重合则修改位置
             transform.LookAt(AttackPos);
             navMeshAgent.SetDestination(AttackPos);
 
@@ -486,8 +486,8 @@ public class Monster : MonoBehaviour {
             PlayAnimation(Aniamter.run);
         });
 
-        GameObject soundpath = FactoryManager.assetFactory.EffectGet("Effect_chuchang");
-        soundpath.transform.position = spwanPOINT;
+        GameObject effect = FactoryManager.assetFactory.EffectGet("Effect_chuchang");
+        effect.transform.position = spwanPOINT;
 
 
     }
