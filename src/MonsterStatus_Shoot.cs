@@ -80,7 +80,7 @@ public class MonsterStatus_Shoot : IStatus
                         shootEffectObj.SetActive(true);
                         // TimerBehaviour takes milliseconds, so AttackDelayTime in seconds is
                         // multiplied by 1000.
-                        TimerBehaviour.SetTimer(mCharacter.gameObject, (float)mCharacter.AttackDelayTime * 1000, (object args) =>
+                        TimerBehaviour.SetTimer(mCharacter.gameObject, mCharacter.AttackDelayTime * 1000, (object args) =>
                         {
                             if (mCharacter.RandomInt() < mCharacter.ProbabilityAttackVideo)
                             {
@@ -97,7 +97,7 @@ public class MonsterStatus_Shoot : IStatus
                 if (!isAttacked)
                 {
                    
-                    TimerBehaviour.SetTimer(mCharacter.gameObject, (float)mCharacter.AttackDelayTime * 1000, (object args) =>
+                    TimerBehaviour.SetTimer(mCharacter.gameObject, mCharacter.AttackDelayTime * 1000, (object args) =>
                     {
                         if (mCharacter.monsterType == MonsterCharacter.MonsterType.Burst)
                         {
@@ -142,7 +142,7 @@ public class MonsterStatus_Shoot : IStatus
         // BulletEffectPath has the form "effect#duration#delay"; bulletSpeed is the inverse of the
         // duration.
         string[] strs = mCharacter.BulletEffectPath.Split('#');
-        float effectDelayTime = float.Parse(strs[2]);
+        float bulletDelayTime = float.Parse(strs[2]);
         if (BulletEffectObj == null && !string.IsNullOrEmpty(mCharacter.BulletEffectPath))
         {
             bulletSpeed = 1 / float.Parse(strs[1]);
@@ -151,7 +151,7 @@ public class MonsterStatus_Shoot : IStatus
             // after it hits.
             BulletEffectObj = GameObject.Instantiate(effectobj).AddComponent<MonsterBullet>();
         }
-        TimerBehaviour.SetTimer(mCharacter.gameObject, effectDelayTime * 1000, (object args) =>
+        TimerBehaviour.SetTimer(mCharacter.gameObject, bulletDelayTime * 1000, (object args) =>
         {
             // Bullets aim at the scene camera rather than the player transform.
             Vector3 playerPos = GameScript.Instance.ScenesCamera.transform.position;
