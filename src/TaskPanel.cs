@@ -171,7 +171,7 @@ public class TaskPanel : BaseUIForm
         string ID;
         // Daily progress keys carry a month_day suffix, so the counters start over each day, e.g.
         // "monsterKill_3_14".
-        string qwe = "_" + TimeMag.GetInstance.Getmonth() + "_" + TimeMag.GetInstance.GetDay();
+        string daySuffix = "_" + TimeMag.GetInstance.Getmonth() + "_" + TimeMag.GetInstance.GetDay();
         List<int> HasGetItemGet = new List<int>();
         List<int> HasGetItemBroke = new List<int>();
         List<int> HasGetItemfinished = new List<int>();
@@ -186,17 +186,17 @@ public class TaskPanel : BaseUIForm
             {
                 if (Taskleixing == "1")
                 {
-                    ID = "monsterKill" + qwe;
+                    ID = "monsterKill" + daySuffix;
                 }
                 else if (Taskleixing == "3")
                 {
-                    ID = "TimesOfSynthesis" + qwe;
+                    ID = "TimesOfSynthesis" + daySuffix;
                 }
-                else { ID = "WatchAd" + qwe; }
+                else { ID = "WatchAd" + daySuffix; }
             }
             else
             {
-                ID = Taskwanji + qwe;
+                ID = Taskwanji + daySuffix;
             }
             // int.Parse throws on a non-numeric NeedValue, and a 0 target makes ProNum infinity or
             // NaN; NaN fails the >= 1 test.
