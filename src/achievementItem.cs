@@ -45,17 +45,17 @@ public class achievementItem : MonoBehaviour
         int index = TransformGetCom.Index;
         // Items are recycled by the warp list, so the list index is mapped through the panel's
         // sort order to get the config row.
-        int ss = taskPanel.achievementIndexSort(index);//这个是 排序前面是数字 之后的 排序正确
-        TaskName.text = TaskDate.GetInstance().GetValueAchievement(ss, TaskDate.TaskEnum.Name);
-        TaskExplain.text = TaskDate.GetInstance().GetValueAchievement(ss, TaskDate.TaskEnum.Explain);
-        TaskType = TaskDate.GetInstance().GetValueAchievement(ss, TaskDate.TaskEnum.Type);
-        RewardId = TaskDate.GetInstance().GetValueAchievement(ss, TaskDate.TaskEnum.TargetId);
+        int row = taskPanel.achievementIndexSort(index);//这个是 排序前面是数字 之后的 排序正确
+        TaskName.text = TaskDate.GetInstance().GetValueAchievement(row, TaskDate.TaskEnum.Name);
+        TaskExplain.text = TaskDate.GetInstance().GetValueAchievement(row, TaskDate.TaskEnum.Explain);
+        TaskType = TaskDate.GetInstance().GetValueAchievement(row, TaskDate.TaskEnum.Type);
+        RewardId = TaskDate.GetInstance().GetValueAchievement(row, TaskDate.TaskEnum.TargetId);
         // Throws if the config value is not an integer.
-        NeedValue = int.Parse(TaskDate.GetInstance().GetValueAchievement(ss, TaskDate.TaskEnum.NeedValue));
+        NeedValue = int.Parse(TaskDate.GetInstance().GetValueAchievement(row, TaskDate.TaskEnum.NeedValue));
 
-        RewardValue = int.Parse(TaskDate.GetInstance().GetValueAchievement(ss, TaskDate.TaskEnum.RewardValue));
+        RewardValue = int.Parse(TaskDate.GetInstance().GetValueAchievement(row, TaskDate.TaskEnum.RewardValue));
         rewardNum.text = DateManager.GetInstance.ChangeCompany(RewardValue, 2);
-        RewardType = TaskDate.GetInstance().GetValueAchievement(ss, TaskDate.TaskEnum.RewardType);
+        RewardType = TaskDate.GetInstance().GetValueAchievement(row, TaskDate.TaskEnum.RewardType);
         NotGet();
         if (string.IsNullOrEmpty(RewardId))
         {
