@@ -75,15 +75,15 @@ public class VideoGetCoinReward : BaseUIForm
           .AppendInterval(1f).SetLoops(-1);//搞定效果
         }
         // 第一步获得最大枪数量  
-        int mas = UserFileData.GetInstance().GetIntForKey("MaxGunNow") - int.Parse(ConfigXlsDate.Getinstan().ValueOfID(ConfigXlsDate.Column.WatchVideoGetReward));
+        int gunLevel = UserFileData.GetInstance().GetIntForKey("MaxGunNow") - int.Parse(ConfigXlsDate.Getinstan().ValueOfID(ConfigXlsDate.Column.WatchVideoGetReward));
         // The level used for the reward is never below 1, even when the offset is larger than the
         // current max gun value.
-        if (mas < 1)
+        if (gunLevel < 1)
         {
-            mas = 1;
+            gunLevel = 1;
         }
-        Coinget = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(mas, 3));
-        RewardText.text = DateManager.GetInstance.ChangeCompany(decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(mas, 3)), 2);
+        Coinget = decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(gunLevel, (int)DateManager.TagOgGunDate.Coin));
+        RewardText.text = DateManager.GetInstance.ChangeCompany(decimal.Parse(DateManager.GetInstance.SomeGunsSomeDate(gunLevel, (int)DateManager.TagOgGunDate.Coin)), 2);
         print(ResidueDegree);
         // Shows remaining tries over the configured daily total, e.g. 2/5.
         ResidueDegree.text = "剩余次数：" + UserFileData.GetInstance().GetIntForKey("EveryDayRewardTime")+ "/" + denominator;
