@@ -71,16 +71,16 @@ public class RandomUpgradePanelGam : BaseUIForm
     private void UpGradeLevel(int InitialGrade, int StochasticGrade)
     {
         UpGradeLevelNum = StochasticGrade;
-        // Labels read "lv." plus the level, so level 3 shows "lv.3"; the value fetched with 20 is
-        // loaded as a sprite path and the value fetched with 2 is shown as the name.
+        // Labels read "lv." plus the level, so level 3 shows "lv.3"; the Icon column's value is
+        // loaded as a sprite path and the Name column's value is shown as the name.
         GunOneLevel.text = "lv." + InitialGrade;
         GunTwoLevel.text = "lv." + StochasticGrade;
-        string SpriteUrlOne = DateManager.GetInstance.SomeGunsSomeDate(InitialGrade, 20);
+        string SpriteUrlOne = DateManager.GetInstance.SomeGunsSomeDate(InitialGrade, (int)DateManager.TagOgGunDate.Icon);
         GunOne.sprite = FactoryManager.assetFactory.LoadSprite(SpriteUrlOne);
-        GunOneName.text = DateManager.GetInstance.SomeGunsSomeDate(InitialGrade, 2);
-        string SpriteUrlTwo = DateManager.GetInstance.SomeGunsSomeDate(StochasticGrade, 20);
+        GunOneName.text = DateManager.GetInstance.SomeGunsSomeDate(InitialGrade, (int)DateManager.TagOgGunDate.Name);
+        string SpriteUrlTwo = DateManager.GetInstance.SomeGunsSomeDate(StochasticGrade, (int)DateManager.TagOgGunDate.Icon);
         GunTwo.sprite = FactoryManager.assetFactory.LoadSprite(SpriteUrlTwo);
-        GunTwoName.text = DateManager.GetInstance.SomeGunsSomeDate(StochasticGrade, 2);
+        GunTwoName.text = DateManager.GetInstance.SomeGunsSomeDate(StochasticGrade, (int)DateManager.TagOgGunDate.Name);
     }
     private void SetAction(Action action, Action Fileaction)
     {
