@@ -56,9 +56,9 @@ public class ModelRander : MonoBehaviour
             float EnemyRelativeX=0;
 			float EnemyRelativeY=0;
             //求距离和监控距离的百分比
-            float Records=Vector3.Distance(PlayerGam.position, transform.position) /DistanceNow;
-            game.GetComponent<RectTransform>().sizeDelta = new Vector2(20/Records,20/Records);
-			EnemyRelativeY=Records*Screen.height;
+            float DistanceRatio=Vector3.Distance(PlayerGam.position, transform.position) /DistanceNow;
+            game.GetComponent<RectTransform>().sizeDelta = new Vector2(20/DistanceRatio,20/DistanceRatio);
+			EnemyRelativeY=DistanceRatio*Screen.height;
 
             //屏幕中点到这个物体的向量
             Vector3 value = Vector3.Cross(CameraTransform.forward, transform.position - PlayerGam.position);

@@ -306,9 +306,9 @@ public class SliderItem : MonoBehaviour
         {
             // The classification uses last frame's marker position, relative to the centre. It
             // does not use the new viewport point.
-            float t = Mathf.Atan2(Mathf.Abs(this.transform.position.y), Mathf.Abs(this.transform.position.x));
+            float angle = Mathf.Atan2(Mathf.Abs(this.transform.position.y), Mathf.Abs(this.transform.position.x));
 
-            if (t < outScreenAngle)
+            if (angle < outScreenAngle)
             {
                 outScreenType = OutScreenType.OutWidth;
             }

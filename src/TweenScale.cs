@@ -76,8 +76,8 @@ public class TweenScale : BaseTween {
     protected override void UpdateProgress(float progress) {
         // The difference is worked out again on every step, so changing ToScale while the tween
         // runs takes effect at once.
-        var r = ToScale - FromScale;
-        var Value = r * progress;
+        var offset = ToScale - FromScale;
+        var Value = offset * progress;
         mTran.localScale = FromScale + Value;
     }
 }
