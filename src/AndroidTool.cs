@@ -6,17 +6,17 @@ using UnityEngine;
 public class AndroidTool : BaseTool
 {
 
-    private AndroidJavaObject ajc;
+    private AndroidJavaObject activity;
 
     public AndroidTool()
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 
-        ajc = jc.GetStatic<AndroidJavaObject>("currentActivity");
+        activity = jc.GetStatic<AndroidJavaObject>("currentActivity");
     }
 
     public void Vibrate(int time)
     {
-        ajc.Call("Vibrate", time);
+        activity.Call("Vibrate", time);
     }
 }

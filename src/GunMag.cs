@@ -16,7 +16,7 @@ public class GunMag
 
 	private int NumberOfBullets;
 	private int AttackNum;
-	private string SpeedOfBullets;
+	private string GunName;
 	private float FiringRate;
 	private int Level;
 
@@ -72,7 +72,7 @@ public class GunMag
 		// breaks this parsing.
 		NumberOfBullets = int.Parse(str[7]);
 		AttackNum = int.Parse(str[6]);
-		SpeedOfBullets = str[2];
+		GunName = str[2];
 		FiringRate = float.Parse(str[5]);
 		GunInterval = float.Parse(str[8]);
 		ISCanPierceThrough = int.Parse(str[9]);
@@ -88,7 +88,7 @@ public class GunMag
         // Animation names are separated by '#' in that column.
         gunAnim = str[29].Split('#');
 
-		playeradte.UpdateGunDates(Level, NumberOfBullets, AttackNum, SpeedOfBullets, FiringRate,GunInterval,ISCanPierceThrough,NumofOneGun,MaxShootNum, VibrationCoefficient, IsHZuangdan);
+		playeradte.UpdateGunDates(Level, NumberOfBullets, AttackNum, GunName, FiringRate,GunInterval,ISCanPierceThrough,NumofOneGun,MaxShootNum, VibrationCoefficient, IsHZuangdan);
 
 		// The magazine sound plays only when the level is set with IsHZuangdan.
 		if(IsHZuangdan)

@@ -339,7 +339,7 @@ public class MainScenceMainPanel : BaseUIForm
                 }//指引无尽模式
 
                 //2.合并引导
-                if (isBuyEvent(ref StartPosSynthesis,ref EndPosSynthesis) == true)
+                if (HasSynthesisPair(ref StartPosSynthesis,ref EndPosSynthesis) == true)
                 {
                     Messenger.Broadcast("SynthesisGuidance");
                     isClickNoviceLead = true;
@@ -369,7 +369,7 @@ public class MainScenceMainPanel : BaseUIForm
     /// Finds the first two distinct slots that hold the same nonzero entry, and returns their
     /// positions for the drag hint. Indices map slot-for-slot to eachSysthesis.
     /// </summary>
-    private bool isBuyEvent(ref Vector3 StartPos,ref Vector3 EndPos)
+    private bool HasSynthesisPair(ref Vector3 StartPos,ref Vector3 EndPos)
     {
         bool IsEquel = false;
         string[] Guns =

@@ -12,14 +12,14 @@ public class ModelRander : MonoBehaviour
     private bool isInView = false;
     private bool isHaveIcon = false;
     private bool isFirst;
-    private Transform gamePanelMag;
+    private Transform enemyIconPanel;
     private GameObject game;
     private Transform CameraTransform;
     private Transform PlayerGam;
     // Use this for initialization
     void Start()
     {
-        gamePanelMag = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerMag>().gamePanelMag.transform.Find("EnemyIcon");
+        enemyIconPanel = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerMag>().gamePanelMag.transform.Find("EnemyIcon");
         CameraTransform = GameScript.Instance.transform;
         PlayerGam = GameObject.FindGameObjectWithTag("Player").transform;
     }
@@ -32,7 +32,7 @@ public class ModelRander : MonoBehaviour
             isHaveIcon = true;
             //建立图标
             game = FactoryManager.assetFactory.OtherGame("Prefabs/OtherGame/EnemyPosIcon");
-            game.transform.parent = gamePanelMag;
+            game.transform.parent = enemyIconPanel;
             game.SetActive(false);
             return;
         }
@@ -48,7 +48,7 @@ public class ModelRander : MonoBehaviour
             if (!game)
             {
                 game = FactoryManager.assetFactory.OtherGame("Prefabs/OtherGame/EnemyPosIcon");
-                game.transform.parent = gamePanelMag;
+                game.transform.parent = enemyIconPanel;
                 game.SetActive(false);
             }
             game.SetActive(true);

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class MonsterStatus_Death : IStatus
 {
-    private float shootAnimTime;
+    private float deathAnimTime;
     private float tempTime;
 
     private MonsterCharacter mCharacter;
@@ -21,7 +21,7 @@ public class MonsterStatus_Death : IStatus
     public void OnEnter(CharacterBase character)
     {
         mCharacter = character as MonsterCharacter;
-        shootAnimTime = character.mAnim[mAnimName].length;
+        deathAnimTime = character.mAnim[mAnimName].length;
         tempTime = 0;
 
         // The death sound only plays when the roll falls under ProbabilityDeadVideo.
@@ -45,7 +45,7 @@ public class MonsterStatus_Death : IStatus
         character.mAnim.CrossFade(mAnimName);
         // Acts 0.2 seconds before the clip ends, so removal happens before the last frames play
         // out.
-        if (tempTime >= shootAnimTime - 0.2f)
+        if (tempTime >= deathAnimTime - 0.2f)
         {
             if (mCharacter.monsterType == MonsterCharacter.MonsterType.Burst)
             {

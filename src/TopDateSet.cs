@@ -97,7 +97,7 @@ public class TopDateSet : MonoBehaviour
             // Seconds left until the next stamina point: recovery period minus seconds elapsed
             // since the stored "PhysicalTime". Example: period 300, elapsed 75 gives 225.
             var diff = RecoveryTime - (int)(timeNow - OldTime);
-            ShowAutomaticSynthesisTextTime(diff);
+            ShowPhysicalStrengthTime(diff);
             // Reset to zero rather than subtracting 1, so any time over the second is dropped.
             TimeAll = 0;
         }
@@ -105,7 +105,7 @@ public class TopDateSet : MonoBehaviour
     /// <summary>
     /// 显示自动合成时间文本
     /// </summary>
-    private void ShowAutomaticSynthesisTextTime(int SecondsLeft)
+    private void ShowPhysicalStrengthTime(int SecondsLeft)
     {
         // Minutes within the hour, so the text reads mm:ss. Example:
         // 225 gives 3 and 45, shown "03:45".
