@@ -20,7 +20,7 @@ public class Bullets : MonoBehaviour
     /// <summary>
     /// Fires only once per arming: CanFly is cleared here and set again by InstanNewBull.
     /// </summary>
-    void gOfLY()
+    void GoFly()
     {
         if (CanFly)
         {
@@ -49,7 +49,7 @@ public class Bullets : MonoBehaviour
 
     public void setBoolFly()
     {
-        gOfLY();
+        GoFly();
     }
     public void InstanNewBull()
     {

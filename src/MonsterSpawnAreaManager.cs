@@ -10,12 +10,12 @@ public class MonsterSpawnAreaManager : MonoBehaviour {
     List<Vector3> MoveAreaGroup = new List<Vector3>();//可移动的的区域
     List<Vector3> StandAreaGroup = new List<Vector3>();//固定射击的区域
     List<Vector3> FlyAreaGroup = new List<Vector3>();//可飞的区域
-   static MonsterSpawnAreaManager io;
+   static MonsterSpawnAreaManager instance;
 
     public static MonsterSpawnAreaManager Instance
     {
-        get { return io; }
-        private set { io = value; }
+        get { return instance; }
+        private set { instance = value; }
     }
 
     public GameObject Sphere;
