@@ -137,7 +137,7 @@ public class PlayerMag : MonoBehaviour
 		mTipsDis = float.Parse(ConfigXlsDate.Getinstan().ValueOfID("50076"));
 		mTipsDis *= mTipsDis;
 		mTipsCount=int.Parse(ConfigXlsDate.Getinstan().ValueOfID("50075"));
-		mLargeMonster = int.Parse(ConfigXlsDate.Getinstan().ValueOfID("50010"));
+		mLargeMonster = int.Parse(ConfigXlsDate.Getinstan().ValueOfID(ConfigXlsDate.Column.MonsterTips));
     }
 
     // Use this for initialization
