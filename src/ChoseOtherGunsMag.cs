@@ -145,10 +145,10 @@ public class ChoseOtherGunsMag : BaseUIForm
         // order attack, speed, capacity, range. For example, attack 40 against a maximum of 200
         // fills 0.2.
         string[] AllMaxDate =DateManager.GetInstance.MaxGunsDate();
-        int now_attack = int.Parse(DateManager.GetInstance.SomeGunsSomeDate(index,6));
-        string now_speed = DateManager.GetInstance.SomeGunsSomeDate(index, 5);
-        int now_capacity = int.Parse(DateManager.GetInstance.SomeGunsSomeDate(index, 7));
-        int now_EffectiveRange = int.Parse(DateManager.GetInstance.SomeGunsSomeDate(index, 17));
+        int now_attack = int.Parse(DateManager.GetInstance.SomeGunsSomeDate(index,(int)DateManager.TagOgGunDate.AttackNum));
+        string now_speed = DateManager.GetInstance.SomeGunsSomeDate(index, (int)DateManager.TagOgGunDate.Speed);
+        int now_capacity = int.Parse(DateManager.GetInstance.SomeGunsSomeDate(index, (int)DateManager.TagOgGunDate.AmmunitionQuantity));
+        int now_EffectiveRange = int.Parse(DateManager.GetInstance.SomeGunsSomeDate(index, (int)DateManager.TagOgGunDate.AttackDistance));
         float attackFill= (float)now_attack / int.Parse(AllMaxDate[0]);
         float speedFill=float.Parse(now_speed) / float.Parse(AllMaxDate[1]);
         float capacityFill= (float)now_capacity /int.Parse(AllMaxDate[2]);
@@ -163,7 +163,7 @@ public class ChoseOtherGunsMag : BaseUIForm
         CapacitySlider.value = capacityFill;
         SpeedSlider.value = speedFill;
         EffectiveThrowSlider.value = rangeFill;
-        NameOfThisGun.text = DateManager.GetInstance.SomeGunsSomeDate(index, 2);
+        NameOfThisGun.text = DateManager.GetInstance.SomeGunsSomeDate(index, (int)DateManager.TagOgGunDate.Name);
         // Button art order: locked comes first, then in use, then switchable. A locked gun always
         // shows the unlock art, even if its number matches the saved gun in use.
         if (index > UserFileData.GetInstance().GetIntForKey("MaxGunNow"))

@@ -70,23 +70,23 @@ public class GunMag
 
 		// The indices are fixed column positions in the gun table row; reordering the columns
 		// breaks this parsing.
-		NumberOfBullets = int.Parse(str[7]);
-		AttackNum = int.Parse(str[6]);
-		GunName = str[2];
-		FiringRate = float.Parse(str[5]);
-		GunInterval = float.Parse(str[8]);
-		ISCanPierceThrough = int.Parse(str[9]);
-		NumofOneGun = int.Parse(str[10]);
+		NumberOfBullets = int.Parse(str[(int)DateManager.TagOgGunDate.AmmunitionQuantity]);
+		AttackNum = int.Parse(str[(int)DateManager.TagOgGunDate.AttackNum]);
+		GunName = str[(int)DateManager.TagOgGunDate.Name];
+		FiringRate = float.Parse(str[(int)DateManager.TagOgGunDate.Speed]);
+		GunInterval = float.Parse(str[(int)DateManager.TagOgGunDate.SupplementaryTime]);
+		ISCanPierceThrough = int.Parse(str[(int)DateManager.TagOgGunDate.IsCanPenetration]);
+		NumofOneGun = int.Parse(str[(int)DateManager.TagOgGunDate.Penetration]);
 		// Reads the same column as NumofOneGun, so both values always match.
-		MaxShootNum = int.Parse(str[10]);
-		VibrationCoefficient = int.Parse(str[22]);
+		MaxShootNum = int.Parse(str[(int)DateManager.TagOgGunDate.Penetration]);
+		VibrationCoefficient = int.Parse(str[(int)DateManager.TagOgGunDate.VibrationCoefficient]);
 
-		ShootGun = int.Parse(str[26]);
-		AudioShellCase = int.Parse(str[27]);
-		AudioBombChanging = int.Parse(str[28]);
+		ShootGun = int.Parse(str[(int)DateManager.TagOgGunDate.AudioShoot]);
+		AudioShellCase = int.Parse(str[(int)DateManager.TagOgGunDate.AudioShellCase]);
+		AudioBombChanging = int.Parse(str[(int)DateManager.TagOgGunDate.AudioBombChanging]);
 
         // Animation names are separated by '#' in that column.
-        gunAnim = str[29].Split('#');
+        gunAnim = str[(int)DateManager.TagOgGunDate.Animation].Split('#');
 
 		playeradte.UpdateGunDates(Level, NumberOfBullets, AttackNum, GunName, FiringRate,GunInterval,ISCanPierceThrough,NumofOneGun,MaxShootNum, VibrationCoefficient, IsHZuangdan);
 
