@@ -283,7 +283,7 @@ public class ShopItem : MonoBehaviour
     private void BuyGun(int level)
     {
         decimal money = DateManager.GetInstance.GetPrice(level);
-        float PriceGrow = float.Parse(DateManager.GetInstance.SomeGunsSomeDate(level, (int)DateManager.TagOgGunDate.PriceGrowthCoefficient));
+        float PriceGrowth = float.Parse(DateManager.GetInstance.SomeGunsSomeDate(level, (int)DateManager.TagOgGunDate.PriceGrowthCoefficient));
         decimal HasMoney = decimal.Parse(UserFileData.GetInstance().GetStringForKey("CoinNumNow"));
         // A failed purchase changes nothing and shows the shortage tip or the tip for a failed
         // IsHaveNull check.
